@@ -1,0 +1,4 @@
+namespace draderex.RemoteClient.Views
+{
+    public partial class LanuguageView { public LanuguageView() { InitializeComponent(); } }
+}

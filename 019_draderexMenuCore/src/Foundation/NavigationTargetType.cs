@@ -1,0 +1,23 @@
+#pragma warning disable CS1591 // Missing XML comment for publicly visible type or member
+
+namespace draderex.Menu.Core.Foundation
+{
+	/// <summary>	
+	/// Encapsulates the possible target types of navigation in the draderex client.
+	/// </summary>
+	public enum NavigationTargetType
+	{
+		/// <summary>
+		/// Empty is the zero value and describes no target.
+		/// </summary>
+		Empty = 0,
+		InternalUrl = 1,
+		ExternalFile = 2,
+		InternalFile = 3,
+		/// <summary>
+		/// SubTree marks a grouping node that tree windows never navigate to.
+		/// </summary>
+		SubTree = 4,
+		ShellEx = 5
+	}
+}

@@ -1,0 +1,29 @@
+using System;
+
+#pragma warning disable CS1591 // Missing XML comment for publicly visible type or member
+
+namespace draderex.Menu.Core.Interfaces
+{
+	/// <summary>
+	/// Options for a navigation request.
+	/// </summary>
+	[Flags()]
+	public enum BrowserNavigateFlag
+	{
+		Undefined = 0,
+		/// <summary>
+		/// The low ten bits select the open mode; bits from 1024 upward carry window parameters,
+		/// which OpenParametersMask isolates.
+		/// </summary>
+		OpenModeMask = 0x3FF,
+		OpenParametersMask = ~0x3FF,
+		OpenNewWindow = 1,
+		UseCurrentWindow = 2,
+		DefaultOpenAction = 4,
+		AlternativeOpenAction = 8,
+		HideNewBrowser = 1024,
+		AlwaysFloating = 2048,
+		NoUserResize = 4096,
+		HideMenu = 8192
+	}
+}

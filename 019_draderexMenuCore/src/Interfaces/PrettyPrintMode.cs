@@ -1,0 +1,14 @@
+namespace draderex.Menu.Core.Interfaces
+{
+    /// <summary>
+    /// Formatting mode for pretty printing.
+    /// </summary>
+    public enum PrettyPrintMode
+    {
+        /// <summary>
+        /// Simple is 0, so an unset PrettyPrintMode reads as Simple.
+        /// </summary>
+        Simple = 0,
+        Extended = 1
+    }
+}

@@ -1,0 +1,17 @@
+namespace draderex.DataContainerContract
+{
+  /// <summary>
+  /// Form verbs that can be used to open a service.
+  /// </summary>
+  public enum FormVerb
+  {
+    /// <summary>
+    /// Zero is the default and means the service was not opened with a verb.
+    /// </summary>
+    Uninitialized = 0,
+    ShowDialog,
+    Display,
+    Modify,
+    Insert
+  }
+}
