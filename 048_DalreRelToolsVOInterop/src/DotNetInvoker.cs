@@ -361,6 +361,18 @@ namespace DalreRel.Tools.VOInterop
       return results;
     }
 
+    static string GetCustomAttributeValue(CustomAttributeData data, string argumentName)
+    {
+      // Aliases are set as named arguments (Alias = "..."); an attribute without that argument
+      // gives null, which matches no name.
+      foreach (var argument in data.NamedArguments)
+      {
+        if (String.Equals(argument.MemberName, argumentName, StringComparison.InvariantCultureIgnoreCase))
+          return argument.TypedValue.Value as string;
+      }
+      return null;
+    }
+
     private class Attribtutes
     {
       public const string AttributeTargetParameterName = "Common.LegacyCallTargetParameterAttribute";
