@@ -103,7 +103,7 @@ namespace DalreRel.Tools.Word.Generator
                 {
                     Code = Convert.ToInt32(EResultCodes.ErrorProcessing),
                     Message = Properties.Resources.ErrorProcessing,
-                    Type = ResultType.error
+                    Type = ResultType.Error
                 });
                 return false;
             }
@@ -140,7 +140,7 @@ namespace DalreRel.Tools.Word.Generator
                         {
                             Code = Convert.ToInt32(EResultCodes.ErrorData),
                             Message = Properties.Resources.ErrorData,
-                            Type = ResultType.error
+                            Type = ResultType.Error
                         });
                 }
             }
@@ -151,7 +151,7 @@ namespace DalreRel.Tools.Word.Generator
                 {
                     Code = Convert.ToInt32(EResultCodes.ErrorMissingData),
                     Message = Properties.Resources.ErrorMissingData,
-                    Type = ResultType.error
+                    Type = ResultType.Error
                 });
                 return null;
             }

@@ -203,7 +203,7 @@ namespace DalreRel.Tools.Word.Generator
             foreach (var hyperlink in hyperlinks)
             {
                 var fieldChar = hyperlink.Descendants<DFON.FieldChar>()
-                    .Where(o => o.ComplexFieldCharType == DFON.ComplexFieldCharValues.Separate)
+                    .Where(o => o.FieldCharType == DFON.FieldCharValues.Separate)
                     .FirstOrDefault();
                 if (fieldChar != null)
                 {
@@ -722,7 +722,7 @@ namespace DalreRel.Tools.Word.Generator
                             {
                                 Code = Convert.ToInt32(EResultCodes.InfoSuppressedRow),
                                 Message = Resources.InfoSuppressedRow.Replace("{table}", token.Id),
-                                Type = ResultType.Message
+                                Type = ResultType.Info
                             });
                         }
                     }
@@ -837,7 +837,7 @@ namespace DalreRel.Tools.Word.Generator
                         // The text after the token moves into a new node and the end node is
                         // emptied rather than removed. This keeps token.EndNode attached for the
                         // next FindToken call.
-                        var newText = new DFON.Text() { Text = objText.Text.Substring(token.EndIndex), PreserveSpace = true };
+                        var newText = new DFON.Text() { Text = objText.Text.Substring(token.EndIndex), Space = DF.SpaceProcessingModeValues.Preserve };
                         token.EndNode.InsertAfterSelf(newText);
                         objText.Text = "";
                         fRemove = false;
@@ -883,8 +883,8 @@ namespace DalreRel.Tools.Word.Generator
                     if (objText.Equals(token.EndNode))
                     {
                         token.StartNode.Text = "";
-                        token.StartNode.PreserveSpace = true;
-                        var newText = new DFON.Text() { Text = objText.Text.Substring(token.EndIndex), PreserveSpace = true };
+                        token.StartNode.Space = DF.SpaceProcessingModeValues.Preserve;
+                        var newText = new DFON.Text() { Text = objText.Text.Substring(token.EndIndex), Space = DF.SpaceProcessingModeValues.Preserve };
                         token.EndNode.InsertAfterSelf(newText);
                         break;
                     }
@@ -980,12 +980,12 @@ namespace DalreRel.Tools.Word.Generator
                 {
                     // The suffix after the token must be copied into its own node before
                     // StartNode.Text is overwritten below.
-                    var newText = new DFON.Text() { Text = token.StartNode.Text.Substring(token.EndIndex), PreserveSpace = true };
+                    var newText = new DFON.Text() { Text = token.StartNode.Text.Substring(token.EndIndex), Space = DF.SpaceProcessingModeValues.Preserve };
                     token.StartNode.InsertAfterSelf(newText);
                 }
                 // Perform the replacement.
                 token.StartNode.Text = token.StartNode.Text.Substring(0, token.StartIndex) + arrDataRows[0];
-                token.StartNode.PreserveSpace = true;
+                token.StartNode.Space = DF.SpaceProcessingModeValues.Preserve;
             }
             else
             {
@@ -998,19 +998,19 @@ namespace DalreRel.Tools.Word.Generator
                     sSuffix = token.StartNode.Text.Substring(token.EndIndex);
                 }
                 token.StartNode.Text = token.StartNode.Text.Substring(0, token.StartIndex) + arrDataRows[0];
-                token.StartNode.PreserveSpace = true;
+                token.StartNode.Space = DF.SpaceProcessingModeValues.Preserve;
                 DF.OpenXmlElement oPreviousNode = token.StartNode;
-                oPreviousNode = oPreviousNode.InsertAfterSelf(new DFON.Text() { Text = "", PreserveSpace = true });
+                oPreviousNode = oPreviousNode.InsertAfterSelf(new DFON.Text() { Text = "", Space = DF.SpaceProcessingModeValues.Preserve });
                 for (int iRow = 1; iRow < arrDataRows.Length; iRow++)
                 {
                     // Insert carriage returns between each text row.
                     oPreviousNode = oPreviousNode.InsertAfterSelf(new DFON.Break() { Type = DFON.BreakValues.TextWrapping });
-                    oPreviousNode = oPreviousNode.InsertAfterSelf(new DFON.Text() { Text = arrDataRows[iRow], PreserveSpace = true });
+                    oPreviousNode = oPreviousNode.InsertAfterSelf(new DFON.Text() { Text = arrDataRows[iRow], Space = DF.SpaceProcessingModeValues.Preserve });
                 }
                 // If the start and end nodes were the same then insert the suffix text.
                 if (token.IsSameStartAndEndNode())
                 {
-                    oPreviousNode.InsertAfterSelf(new DFON.Text() { Text = sSuffix, PreserveSpace = true });
+                    oPreviousNode.InsertAfterSelf(new DFON.Text() { Text = sSuffix, Space = DF.SpaceProcessingModeValues.Preserve });
                 }
             }
         }
