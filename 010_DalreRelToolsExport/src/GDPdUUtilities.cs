@@ -66,9 +66,8 @@ namespace DalreRel.Tools.Export
                     //restore current directory for absolute access to xml file
                     Environment.CurrentDirectory = currentDirectory;
                     gdpdu.Save(filename);
-                    // The in-memory document is validated, not the saved file; the DTD is resolved
-                    // from the current directory.
-                    _validate(gdpdu, out results);
+                    // The saved file is validated; the DTD is resolved beside it.
+                    _validate(filename, out results);
                 }
             }
             catch (Exception e)
@@ -126,7 +125,8 @@ namespace DalreRel.Tools.Export
             XmlReaderSettings settings = new XmlReaderSettings
             {
                 ProhibitDtd = false,
-                ValidationType = ValidationType.DTD
+                ValidationType = ValidationType.DTD,
+                XmlResolver = new XmlUrlResolver()
             };
             settings.ValidationEventHandler += xmlReaderSettings_ValidationEventHandler;
             return settings;

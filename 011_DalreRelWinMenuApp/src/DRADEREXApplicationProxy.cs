@@ -12,9 +12,8 @@ using draderex.Menu.Core.Foundation;
 using System.Globalization;
 using DRADEREX.Win32;
 using syneNor.Win32.Interop;
-using syneNor.Win32.Interop.Ole32;
-using syneNor.Win32.Interop.ExternalLinks;
-using syneNor.Win32.Interop.Kernel32;
+using static syneNor.Win32.Interop.Ole32;
+using static syneNor.Win32.Interop.Kernel32;
 
 namespace DalreRel.Win.MenuApp
 {

@@ -12,11 +12,8 @@ using Infragistics.Win.UltraWinToolTip;
 
 using draderex.Menu.Core;
 using draderex.Menu.Core.Interfaces;
-using syneNor.Interop;
 
 using DRADEREXWin32 = DRADEREX.Win32.DRADEREXGui.Win32Api;
-using syneNor.Win32.Interop.Delegates;
-using syneNor.Win32.Interop.Structures;
 using syneNor.Win32.Interop;
 
 using draderex.Menu.Core.Structures;

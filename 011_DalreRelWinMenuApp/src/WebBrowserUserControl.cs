@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using AxSHDocVw;
 using SHDocVw;
 
-using syneNor.Win32.Interop.User32;
+using static syneNor.Win32.Interop.User32;
 
 namespace DalreRel.Win.MenuApp
 {

@@ -159,12 +159,12 @@ namespace draderex.DMS.ProFx
                     // space is not recognised and the whole text is looked up as a field name.
                     if (columnName.Length > 5 && columnName.Substring(columnName.Length - 5, 5).ToUpper() == " DESC")
                     {
-                        trimColumnName = trimColumnName.Substring(0, columnName.Length - 5).Trim();
+                        trimColumnName = trimColumnName.Substring(0, trimColumnName.Length - 5).Trim();
                         type = SortOrderType.Descending;
                     }
                     if (columnName.Length > 4 && columnName.Substring(columnName.Length - 4, 4).ToUpper() == " ASC")
                     {
-                        trimColumnName = trimColumnName.Substring(0, columnName.Length - 4).Trim();
+                        trimColumnName = trimColumnName.Substring(0, trimColumnName.Length - 4).Trim();
                         type = SortOrderType.Ascending;
                     }
 

@@ -2,7 +2,7 @@ using draderex.DMS.ProFx;
 using draderex.DMS.ProFxDmsPreview.Properties;
 using draderex.Menu.Core;
 using draderex.Menu.Core.Foundation;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Interfaces;
 using System;
 using System.Collections.Generic;
@@ -273,7 +273,7 @@ namespace draderex.DMS.ProFxDmsPreview
                                     // throws, file still holds it. The existence checks below
                                     // decide whether it counts.
                                     file = Path.Combine(EnvironmentInfo.TemporaryFilesPath, foreignId.ProfileGuid + Path.GetExtension(doc.PreviewFileName ?? String.Empty));
-                                    doc.DownloadPreviewFile(doc.PreviewFileName);
+                                    doc.DownloadPreviewFile(file);
                                 }
                                 catch (Exception e)
                                 {

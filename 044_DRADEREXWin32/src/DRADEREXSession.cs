@@ -1,8 +1,8 @@
 namespace DRADEREX.Win32
 {
     using DalreRel.Tools.LinkHelper;
-    using syneNor.Win32.Interop.Kernel32;
-    using syneNor.Win32.Interop.Ole32;
+    using static syneNor.Win32.Interop.Kernel32;
+    using static syneNor.Win32.Interop.Ole32;
     using System;
     using System.Collections;
     using System.ComponentModel;

@@ -52,6 +52,9 @@ namespace DalreRel.Tools.Misc
             m_strProxyUser = in_strProxyUser;
             m_strProxyPassword = in_strProxyPassword;
             m_strProxyDomain = in_strProxyDomain;
+
+            m_Proxy = m_strProxyAddress.Length > 0 ? new WebProxy(m_strProxyAddress, m_bProxyBypassOnLocal, m_astrProxyBypassList,
+                m_strProxyUser.Length > 0 ? new NetworkCredential(m_strProxyUser, m_strProxyPassword, m_strProxyDomain) : null) : null;
         }
         public string GetBaseUrl()
         {
@@ -174,7 +177,7 @@ namespace DalreRel.Tools.Misc
                             in_strStreet = in_strStreetCopy.Trim();
                         strStr_Ergebnis = "D";
                     }
-                    else if (strAddress.IndexOf(in_strStreetCopy, StringComparison.InvariantCultureIgnoreCase) < 1)
+                    else if (strAddress.IndexOf(in_strStreetCopy, StringComparison.InvariantCultureIgnoreCase) < 0)
                         matchCodeStreetApprox = checkVatServiceEU.matchCode.Item2;
                     else
                         matchCodeStreetApprox = checkVatServiceEU.matchCode.Item1;
@@ -188,7 +191,7 @@ namespace DalreRel.Tools.Misc
                             in_strZIP = in_strZIPCopy.Trim();
                         strPlz_Ergebnis = "D";
                     }
-                    else if (strAddress.IndexOf(in_strZIPCopy, StringComparison.InvariantCultureIgnoreCase) < 1)
+                    else if (strAddress.IndexOf(in_strZIPCopy, StringComparison.InvariantCultureIgnoreCase) < 0)
                         matchCodePostalCodeApprox = checkVatServiceEU.matchCode.Item2;
                     else
                         matchCodePostalCodeApprox = checkVatServiceEU.matchCode.Item1;
@@ -202,7 +205,7 @@ namespace DalreRel.Tools.Misc
                             in_strCity = in_strCityCopy.Trim();
                         strOrt_Ergebnis = "D";
                     }
-                    else if (strAddress.IndexOf(in_strCityCopy, StringComparison.InvariantCultureIgnoreCase) < 1)
+                    else if (strAddress.IndexOf(in_strCityCopy, StringComparison.InvariantCultureIgnoreCase) < 0)
                         matchCodeCityApprox = checkVatServiceEU.matchCode.Item2;
                     else
                         matchCodeCityApprox = checkVatServiceEU.matchCode.Item1;

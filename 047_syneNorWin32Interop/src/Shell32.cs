@@ -302,6 +302,15 @@ namespace syneNor.Win32.Interop
                 SFGAO_LINK = 0x10000,
             }
 
+            /// <summary>
+            /// The shell's shortcut object (CLSID_ShellLink); it implements IShellLinkA and IPersistFile.
+            /// </summary>
+            [ComImport]
+            [Guid("00021401-0000-0000-C000-000000000046")]
+            public class ShellLink
+            {
+            }
+
             [ComImport]
             [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
             [Guid("000214EE-0000-0000-C000-000000000046")]

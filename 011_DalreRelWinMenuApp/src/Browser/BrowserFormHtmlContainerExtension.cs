@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using DalreRel.Win.MenuApp.Browser;
 using draderex.Menu.Core.Foundation;
 using draderex.Menu.Core.Interfaces;
-using syneNor.Win32.Interop.Ole32;
+using static syneNor.Win32.Interop.Ole32;
 
 namespace DalreRel.Win.MenuApp.Browser
 {

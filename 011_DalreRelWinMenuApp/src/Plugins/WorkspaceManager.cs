@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Xml;
 using draderex.Menu.Core.Foundation;
 using draderex.Menu.Core.Interfaces;
-using SyneNor.Win32.Interop;
 
 namespace DalreRel.Win.MenuApp.Plugins
 {

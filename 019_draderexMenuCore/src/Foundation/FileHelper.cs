@@ -7,7 +7,7 @@ using System.Globalization;
 using Microsoft.Win32;
 using System.Windows.Forms;
 
-using syneNor.Win32.Interop.Shlwapi;
+using static syneNor.Win32.Interop.Shlwapi;
 
 namespace draderex.Menu.Core.Foundation
 {

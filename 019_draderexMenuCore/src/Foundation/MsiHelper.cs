@@ -1,5 +1,5 @@
 using System.Text;
-using syneNor.Win32.Interop.Msi;
+using static syneNor.Win32.Interop.Msi;
 
 namespace draderex.Menu.Core.Foundation
 {

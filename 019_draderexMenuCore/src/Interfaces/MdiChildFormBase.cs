@@ -3,7 +3,7 @@ using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Properties;
 using draderex.Menu.Core.Toolbar;
 using DalreRel.Tools.LinkHelper;
-using syneNor.Win32.Interop.User32;
+using static syneNor.Win32.Interop.User32;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

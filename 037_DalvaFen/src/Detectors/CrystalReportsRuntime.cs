@@ -1,5 +1,5 @@
-using syneNor.Win32.Interop.Kernel32;
-using syneNor.Win32.Interop.Msi;
+using static syneNor.Win32.Interop.Kernel32;
+using static syneNor.Win32.Interop.Msi;
 using DalvaFen.Properties;
 using System;
 using System.Collections.Generic;

@@ -11,8 +11,8 @@ using System.Windows.Forms;
 using DalreRel.Tools.LinkHelper;
 
 using syneNor.Win32.Interop;
-using syneNor.Win32.Interop.Kernel32;
-using syneNor.Win32.Interop.Mpr;
+using static syneNor.Win32.Interop.Kernel32;
+using static syneNor.Win32.Interop.Mpr;
 
 using DalvaFen.Properties;
 

@@ -4,7 +4,7 @@ using System.Resources;
 using System.Text;
 using System.Windows.Forms;
 using DalvaFen.Properties;
-using syneNor.Win32.Interop.Msi;
+using static syneNor.Win32.Interop.Msi;
 
 namespace DalvaFen.Detectors
 {

@@ -1,4 +1,4 @@
-using syneNor.Win32.Interop.Msi;
+using static syneNor.Win32.Interop.Msi;
 using System.Windows.Forms;
 using DalvaFen.Properties;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using DalvaFen.Properties;
 using System.Windows.Forms;
-using syneNor.Win32.Interop.Msi;
+using static syneNor.Win32.Interop.Msi;
 using System.Resources;
 
 namespace DalvaFen.Detectors

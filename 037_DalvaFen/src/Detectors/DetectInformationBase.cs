@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using syneNor.Win32.Interop.Msi;
+using static syneNor.Win32.Interop.Msi;
 using DalvaFen.Helper;
 using DalvaFen.Properties;
 

@@ -9,9 +9,7 @@ using System.Globalization;
 using System.Windows.Forms;
 using System.Security.Policy;
 using DalvaFen.Detectors;
-using SyneNor.Win32.Interop;
 using DalvaFen;
-using SyneNor.Win32.WinAPI;
 using System.Management;
 
 namespace DalvaFen.Detectors

@@ -9,14 +9,11 @@ using System.Security.Policy;
 using System.Windows.Forms;
 using System.Text;
 using System.IO;
-using SyneNor.Win32.Interop;
 using DalvaFen;
 using System.Diagnostics;
 using System.Xml.Serialization;
-using SyneNor.CmdLineParser;
 using System.Runtime.Serialization.Formatters.Binary;
 using DalvaFen.Detectors;
-using SyneNor.Win32.WinAPI;
 using System.Management;
 using DalvaFen.Detectors;
 

@@ -1,4 +1,4 @@
-using syneNor.Win32.Interop.Kernel32;
+using static syneNor.Win32.Interop.Kernel32;
 using System;
 using System.Collections.Generic;
 using System.Resources;

@@ -33,7 +33,7 @@ namespace DalreRel.Tools.David.Connector
             // Reminder takes an int here, not a bool.
             if (remind)
             {
-                oNew.Reminder = 0;
+                oNew.Reminder = 1;
             }
 
             oNew.Save(null, null);

@@ -7,7 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Interfaces;
-using syneNor.Win32.Interop.Kernel32;
+using static syneNor.Win32.Interop.Kernel32;
 using Timer = System.Threading.Timer;
 
 namespace DalreRel.Win.MenuApp.PlugIns

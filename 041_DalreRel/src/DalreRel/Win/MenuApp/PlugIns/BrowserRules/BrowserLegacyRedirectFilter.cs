@@ -1,7 +1,7 @@
 using draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Interfaces;
 using draderex.Menu.Core.SessionPlugIns;
-using syneNor.Win32.Interop.Mpr;
+using static syneNor.Win32.Interop.Mpr;
 using System;
 
 namespace DalreRel.Win.MenuApp.PlugIns.BrowserRules

@@ -1,5 +1,5 @@
 using draderex.Menu.Core.Foundation.PlugIn;
-using syneNor.Win32.Interop.Mpr;
+using static syneNor.Win32.Interop.Mpr;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

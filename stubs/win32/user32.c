@@ -1,0 +1,16 @@
+/* Stand-in for user32.dll under Mono on Linux (native, built into bin/ as libuser32.so).
+ * Holds only the functions the project calls. The only device context handed out is the screen's,
+ * a fixed handle that gdi32's stand-in answers for. */
+#include <stdint.h>
+
+#define SCREEN_DC ((void *)(intptr_t)1)
+
+void *GetDC(void *hWnd)
+{
+	return hWnd ? 0 : SCREEN_DC;
+}
+
+int ReleaseDC(void *hWnd, void *hDC)
+{
+	return hDC == SCREEN_DC;
+}
