@@ -267,7 +267,7 @@ namespace Domino
             {
                 if (v is DateTime || v is NotesDateTime)
                     Type = "datetime";
-                else if (v is IConvertible && !(v is string) && !(v is DateTime))
+                else if (v is IConvertible && !(v is string))
                     Type = "number";
                 Values.Add(Type == "number" ? Convert.ToDouble(v, CultureInfo.InvariantCulture) : v ?? "");
             }
