@@ -285,7 +285,7 @@ namespace ExchangeServer
             if (mail.ReplyToList.Count > 0)
                 envelope.Append("Reply-To: " + string.Join(", ", mail.ReplyToList.Select(a => a.Address)) + "\r\n");
             File.WriteAllText(Path.Combine(s_strFolder, Path.GetFileName(strFile)), envelope + File.ReadAllText(strFile));
-            File.Delete(strFile);
+            Directory.Delete(strPickup, true);
             Console.WriteLine("sent " + mail.Subject);
             return null;
         }

@@ -1,0 +1,217 @@
+/* Stand-in for ole32.dll under Mono on Linux (native, built into bin/ as libole32.so).
+ * Holds only the functions the project calls: the running object table (register, revoke, enumerate),
+ * file monikers (their path is their display name) and bind contexts. Linux has no system-wide table,
+ * so it is kept per process: objects registered by another program are absent, as if none ran. */
+#include <stdint.h>
+#include <stdlib.h>
+#include <string.h>
+
+typedef int32_t HRESULT;
+typedef uint16_t WCHAR;
+
+#define S_OK 0
+#define S_FALSE 1
+#define E_NOTIMPL ((HRESULT)0x80004001)
+#define E_NOINTERFACE ((HRESULT)0x80004002)
+#define E_INVALIDARG ((HRESULT)0x80070057)
+#define E_OUTOFMEMORY ((HRESULT)0x8007000E)
+
+typedef struct { uint32_t d1; uint16_t d2, d3; uint8_t d4[8]; } GUID;
+typedef HRESULT (*Fn)();
+
+/* One object layout for all kinds: a moniker holds its name, an enumerator its monikers. */
+typedef struct Obj {
+	Fn *vtbl;
+	int refs;
+	const uint32_t *iids;
+	WCHAR *name;
+	void **items;
+	int count, pos;
+} Obj;
+
+static HRESULT notimpl(void) { return E_NOTIMPL; }
+
+#define CALL(p, i) (((Fn *)*(void **)(p))[i])
+#define ADDREF(p) CALL(p, 1)(p)
+#define RELEASE(p) CALL(p, 2)(p)
+
+/* All interfaces used here have IIDs of the form xxxxxxxx-0000-0000-C000-000000000046; each list
+ * of an object ends with 0, which is IUnknown's. */
+static HRESULT QueryInterface(Obj *self, const GUID *iid, void **ppv)
+{
+	static const uint8_t tail[8] = { 0xC0, 0, 0, 0, 0, 0, 0, 0x46 };
+	const uint32_t *i;
+	*ppv = 0;
+	if (iid->d2 == 0 && iid->d3 == 0 && !memcmp(iid->d4, tail, 8))
+		for (i = self->iids; ; i++) {
+			if (*i == iid->d1) {
+				*ppv = self;
+				self->refs++;
+				return S_OK;
+			}
+			if (*i == 0)
+				break;
+		}
+	return E_NOINTERFACE;
+}
+
+static int AddRef(Obj *self) { return ++self->refs; }
+
+static int Release(Obj *self)
+{
+	int i, refs = --self->refs;
+	if (refs == 0) {
+		for (i = 0; i < self->count; i++)
+			RELEASE(self->items[i]);
+		free(self->items);
+		free(self->name);
+		free(self);
+	}
+	return refs;
+}
+
+static Obj *new_obj(Fn *vtbl, const uint32_t *iids)
+{
+	Obj *o = calloc(1, sizeof(Obj));
+	if (o) {
+		o->vtbl = vtbl;
+		o->refs = 1;
+		o->iids = iids;
+	}
+	return o;
+}
+
+static size_t wlen(const WCHAR *s)
+{
+	size_t n = 0;
+	while (s && s[n])
+		n++;
+	return n;
+}
+
+/* IMoniker (file moniker): only its display name. */
+static HRESULT Moniker_GetDisplayName(Obj *self, void *pbc, void *pmkToLeft, WCHAR **ppsz)
+{
+	size_t size = (wlen(self->name) + 1) * sizeof(WCHAR);
+	if (!(*ppsz = malloc(size)))
+		return E_OUTOFMEMORY;
+	memcpy(*ppsz, self->name, size);
+	return S_OK;
+}
+
+static const uint32_t moniker_iids[] = { 0x0F, 0x109, 0x10C, 0 };
+static Fn moniker_vtbl[23];
+
+HRESULT CreateFileMoniker(const WCHAR *lpszPathName, void **ppmk)
+{
+	int i;
+	size_t size = (wlen(lpszPathName) + 1) * sizeof(WCHAR);
+	Obj *m;
+	if (!moniker_vtbl[0]) {
+		for (i = 3; i < 23; i++)
+			moniker_vtbl[i] = notimpl;
+		moniker_vtbl[20] = (Fn)Moniker_GetDisplayName;
+		moniker_vtbl[0] = (Fn)QueryInterface, moniker_vtbl[1] = (Fn)AddRef, moniker_vtbl[2] = (Fn)Release;
+	}
+	*ppmk = 0;
+	if (!(m = new_obj(moniker_vtbl, moniker_iids)) || !(m->name = malloc(size)))
+		return E_OUTOFMEMORY;
+	memcpy(m->name, lpszPathName, size);
+	*ppmk = m;
+	return S_OK;
+}
+
+/* IBindCtx: nothing is bound through it here. */
+static const uint32_t bindctx_iids[] = { 0x0E, 0 };
+static Fn bindctx_vtbl[13] = { (Fn)QueryInterface, (Fn)AddRef, (Fn)Release, notimpl, notimpl, notimpl,
+	notimpl, notimpl, notimpl, notimpl, notimpl, notimpl, notimpl };
+
+HRESULT CreateBindCtx(uint32_t reserved, void **ppbc)
+{
+	return (*ppbc = new_obj(bindctx_vtbl, bindctx_iids)) ? S_OK : E_OUTOFMEMORY;
+}
+
+/* IEnumMoniker over a snapshot of the table. */
+static HRESULT Enum_Next(Obj *self, uint32_t celt, void **rgelt, uint32_t *pceltFetched)
+{
+	uint32_t n = 0;
+	for (; n < celt && self->pos < self->count; n++) {
+		rgelt[n] = self->items[self->pos++];
+		ADDREF(rgelt[n]);
+	}
+	if (pceltFetched)
+		*pceltFetched = n;
+	return n == celt ? S_OK : S_FALSE;
+}
+
+static HRESULT Enum_Reset(Obj *self)
+{
+	self->pos = 0;
+	return S_OK;
+}
+
+static const uint32_t enum_iids[] = { 0x102, 0 };
+static Fn enum_vtbl[7] = { (Fn)QueryInterface, (Fn)AddRef, (Fn)Release, (Fn)Enum_Next, notimpl, (Fn)Enum_Reset, notimpl };
+
+/* IRunningObjectTable: one per process; the registered objects are held until revoked. */
+typedef struct { uint32_t cookie; void *obj, *mk; } Entry;
+static Entry *entries;
+static int entry_count;
+static uint32_t last_cookie;
+
+static HRESULT Rot_Register(Obj *self, uint32_t grfFlags, void *punkObject, void *pmkObjectName, uint32_t *pdwRegister)
+{
+	Entry *e = realloc(entries, (entry_count + 1) * sizeof(Entry));
+	if (!punkObject || !pmkObjectName)
+		return E_INVALIDARG;
+	if (!e)
+		return E_OUTOFMEMORY;
+	entries = e;
+	e[entry_count].cookie = *pdwRegister = ++last_cookie;
+	e[entry_count].obj = punkObject;
+	e[entry_count++].mk = pmkObjectName;
+	ADDREF(punkObject);
+	ADDREF(pmkObjectName);
+	return S_OK;
+}
+
+static HRESULT Rot_Revoke(Obj *self, uint32_t dwRegister)
+{
+	int i;
+	for (i = 0; i < entry_count; i++)
+		if (entries[i].cookie == dwRegister) {
+			RELEASE(entries[i].obj);
+			RELEASE(entries[i].mk);
+			entries[i] = entries[--entry_count];
+			return S_OK;
+		}
+	return E_INVALIDARG;
+}
+
+static HRESULT Rot_EnumRunning(Obj *self, void **ppenumMoniker)
+{
+	int i;
+	Obj *en = new_obj(enum_vtbl, enum_iids);
+	*ppenumMoniker = 0;
+	if (!en || (entry_count && !(en->items = malloc(entry_count * sizeof(void *)))))
+		return E_OUTOFMEMORY;
+	for (i = 0; i < entry_count; i++) {
+		en->items[i] = entries[i].mk;
+		ADDREF(en->items[i]);
+	}
+	en->count = entry_count;
+	*ppenumMoniker = en;
+	return S_OK;
+}
+
+static const uint32_t rot_iids[] = { 0x10, 0 };
+static Fn rot_vtbl[10] = { (Fn)QueryInterface, (Fn)AddRef, (Fn)Release, (Fn)Rot_Register, (Fn)Rot_Revoke,
+	notimpl, notimpl, notimpl, notimpl, (Fn)Rot_EnumRunning };
+static Obj rot = { rot_vtbl, 1, rot_iids };
+
+HRESULT GetRunningObjectTable(uint32_t reserved, void **pprot)
+{
+	rot.refs++;
+	*pprot = &rot;
+	return S_OK;
+}
