@@ -139,7 +139,7 @@ namespace Infragistics.Win.UltraWinDock
 
 		public bool IsInView
 		{
-			get { return !_closed && DockAreaPane != null && DockAreaPane.ActivePane == this && DockAreaPane.IsShown; }
+			get { return !_closed && DockAreaPane != null && DockAreaPane.ActivePane == this && DockAreaPane.IsShown && (_pinned || DockAreaPane.Expanded); }
 		}
 
 		public void Show()
@@ -322,6 +322,8 @@ namespace Infragistics.Win.UltraWinDock
 
 		internal DockableControlPane ActivePane { get; set; }
 
+		internal bool Expanded { get { return _expanded; } }
+
 		internal bool IsShown { get { return _panel.Visible && (_floatForm == null || _floatForm.Visible); } }
 
 		private bool IsVertical { get { return DockedLocation == DockedLocation.DockedLeft || DockedLocation == DockedLocation.DockedRight; } }
@@ -345,17 +347,15 @@ namespace Infragistics.Win.UltraWinDock
 				return;
 
 			_panel.SuspendLayout();
-			foreach (var pane in Panes.List)
-				if (pane.Control != null && pane != ActivePane && pane.Control.Parent == _content)
-					pane.Control.Visible = false;
 			var active = ActivePane;
-			if (active != null && active.Control != null)
-			{
-				if (active.Control.Parent != _content)
-					_content.Controls.Add(active.Control);
-				active.Control.Dock = DockStyle.Fill;
-				active.Control.Visible = true;
-			}
+			foreach (var pane in Panes.List)
+				if (pane.Control != null)
+				{
+					if (pane.Control.Parent != _content)
+						_content.Controls.Add(pane.Control);
+					pane.Control.Dock = DockStyle.Fill;
+					pane.Control.Visible = pane == active;
+				}
 			_title.Text = active != null ? active.Text : string.Empty;
 			_title.Image = active != null ? active.Settings.CaptionAppearance.GetImage(null) : null;
 			_close.Text = "x";
@@ -622,7 +622,7 @@ namespace Infragistics.Win.UltraWinDock
 		/// <summary>Writes the areas and panes (key, text, control name, state and sizes) as XML.</summary>
 		public void SaveAsXML(Stream stream)
 		{
-			var settings = new XmlWriterSettings { Indent = true, OmitXmlDeclaration = true, CloseOutput = false };
+			var settings = new XmlWriterSettings { Indent = true, OmitXmlDeclaration = true, CloseOutput = false, Encoding = new System.Text.UTF8Encoding(false) };
 			using (var writer = XmlWriter.Create(stream, settings))
 			{
 				writer.WriteStartElement("DockLayout");
@@ -692,16 +692,12 @@ namespace Infragistics.Win.UltraWinDock
 				PaneHidden(this, new PaneHiddenEventArgs(pane));
 		}
 
-		/// <summary>Puts the areas inside the host's other docked bars (toolbars, status bar) and outside its fill.</summary>
+		/// <summary>Puts the areas inside the host's other docked bars (toolbars, status bar): docked bars are laid out from the last to the first.</summary>
 		internal void OrderAreas()
 		{
 			foreach (var area in DockAreas.List)
 				if (area.Panel.Parent == HostControl)
-				{
-					int index = HostControl.Controls.Cast<Control>().ToList().FindLastIndex(c => c.Dock == DockStyle.Fill || c is MdiClient);
-					if (index >= 0)
-						HostControl.Controls.SetChildIndex(area.Panel, index + 1);
-				}
+					HostControl.Controls.SetChildIndex(area.Panel, 0);
 		}
 
 		private static string Text(Size size)

@@ -257,6 +257,7 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 				if (_mdiParent != null)
 				{
 					_mdiParent.MdiChildActivate -= MdiParent_MdiChildActivate;
+					_mdiParent.ControlAdded -= MdiParent_ControlAdded;
 					_mdiParent.Controls.Remove(_tabArea);
 					if (_client != null)
 					{
@@ -270,6 +271,7 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 				{
 					_client = _mdiParent.Controls.OfType<MdiClient>().FirstOrDefault();
 					_mdiParent.MdiChildActivate += MdiParent_MdiChildActivate;
+					_mdiParent.ControlAdded += MdiParent_ControlAdded;
 					_mdiParent.Controls.Add(_tabArea);
 					if (_client != null)
 					{
@@ -347,7 +349,7 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 		/// <summary>Writes the groups and, through StoreTab, each tab's PersistedInfo as XML.</summary>
 		public void SaveAsXml(Stream stream)
 		{
-			var settings = new XmlWriterSettings { Indent = true, OmitXmlDeclaration = true, CloseOutput = false };
+			var settings = new XmlWriterSettings { Indent = true, OmitXmlDeclaration = true, CloseOutput = false, Encoding = new System.Text.UTF8Encoding(false) };
 			using (var writer = XmlWriter.Create(stream, settings))
 			{
 				writer.WriteStartElement("TabbedMdiLayout");
@@ -550,9 +552,7 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 		{
 			if (_mdiParent == null || _client == null)
 				return;
-			int fill = _mdiParent.Controls.IndexOf(_client);
-			if (fill >= 0 && _mdiParent.Controls.IndexOf(_tabArea) != fill + 1)
-				_mdiParent.Controls.SetChildIndex(_tabArea, fill + 1);
+			PlaceTabArea();
 			var area = _client.ClientRectangle;
 			var groups = _maximized && _activeTab != null ? new List<MdiTabGroup> { _activeTab.TabGroup } : TabGroups.List.ToList();
 			_tabArea.Visible = groups.Count > 0;
@@ -581,6 +581,19 @@ namespace Infragistics.Win.UltraWinTabbedMdi
 			}
 			foreach (var group in TabGroups.List.Except(groups))
 				group.Control.Visible = false;
+		}
+
+		/// <summary>Keeps the tab strips the innermost docked bar, right above the client area.</summary>
+		private void PlaceTabArea()
+		{
+			if (_mdiParent != null && _tabArea.Parent == _mdiParent && _mdiParent.Controls.IndexOf(_tabArea) != 0)
+				_mdiParent.Controls.SetChildIndex(_tabArea, 0);
+		}
+
+		private void MdiParent_ControlAdded(object sender, ControlEventArgs e)
+		{
+			if (e.Control != _tabArea && _mdiParent.IsHandleCreated)
+				_mdiParent.BeginInvoke(new Action(PlaceTabArea));
 		}
 
 		private void TabMenu_Opening(MdiTabGroup group, ContextMenuStrip menu, CancelEventArgs e)

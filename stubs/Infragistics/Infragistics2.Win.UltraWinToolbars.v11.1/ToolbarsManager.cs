@@ -501,7 +501,8 @@ namespace Infragistics.Win.UltraWinToolbars
 					continue;
 				area.SuspendLayout();
 				area.Controls.Clear();
-				var areaBars = bars.Where(t => t.DockedPosition == area.DockedPosition).OrderByDescending(t => t.DockedRow).ThenByDescending(t => t.DockedColumn).ToList();
+				// Docked strips are laid out from the last control to the first, so the first row goes in last.
+				var areaBars = bars.Where(t => t.DockedPosition == area.DockedPosition).OrderBy(t => t.ToolbarsManager == this ? 0 : 1).ThenBy(t => t.DockedRow).ThenBy(t => t.DockedColumn).Reverse().ToList();
 				foreach (var toolbar in areaBars)
 				{
 					var strip = StripOf(toolbar, area.DockedPosition);
