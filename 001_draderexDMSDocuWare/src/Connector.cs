@@ -692,10 +692,9 @@ namespace draderex.DMS.DocuWare
                 if (maxCount == 0)
                 {
                     maxCount = 255;   // max
-                    // The result count is read only when the key exists but ContainsNoneEmptyValue
-                    // reports it as empty, and then only if it parses as an integer. Otherwise the
-                    // default of 255 is kept.
-                    if (searchConditions.ContainsKey("draderexResultCount") && !searchConditions.ContainsNoneEmptyValue("draderexResultCount"))
+                    // The result count is read when the key holds a value, and then only if it
+                    // parses as an integer. Otherwise the default of 255 is kept.
+                    if (searchConditions.ContainsKey("draderexResultCount") && searchConditions.ContainsNoneEmptyValue("draderexResultCount"))
                     {
                         int value = 0;
                         if (Int32.TryParse(searchConditions.GetUnescapedStringValue("draderexResultCount"), out value)) { maxCount = value; }

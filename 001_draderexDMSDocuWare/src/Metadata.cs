@@ -37,7 +37,7 @@ namespace draderex.DMS.DocuWare {
             // stored, and leading spaces are kept.
             return new List<DocumentIndexField>(
                 metadata
-                    .Where(i => (i.Key.Length < 3 || i.Key.Substring(0, 3) != "draderex"))
+                    .Where(i => (i.Key.Length < 8 || i.Key.Substring(0, 8) != "draderex"))
                     .Select(i =>
                         DocumentIndexField.Create(i.Key, i.Value.TrimEnd())
                         // Remove from the end, as pattern String.PadRight was used on storage

@@ -40,7 +40,7 @@ namespace draderex.DMS.DocuWare {
             List<DialogExpressionCondition> condition = new List<DialogExpressionCondition>();
 
             foreach (KeyValuePair<string, object> kv in this) {
-                if (kv.Key.Length < 3 || kv.Key.Substring(0, 3) != "draderex") {
+                if (kv.Key.Length < 8 || kv.Key.Substring(0, 8) != "draderex") {
                     DialogField dialogField = dialog.Fields.Where(f => f.DBFieldName == kv.Key).FirstOrDefault();
 
                     if (dialogField == null) {
@@ -120,12 +120,12 @@ namespace draderex.DMS.DocuWare {
                     // The DESC and ASC suffixes are matched case-insensitively and must be
                     // preceded by a space.
                     if ((orderByPart.Length > 5) && (orderByPart.Substring(orderByPart.Length - 5, 5).ToUpper() == " DESC")) {
-                        orderByField = orderByField.Substring(0, orderByPart.Length - 5).Trim();
+                        orderByField = orderByField.Substring(0, orderByField.Length - 5).Trim();
                         sortDirection = SortDirection.Desc;
                     }
 
                     if ((orderByPart.Length > 4) && (orderByPart.Substring(orderByPart.Length - 4, 4).ToUpper() == " ASC")) {
-                        orderByField = orderByField.Substring(0, orderByPart.Length - 4).Trim();
+                        orderByField = orderByField.Substring(0, orderByField.Length - 4).Trim();
                         sortDirection = SortDirection.Asc;
                     }
 

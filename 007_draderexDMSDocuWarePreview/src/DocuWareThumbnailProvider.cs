@@ -1,7 +1,7 @@
 using draderex.DMS.DocuWare;
 using draderex.Menu.Core;
 using draderex.Menu.Core.Foundation;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
