@@ -298,7 +298,7 @@ namespace draderex.UserProfileCleaner
                     progressForm.SetProgess(cbxFavorites.Text, progressForm.CurrentProgress + 1);
                     string favPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Favorites), "draderex");
 
-                    if (Directory.Exists(favPath))
+                    if (Path.IsPathRooted(favPath) && Directory.Exists(favPath))
                     {
                         try
                         {
@@ -419,7 +419,7 @@ namespace draderex.UserProfileCleaner
                     progressForm.SetProgess(cbxWorkspacesFavorites.Text, progressForm.CurrentProgress + 1);
                     string wsPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Favorites), "draderex.Workspaces");
 
-                    if (Directory.Exists(wsPath))
+                    if (Path.IsPathRooted(wsPath) && Directory.Exists(wsPath))
                     {
                         try
                         {
@@ -512,12 +512,12 @@ namespace draderex.UserProfileCleaner
                         {
                             // The subkey names are read again before each deletion, so each check
                             // sees the current state of the key.
-                            if (new System.Collections.Generic.List<string>(rk.GetSubKeyNames()).Contains("DefaultReports"))
+                            if (new System.Collections.Generic.List<string>(rk.GetSubKeyNames()).Contains("DefaultReports", StringComparer.OrdinalIgnoreCase))
                             {
                                 rk.DeleteSubKeyTree("DefaultReports");
                             }
 
-                            if (new System.Collections.Generic.List<string>(rk.GetSubKeyNames()).Contains("PrinterConfig"))
+                            if (new System.Collections.Generic.List<string>(rk.GetSubKeyNames()).Contains("PrinterConfig", StringComparer.OrdinalIgnoreCase))
                             {
                                 rk.DeleteSubKeyTree("PrinterConfig");
                             }
@@ -567,7 +567,7 @@ namespace draderex.UserProfileCleaner
                         Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(subKey, true);
                         if (rk != null)
                         {
-                            if (new System.Collections.Generic.List<string>(rk.GetSubKeyNames()).Contains("Windows"))
+                            if (new System.Collections.Generic.List<string>(rk.GetSubKeyNames()).Contains("Windows", StringComparer.OrdinalIgnoreCase))
                             {
                                 rk.DeleteSubKeyTree("Windows");
                             }

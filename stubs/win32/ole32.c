@@ -215,3 +215,29 @@ HRESULT GetRunningObjectTable(uint32_t reserved, void **pprot)
 	*pprot = &rot;
 	return S_OK;
 }
+
+/* CoLoadLibrary: Linux cannot load a Windows DLL, so the "module" is the file itself: a handle (a copy of
+ * its path) while the file exists, NULL as Windows answers for a missing one. CoFreeLibrary frees it. */
+#include <sys/stat.h>
+
+void *CoLoadLibrary(const WCHAR *lpszLibName, int bAutoFree)
+{
+	size_t i, n = wlen(lpszLibName);
+	struct stat st;
+	char *path = malloc(n + 1);
+	if (!path)
+		return 0;
+	for (i = 0; i < n; i++)
+		path[i] = lpszLibName[i] == '\\' ? '/' : (char)lpszLibName[i];
+	path[n] = 0;
+	if (stat(path, &st) != 0 || !S_ISREG(st.st_mode)) {
+		free(path);
+		return 0;
+	}
+	return path;
+}
+
+void CoFreeLibrary(void *hInst)
+{
+	free(hInst);
+}
