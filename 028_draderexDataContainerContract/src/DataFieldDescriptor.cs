@@ -9,7 +9,7 @@ namespace draderex.DataContainerContract
   {
     public DataFieldDescriptor(DataFieldIdentifier identifier, DataFieldType fieldType)
     {
-      // The identifier is required; the type may stay Unspecified.
+      // The identifier is required; the type may stay Unknown.
       Identifier = identifier ?? throw new ArgumentNullException(nameof(identifier));
       FieldType = fieldType;
     }

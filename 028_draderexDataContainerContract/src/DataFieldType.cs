@@ -8,25 +8,28 @@ namespace draderex.DataContainerContract
     /// <summary>
     /// Zero means no type was given.
     /// </summary>
-    Unspecified = 0,
+    Unknown = 0,
 
     String,
     Boolean,
     Enum,
-    Int,
-    Decimal,
-    Double,
-    Single,
+    Int32,
+    Numeric,
+    DoubleNumeric,
+    SingleNumeric,
+    DateTimeMillis,
     DateTime,
-    Date,
     Time,
-    Guid,
+    GuidString,
 
     /// <summary>
     /// These members are kinds of string content rather than distinct storage types.
     /// </summary>
-    Color,
+    RgbColor,
     Filename,
-    Password
+    Password,
+    StringTrimmed,
+    DescriptionVariableLength,
+    DescriptionFixedLength
   }
 }

@@ -8,8 +8,8 @@ namespace draderex.DataContainerContract
     /// <summary>
     /// Zero is the default and means the service was not opened with a verb.
     /// </summary>
-    Uninitialized = 0,
-    ShowDialog,
+    Unknown = 0,
+    Run,
     Display,
     Modify,
     Insert

@@ -1,12 +1,12 @@
 namespace draderex.DataContainerContract
 {
   /// <summary>
-  /// Succeeded is zero; MoreResultsAvailable means the rows returned are only part of the matches.
+  /// Complete is zero; InComplete means the rows returned are only part of the matches.
   /// </summary>
   public enum LookupSearchResultState
   {
-    Succeeded = 0,
-    MoreResultsAvailable,
+    Complete = 0,
+    InComplete,
     NoResultsFound,
     TimedOut,
     Failed

@@ -734,7 +734,7 @@ namespace DRADEREX.Win32
             PritaTec.PRITATEC_SendServiceValue(pHandle, cData);
         }
 
-        public bool SetExternalEventData(IntPtr pHandle, PritaTec.SetExternalEventDataCommand nCommand, string pAttribute, string pValue)
+        public bool SetExternalEventData(IntPtr pHandle, DRADEREXGui.SetExternalEventDataCommand nCommand, string pAttribute, string pValue)
         {
             _ValidateThreadIsMainThread();
             try
@@ -752,7 +752,7 @@ namespace DRADEREX.Win32
             return false;
         }
 
-        public bool SetExternalEventDataWithResult(IntPtr pHandle, PritaTec.SetExternalEventDataCommand nCommand, string pAttribute, string pValue, out string result)
+        public bool SetExternalEventDataWithResult(IntPtr pHandle, DRADEREXGui.SetExternalEventDataCommand nCommand, string pAttribute, string pValue, out string result)
         {
             _ValidateThreadIsMainThread();
             try

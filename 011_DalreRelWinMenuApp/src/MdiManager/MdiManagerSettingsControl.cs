@@ -27,7 +27,7 @@ namespace DalreRel.Win.MenuApp.MdiManager
 
 			// Sessions of version 7 or later on a data container older than v8 without the legacy
 			// UI cannot use this option, so the box stays visible but locked.
-			if (DRADEREXSessionProxy.Version >= new Version(7, 0) && DRADEREXSessionProxy.Parameters.DataContainerVersion < draderex.Menu.Core.Data.DataContainerVersionNumber.v8 && draderex.Menu.Core.Foundation.PlugIn.MdiManager.LegacyUIEnabled == false)
+			if (DRADEREXSessionProxy.Version >= new Version(7, 0) && DRADEREXSessionProxy.Parameters.DataContainerVersion < DRADEREX.Win32.DataContainerVersion.Version8 && draderex.Menu.Core.Foundation.PlugIn.MdiManager.LegacyUIEnabled == false)
 				checkBoxWindowOnLastTabClosedNavigateToHome.Enabled = false;
 
 			this.checkBoxHideToolWindowsOnStartPage.Text = Resources.Strings.Hide_tool_windows_not_needed_when_start_page_is_shown;

@@ -80,7 +80,7 @@ namespace DRADEREX.Win32.Forms.Internal
 					_currentRecordId = null;
 				}
 
-				if (_releaseDataContainerRCW)
+				if (_releaseDataContainerRCW && Marshal.IsComObject(_dataContainer))
 				{
 					// A non-zero count means another runtime callable wrapper reference to the
 					// same object survived. The break stops an attached debugger at that point.
@@ -115,7 +115,7 @@ namespace DRADEREX.Win32.Forms.Internal
 				{
 					// From version 8 the container can report its context window at any time.
 					// Before that, only the value returned by Open provides it.
-					if (DRADEREXSession.Current.DataContainerVersion >= DataContainerVersion.Version08)
+					if (DRADEREXSession.Current.DataContainerVersion >= DataContainerVersion.Version8)
 						_hwndContext = ((IAMSDataContainer2)_dataContainer).GetContextWindowHandle();
 					else if (!IsOpen)
 						throw new InvalidOperationException(
@@ -168,7 +168,7 @@ namespace DRADEREX.Win32.Forms.Internal
 				isOpen = (retVal != IntPtr.Zero);
 				// Before version 8, Open's return value doubles as the context window handle. The
 				// values 0, 1 and -1 are status codes, not handles.
-				if (DRADEREXSession.Current.DataContainerVersion < DataContainerVersion.Version08)
+				if (DRADEREXSession.Current.DataContainerVersion < DataContainerVersion.Version8)
 				{
 					// Only mark window handle as saved if OPEN was successful.
 					// When OPEN failed these values are meaningless.
@@ -260,7 +260,7 @@ namespace DRADEREX.Win32.Forms.Internal
 			{
 				// Version 7 and later take full descriptors that carry a field type. Older
 				// versions take only table alias and field name pairs.
-				if (DRADEREXSession.Current.DataContainerVersion >= DataContainerVersion.Version07)
+				if (DRADEREXSession.Current.DataContainerVersion >= DataContainerVersion.Version7)
 				{
 					gch = GCHandle.Alloc(nativeFieldDescriptors.ToArray(), GCHandleType.Pinned);
 				}
