@@ -8,6 +8,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using byps;
 using EloixClient.IndexServer;
+using SimpleSerializer = draderex.DMS.ProFx.SimpleSerializer;
 
 
 namespace draderex.DMS.EloIx {

@@ -6,6 +6,7 @@ using System.Net.Mime;
 using System.Text;
 using MFilesAPI;
 using System.IO;
+using SimpleSerializer = draderex.DMS.ProFx.SimpleSerializer;
 
 namespace draderex.DMS.MFiles
 {
@@ -22,8 +23,7 @@ namespace draderex.DMS.MFiles
     private MFilesApi()
     {
       client =
-        (MFilesClientApplication)Activator.CreateInstance(
-          Type.GetTypeFromCLSID(new Guid("40B0BC8B-C6B1-43CD-97F9-0C25DE420075")));
+        new MFilesClientApplication();
     }
   }
 
@@ -181,22 +181,19 @@ namespace draderex.DMS.MFiles
       // in the id is used.
       if (string.IsNullOrWhiteSpace(linkState) || (linkState == LinkStateFrozen))
       {
-        objVer = (ObjVer)Activator.CreateInstance(
-          Type.GetTypeFromCLSID(new Guid("AAD8DD5E-6BAA-4334-8F81-BF04959DEF92")));
+        objVer = new ObjVer();
         objVer.SetSpecificVersion(foreignId.objType, foreignId.objID, foreignId.objVersion);
       }
       else if (linkState == LinkStateCurrent)
       {
-        ObjID objID = (ObjID)Activator.CreateInstance(
-          Type.GetTypeFromCLSID(new Guid("8B3F930A-EA9A-4BDF-BC03-FB0A560192BB")));
+        ObjID objID = new ObjID();
         objID.SetIDs(foreignId.objType, foreignId.objID);
         objVer = vault.ObjectOperations.GetLatestObjVerEx(objID, false/*synchronous*/, false/*latest shall exist*/,
           false);
       }
       else if (linkState == LinkStateApproved)
       {
-        ObjID objID = (ObjID)Activator.CreateInstance(
-          Type.GetTypeFromCLSID(new Guid("8B3F930A-EA9A-4BDF-BC03-FB0A560192BB")));
+        ObjID objID = new ObjID();
         objID.SetIDs(foreignId.objType, foreignId.objID);
         // When the approval field is missing, not numeric, or has no value, "approved" falls back
         // to the latest version, the same as LinkStateCurrent.
@@ -310,8 +307,7 @@ namespace draderex.DMS.MFiles
           if (currentPropertyValues.IndexOf(docCaptionPropertyID) == -1)
           {
             PropertyValue propDocCaption =
-              (PropertyValue)Activator.CreateInstance(
-                Type.GetTypeFromCLSID(new Guid("8948F788-110F-469B-86FB-9501B9D0784E")));
+              new PropertyValue();
             propDocCaption.PropertyDef =
               docCaptionPropertyID;
             propDocCaption.Value.SetValue(MFDataType.MFDatatypeText,
@@ -325,8 +321,8 @@ namespace draderex.DMS.MFiles
           vault.ObjectPropertyOperations.SetAllProperties(
             objectVersion.ObjVer, false/*no MFA on properties*/, currentPropertyValues);
 
-          // check-in
-          vault.ObjectOperations.CheckIn(objectVersion.ObjVer);
+          // check-in; the checked-in version is the one whose metadata is returned
+          objVer = vault.ObjectOperations.CheckIn(objectVersion.ObjVer).ObjVer;
 
         }
         catch
@@ -350,8 +346,7 @@ namespace draderex.DMS.MFiles
       InitSession();
 
       MFilesAPI.SearchConditions apiSearchConditions =
-        (MFilesAPI.SearchConditions)Activator.CreateInstance(
-          Type.GetTypeFromCLSID(new Guid("8140AEAE-9261-4662-96D2-66C6946E6362")));
+        new MFilesAPI.SearchConditions();
       PropertyComparer comparer = null;
       // ToMFilesAPISearchConditions returning false, or null conditions, yields an empty result
       // without running a search.
@@ -392,11 +387,21 @@ namespace draderex.DMS.MFiles
       string filesPath = "";
       Metadata metadata = GetDocumentMetadata(foreignId, linkState);
       // Only the first file of the document is resolved.
-      if (int.TryParse(metadata["mfiles.files[1].id"], out int fileId) &&
+      if (metadata.TryGetValue("mfiles.files[1].id", out string fileIdText) && int.TryParse(fileIdText, out int fileId) &&
         int.TryParse(metadata["mfiles.files[1].version"], out int fileVersion))
+      {
         filesPath = ((IVaultObjectFileOperations)vault.ObjectFileOperations).GetPathInDefaultView(
           objVer.ObjID, objVer.Version, fileId, fileVersion,
           MFLatestSpecificBehavior.MFLatestSpecificBehaviorAutomatic, false);
+        // The file is copied from the view into path (the temp folder when empty); a unique name
+        // gets the file GUID: "report.pdf" becomes "report_<guid>.pdf".
+        string fileName = metadata["mfiles.files[1].name"];
+        if (uniqueName)
+          fileName = Path.GetFileNameWithoutExtension(fileName) + "_" + metadata["mfiles.files[1].guid"] + Path.GetExtension(fileName);
+        string targetPath = Path.Combine(string.IsNullOrEmpty(path) ? Path.GetTempPath() : path, fileName);
+        File.Copy(filesPath, targetPath, true);
+        filesPath = targetPath;
+      }
       return filesPath;
     }
 
@@ -424,8 +429,7 @@ namespace draderex.DMS.MFiles
     protected void DmsClientServicesInstalledTest()
     {
       MFilesClientApplication dmsBatchClient =
-          (MFilesClientApplication)Activator.CreateInstance(
-            Type.GetTypeFromCLSID(new Guid("40B0BC8B-C6B1-43CD-97F9-0C25DE420075")));
+          new MFilesClientApplication();
     }
 
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Usage", "CA2202:Do not dispose objects multiple times")]
@@ -438,8 +442,7 @@ namespace draderex.DMS.MFiles
       // The caption property gets the file name without its extension. For "C:\a\report.pdf" the
       // caption is "report".
       PropertyValue propDocCaption =
-        (PropertyValue)Activator.CreateInstance(
-          Type.GetTypeFromCLSID(new Guid("8948F788-110F-469B-86FB-9501B9D0784E")));
+        new PropertyValue();
       propDocCaption.PropertyDef = docCaptionPropertyID;
       propDocCaption.Value.SetValue(MFDataType.MFDatatypeText,
         Path.GetFileNameWithoutExtension(fileName));
@@ -447,11 +450,9 @@ namespace draderex.DMS.MFiles
 
       int docTypeIdInt = 0;
       SourceObjectFiles sourceObjectFiles =
-        (SourceObjectFiles)Activator.CreateInstance(
-          Type.GetTypeFromCLSID(new Guid("DACAA319-FE3E-4310-B9AE-A1C878379D14")));
+        new SourceObjectFiles();
       SourceObjectFile sourceObjectFile =
-        (SourceObjectFile)Activator.CreateInstance(
-          Type.GetTypeFromCLSID(new Guid("9E9F181E-D67F-4D2B-B296-8F4EE2780732")));
+        new SourceObjectFile();
       sourceObjectFile.SourceFilePath = fileName;
       sourceObjectFile.Title = Path.GetFileNameWithoutExtension(fileName);
       // The leading dot is dropped: ".pdf" becomes "pdf". A file without an extension gets "".
@@ -459,8 +460,7 @@ namespace draderex.DMS.MFiles
       sourceObjectFiles.Add(-1, sourceObjectFile);
       bool singleFileDocument = sourceObjectFiles.Count == 1;
       ObjectCreationInfo objCreationInfo =
-        (ObjectCreationInfo)Activator.CreateInstance(
-          Type.GetTypeFromCLSID(new Guid("BA8496AF-42C5-4CCE-9647-CEF0B43DB9D1")));
+        new ObjectCreationInfo();
       // The object type is always 0, and the docTypeId argument is not used here.
       objCreationInfo.SetObjectType(docTypeIdInt, false);
       objCreationInfo.SetSourceFiles(sourceObjectFiles);
@@ -495,8 +495,7 @@ namespace draderex.DMS.MFiles
       this.sortOrder = sortOrder;
 
       this.defaultValue =
-        (TypedValue)Activator.CreateInstance(
-          Type.GetTypeFromCLSID(new Guid("37EAA9D2-B12B-48FA-9ED5-0A75BA1E4436")));
+        new TypedValue();
     }
 
     /// <summary>
