@@ -26,7 +26,11 @@ namespace DalreRel.Tools.LinkHelper
         private const string _parameter_ClickOnceHostTimeOut_EnvironmentVariable = "draderex.ClickOnceHost.TimeOut";
         #endregion applicationManifestParsing
 
-        InPlaceHostingManager _inPlaceHostingManager;
+        // The System.Deployment types stay out of the fields, so that the class also loads where
+        // System.Deployment does not hold them (Mono); they are resolved where they are used.
+        object _inPlaceHostingManagerObject;
+        InPlaceHostingManager _inPlaceHostingManager { get { return (InPlaceHostingManager)_inPlaceHostingManagerObject; } set { _inPlaceHostingManagerObject = value; } }
+        Delegate _getManifestCompleted, _downloadProgressChanged, _downloadApplicationCompleted;
         System.ApplicationIdentity _applicationIdentity;
         bool _downloadCanceled;
         int _installTimeOutInSeconds;
@@ -169,15 +173,15 @@ namespace DalreRel.Tools.LinkHelper
             return appManifestPath;
         }
 
-        public event EventHandler<GetManifestCompletedEventArgs> GetManifestCompleted;
-        public event EventHandler<DownloadProgressChangedEventArgs> DownloadProgressChanged;
-        public event EventHandler<DownloadApplicationCompletedEventArgs> DownloadApplicationCompleted;
+        public event EventHandler<GetManifestCompletedEventArgs> GetManifestCompleted { add { _getManifestCompleted = Delegate.Combine(_getManifestCompleted, value); } remove { _getManifestCompleted = Delegate.Remove(_getManifestCompleted, value); } }
+        public event EventHandler<DownloadProgressChangedEventArgs> DownloadProgressChanged { add { _downloadProgressChanged = Delegate.Combine(_downloadProgressChanged, value); } remove { _downloadProgressChanged = Delegate.Remove(_downloadProgressChanged, value); } }
+        public event EventHandler<DownloadApplicationCompletedEventArgs> DownloadApplicationCompleted { add { _downloadApplicationCompleted = Delegate.Combine(_downloadApplicationCompleted, value); } remove { _downloadApplicationCompleted = Delegate.Remove(_downloadApplicationCompleted, value); } }
 
         void _RaiseGetManifestCompleted(object sender, GetManifestCompletedEventArgs e)
         {
             // Copying the handler first means an unsubscribe between the check and the call cannot
             // leave a null delegate.
-            var eventToRaise = this.GetManifestCompleted;
+            var eventToRaise = (EventHandler<GetManifestCompletedEventArgs>)_getManifestCompleted;
             if (eventToRaise != null)
             {
                 eventToRaise(sender, e);
@@ -185,7 +189,7 @@ namespace DalreRel.Tools.LinkHelper
         }
         void _RaiseDownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            var eventToRaise = this.DownloadProgressChanged;
+            var eventToRaise = (EventHandler<DownloadProgressChangedEventArgs>)_downloadProgressChanged;
             if (eventToRaise != null)
             {
                 eventToRaise(sender, e);
@@ -193,7 +197,7 @@ namespace DalreRel.Tools.LinkHelper
         }
         void _RaiseDownloadApplicationCompleted(object sender, DownloadApplicationCompletedEventArgs e)
         {
-            var eventToRaise = this.DownloadApplicationCompleted;
+            var eventToRaise = (EventHandler<DownloadApplicationCompletedEventArgs>)_downloadApplicationCompleted;
             if (eventToRaise != null)
             {
                 eventToRaise(sender, e);

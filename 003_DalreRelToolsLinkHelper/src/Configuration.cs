@@ -1,7 +1,6 @@
 namespace DalreRel.Tools.LinkHelper
 {
     using DalreRel.Tools.LinkHelper.Properties;
-    using DalreRel.Tools.LinkHelper.Statistic;
     using Microsoft.Win32;
     using Microsoft.WindowsAPICodePack.Shell;
     using Microsoft.WindowsAPICodePack.Taskbar;
@@ -283,7 +282,7 @@ namespace DalreRel.Tools.LinkHelper
                 // Returns true on the first backend with more than 50 detection errors, no
                 // detection for more than 30 days, or a detection that took more than 10 seconds;
                 // backends marked to ignore errors, and uninitialized ones, are skipped.
-                if (!backend.IgnoreErrors && (backend.State != BackendState.Inital))
+                if (!backend.IgnoreErrors && (backend.State != BackendState.NotInitialized))
                 {
                     if ((backend.DetectionErrors > 50)
                         || ((DateTime.Now - backend.LastDetected) > new TimeSpan(30, 0, 0, 0))
@@ -551,7 +550,7 @@ namespace DalreRel.Tools.LinkHelper
                 // Existing backends write their current alias; backends not yet initialized write
                 // the stored alias they were loaded with.
                 if (((backend.State == BackendState.Existing) && !string.IsNullOrEmpty(backend.Alias))
-                    || ((backend.State == BackendState.Inital) && !string.IsNullOrEmpty(backend.StoredAlias)))
+                    || ((backend.State == BackendState.NotInitialized) && !string.IsNullOrEmpty(backend.StoredAlias)))
                 {
                     XmlAttribute xmlAlias = xmlBackend.OwnerDocument.CreateAttribute("alias");
                     xmlAlias.Value = (backend.State == BackendState.Existing) ? backend.Alias : backend.StoredAlias;
@@ -646,7 +645,7 @@ namespace DalreRel.Tools.LinkHelper
                         {
                             // Initializing here can trigger detection for each listed backend
                             // while the jump list is being built.
-                            if (backend.State == BackendState.Inital)
+                            if (backend.State == BackendState.NotInitialized)
                                 backend.Initialize();
                             if ((backend.State == BackendState.Existing) && (backend.Clients != null) && (backend.Clients.Length > 0))
                             {

@@ -170,7 +170,7 @@ namespace DalreRel.Tools.LinkHelper
 			string str = string.Empty;
 
 			// The format value is used as bit flags: 1 protocol, 2 backend alias, 4 client (only
-			// with 2), 8 service, 16 parameters.
+			// with 2), 8 service, 16 parameters, 32 encoded values, 64 sorted parameters.
 			if (((int)urlFormat & 1) > 0)
 			{
 				// protocol
@@ -200,7 +200,7 @@ namespace DalreRel.Tools.LinkHelper
 				bool first = true;
 				if (Parameters.Count > 0)
 				{
-					foreach (string key in Parameters.Keys)
+					foreach (string key in ((int)urlFormat & 64) > 0 ? Parameters.Keys.OrderBy(k => k, StringComparer.OrdinalIgnoreCase) : Parameters.Keys.AsEnumerable())
 					{
 						if (first)
 						{
@@ -216,7 +216,7 @@ namespace DalreRel.Tools.LinkHelper
 						// bare key.
 						if (!string.IsNullOrEmpty(value))
 						{
-							str += "=" + value;
+							str += "=" + (((int)urlFormat & 32) > 0 ? Uri.EscapeDataString(Uri.UnescapeDataString(value)) : value);
 						}
 					}
 				}

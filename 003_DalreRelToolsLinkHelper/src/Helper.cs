@@ -2,6 +2,7 @@ namespace DalreRel.Tools.LinkHelper
 {
     using System.Runtime.InteropServices;
     using System.Runtime.InteropServices.ComTypes;
+    using UnsaveNativeMethods = syneNor.Win32.Interop.Shell32.UnsafeNativeMethods;
 
     internal class Helper
     {

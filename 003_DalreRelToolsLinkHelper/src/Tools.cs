@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 
-using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace DalreRel.Tools.LinkHelper
 {

@@ -23,7 +23,22 @@ namespace DalreRel.Tools.LinkHelper
         /// <summary>
         /// 0x19 is Protocol, Service and Parameters (0x01 + 0x08 + 0x10), with no aliases.
         /// </summary>
-        ServiceQualified = 0x19
+        ServiceQualified = 0x19,
+        /// <summary>
+        /// Parameter values are written URL-encoded.
+        /// </summary>
+        Encoded        = 0x20,
+        /// <summary>
+        /// Parameters are written in the order of their keys.
+        /// </summary>
+        SortedParameters = 0x40,
+        Backend        = BackendAlias,
+        Client         = ClientAlias,
+        Id             = Service,
+        PlainUrl       = FullQualified,
+        EncodedServiceAndParametersExcludeSystemAlias = Encoded | ServiceQualified,
+        EncodedServiceAndSortedParametersIncludeSystemAlias = Encoded | SortedParameters | FullQualified,
+        EncodedBackendClientServiceAndParameters = Encoded | BackendAlias | ClientAlias | Service | Parameters
     }
 
     public enum BackendState

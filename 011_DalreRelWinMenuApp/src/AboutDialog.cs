@@ -5,7 +5,7 @@ using System.Windows;
 using System.IO;
 using System.Reflection;
 using DalreRel.Win.MenuApp.Resources;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using DRADEREX.Win32;
 using draderex.Menu.Core.Interfaces;
 

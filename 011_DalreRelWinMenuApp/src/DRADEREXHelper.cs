@@ -5,7 +5,7 @@ using System.Drawing;
 using DalreRel.Win.MenuApp.Properties;
 using DalreRel.Tools.Network;
 using System.Windows.Forms;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using DRADEREX.Win32;
 
 namespace DalreRel.Win.MenuApp

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 
 namespace DalreRel.Win.MenuApp
 {

@@ -1,6 +1,6 @@
 using System;
 using draderex.Menu.Core.Interfaces;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 
 namespace draderex.StaffPlanning
 {

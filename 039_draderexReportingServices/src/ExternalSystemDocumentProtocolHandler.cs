@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Interfaces;
 using draderex.ReportingServices.Properties;
 using DRADEREXSessionProxy = draderex.Menu.Core.Foundation.PlugIn.DRADEREXSessionProxy;

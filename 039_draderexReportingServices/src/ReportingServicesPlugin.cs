@@ -4,7 +4,7 @@ using System.Linq;
 using draderex.Menu.Core.Foundation;
 using draderex.Menu.Core.Interfaces;
 using System.Windows.Forms;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Foundation.PlugIn.Emergency;
 using System.Drawing;
 using System.Security;

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
 using draderex.Menu.Core.Foundation;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 
 namespace draderex.ReportingServices
 {

@@ -6,7 +6,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using draderex.Menu.Core.Foundation;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Interfaces;
 
 namespace DalreRel.Win.MenuApp.Plugins

@@ -88,6 +88,12 @@ namespace draderex.Menu.Core.Foundation
             Size16 = 16,
             Size24 = 24,
             Size32 = 32,
+            Pixels16 = Size16,
+            Pixels24 = Size24,
+            Pixels32 = Size32,
+            _16 = Size16,
+            _24 = Size24,
+            _32 = Size32,
         }
     }
 }

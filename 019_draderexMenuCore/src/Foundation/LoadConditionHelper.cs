@@ -250,7 +250,7 @@ namespace draderex.Menu.Core.Foundation
                 {
                     // #ApplicationName
 
-                    value = !string.IsNullOrWhiteSpace(PlugIn.DRADEREXSessionProxy.GetConfigParam(configSetName, configParam));
+                    value = !string.IsNullOrWhiteSpace(PlugIn.DRADEREXSessionProxy.GetConfigParam(configSetName, configParam, null));
                 }
 
                 if (notValue)

@@ -18,6 +18,24 @@ namespace draderex.Menu.Core.Foundation
 		/// SubTree marks a grouping node that tree windows never navigate to.
 		/// </summary>
 		SubTree = 4,
-		ShellEx = 5
+		ShellEx = 5,
+		DocumentProtocol = 6,
+		DRADEREXLinkURL = 7,
+		OpenDocument = 8,
+		None = Empty,
+		Undefined = Empty,
+		Invalid = Empty,
+		Menu = InternalUrl,
+		Internal = InternalUrl,
+		External = InternalUrl,
+		Link = InternalUrl,
+		Url = InternalUrl,
+		OpenWindowLink = InternalUrl,
+		Local = ExternalFile,
+		File = InternalFile,
+		Folder = SubTree,
+		LocalFolder = SubTree,
+		ExecutableCommand = ShellEx,
+		Application = DocumentProtocol
 	}
 }

@@ -13,7 +13,7 @@ namespace draderex.Menu.Core.Foundation
   /// <summary>
   /// Wraps a toolbar tool.
   /// </summary>
-  public class Tool : ITool
+  public class Tool : IToolInstance
   {
     /// <summary>
     /// Checks if the tool is an instance (a tool that was merged in the menu or a toolbar) or an internal tool (directly instantiated and not yet merged in the menu or a toolbar)

@@ -151,8 +151,8 @@ namespace draderex.Menu.Core.Foundation
     /// </summary>
     public ToolStateDisplayStyle StateDisplayStyle
     {
-      set { ((StateButtonTool)this.ToolBase).MenuDisplayStyle = value; }
-      get { return ((StateButtonTool)this.ToolBase).MenuDisplayStyle; }
+      set { ((StateButtonTool)this.ToolBase).MenuDisplayStyle = (StateButtonMenuDisplayStyle)value; }
+      get { return (ToolStateDisplayStyle)((StateButtonTool)this.ToolBase).MenuDisplayStyle; }
     }
     #endregion
 

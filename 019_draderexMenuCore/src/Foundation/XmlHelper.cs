@@ -26,7 +26,7 @@ namespace draderex.Menu.Core.Foundation
       return xmlAttribute;
     }
 
-    public static XmlElement AddElement(XmlElement xmlParent, string name)
+    public static XmlElement AddElement(this XmlElement xmlParent, string name)
     {
       XmlElement xmlElement = xmlParent.OwnerDocument.CreateElement(name);
       xmlParent.AppendChild(xmlElement);
@@ -37,7 +37,7 @@ namespace draderex.Menu.Core.Foundation
     /// The attribute readers fall back to the default only when the attribute is missing or fails
     /// to parse; an empty string is returned as is by GetStringValue.
     /// </summary>
-    public static string GetStringValue(XmlAttribute xmlAttribute, string @default)
+    public static string GetStringValue(this XmlAttribute xmlAttribute, string @default)
     {
       if (xmlAttribute != null && xmlAttribute.Value != null)
         return xmlAttribute.Value;
@@ -55,7 +55,7 @@ namespace draderex.Menu.Core.Foundation
       return @default;
     }
 
-    public static bool? GetBoolValue(XmlAttribute xmlAttribute, bool? @default)
+    public static bool? GetBoolValue(this XmlAttribute xmlAttribute, bool? @default)
     {
       bool value = false;
 
@@ -65,7 +65,7 @@ namespace draderex.Menu.Core.Foundation
       return @default;
     }
 
-    public static Version GetVersionValue(XmlAttribute xmlAttribute, Version @default)
+    public static Version GetVersionValue(this XmlAttribute xmlAttribute, Version @default)
     {
       Version value = null;
 

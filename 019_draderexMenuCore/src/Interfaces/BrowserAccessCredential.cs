@@ -12,6 +12,12 @@ namespace draderex.Menu.Core.Interfaces
 		/// </summary>
 		Unknown = 0,
 		Allowed = 1,
-		Denied = 2
+		Denied = 2,
+		None = Unknown,
+		Inherited = Unknown,
+		Defer = Unknown,
+		Allow = Allowed,
+		FullAccess = Allowed,
+		Deny = Denied
 	}
 }

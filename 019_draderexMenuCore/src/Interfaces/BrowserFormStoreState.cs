@@ -12,6 +12,14 @@ namespace draderex.Menu.Core.Interfaces
 		/// </summary>
 		Unknown = 0,
 		True = 1,
-		False = 2
+		False = 2,
+		DontCare = Unknown,
+		Default = Unknown,
+		Allow = True,
+		Custom = True,
+		Disallow = False,
+		Never = False,
+		NotSaved = False,
+		NotSavedAddWarning = False
 	}
 }

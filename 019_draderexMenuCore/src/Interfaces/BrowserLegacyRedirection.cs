@@ -12,6 +12,15 @@ namespace draderex.Menu.Core.Interfaces
 		/// </summary>
 		Unknown = 0,
 		LegacyBrowser = 1,
-		NewBrowser = 2
+		NewBrowser = 2,
+		Undefined = Unknown,
+		NotApplicable = Unknown,
+		None = Unknown,
+		Yes = LegacyBrowser,
+		RedirectToLegacyBrowser = LegacyBrowser,
+		Allowed = LegacyBrowser,
+		No = NewBrowser,
+		DoNotRedirect = NewBrowser,
+		Ok = NewBrowser
 	}
 }

@@ -24,6 +24,26 @@ namespace draderex.Menu.Core.Interfaces
 		HideNewBrowser = 1024,
 		AlwaysFloating = 2048,
 		NoUserResize = 4096,
-		HideMenu = 8192
+		HideMenu = 8192,
+		DoForceNavigation = 16384,
+		OpenInactive = 32768,
+		ShowErrorIfUrlInvalid = 65536,
+		navProtocolDraderex = 131072,
+		ForceForeground = 262144,
+		DoNotAppearInMenuHistory = 524288,
+		NavigateFlagsMask = OpenModeMask,
+		None = Undefined,
+		NewWindow = OpenNewWindow,
+		NewTab = OpenNewWindow,
+		NewForegroundTab = OpenNewWindow,
+		OpenNewDocument = OpenNewWindow,
+		UseNewBrowser = OpenNewWindow,
+		NoNewWindow = UseCurrentWindow,
+		CurrentWindow = UseCurrentWindow,
+		UseCurrentBrowser = UseCurrentWindow,
+		MainWindow = UseCurrentWindow,
+		Replace = UseCurrentWindow,
+		Reload = UseCurrentWindow,
+		LoadLocationInCurrentView = UseCurrentWindow
 	}
 }

@@ -12,6 +12,10 @@ namespace draderex.Menu.Core.Interfaces
 		/// </summary>
 		Unknown = 0,
 		CanRefresh = 1,
-		MustNavigate = 2
+		MustNavigate = 2,
+		None = Unknown,
+		Default = Unknown,
+		Document = MustNavigate,
+		Custom = MustNavigate
 	}
 }

@@ -12,6 +12,8 @@ namespace draderex.Menu.Core.Interfaces
 		/// </summary>
 		Unknown = 0,
 		Save = 1,
-		DontSave = 2
+		DontSave = 2,
+		Default = Unknown,
+		Custom = Save
 	}
 }

@@ -12,6 +12,14 @@ namespace draderex.Menu.Core.Interfaces
 		/// </summary>
 		Undefined = 0,
 		OpenNewWindow = 1,
-		UseCurrentWindow = 2
+		UseCurrentWindow = 2,
+		None = Undefined,
+		Default = Undefined,
+		OpenInNewWindow = OpenNewWindow,
+		ShowPreview = OpenNewWindow,
+		OpenWindow = OpenNewWindow,
+		OpenInCurrentWindow = UseCurrentWindow,
+		OpenDoc = UseCurrentWindow,
+		OpenDocument = UseCurrentWindow
 	}
 }

@@ -19,6 +19,14 @@ namespace draderex.Menu.Core.Interfaces
 		Horizontal = 2,
 		Vertical = 4,
 		DockedHorizontal = 3,
-		DockedVertical = 5
+		DockedVertical = 5,
+		Automatic = Floating,
+		ShowTabbed = Docked,
+		OpenFormsInCurrentTabGroup = Docked,
+		DockedAtRight = Horizontal,
+		DockedNewTabGroupHorizontal = DockedHorizontal,
+		OpenFormsInNewTabGroup = DockedHorizontal,
+		DockedNewTabGroupVertical = DockedVertical,
+		OpenFormsDocked = DockedVertical
 	}
 }

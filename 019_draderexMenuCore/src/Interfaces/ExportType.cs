@@ -10,6 +10,7 @@ namespace draderex.Menu.Core.Interfaces
 		/// <summary>
 		/// Excel is the only export method and also the default value.
 		/// </summary>
-		Excel = 0
+		Excel = 0,
+		Xls = Excel
 	}
 }

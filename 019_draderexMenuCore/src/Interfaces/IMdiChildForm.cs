@@ -362,6 +362,7 @@ namespace draderex.Menu.Core.Interfaces
         Top = 1,
         Left = 2,
         Right = 3,
-        Bottom = 4
+        Bottom = 4,
+        None = Auto
     }
 }

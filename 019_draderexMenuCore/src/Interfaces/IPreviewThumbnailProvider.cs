@@ -61,6 +61,14 @@ namespace draderex.Menu.Core.Interfaces
         /// Approved
         /// </summary>
         Approved,
+        Final = Frozen,
+        Archivdokument = Frozen,
+        Unknown = Frozen,
+        Referenzdokument = Current,
+        CachedCopy = Current,
+        Freigabedokument = Approved,
+        Archived = Approved,
+        Available = Approved,
     }
 
     /// <summary>
@@ -92,6 +100,16 @@ namespace draderex.Menu.Core.Interfaces
         /// Hyperlink
         /// </summary>
         Hyperlink = 1 << 4,
+        Document = 1 << 5,
+        FileUrl = 1 << 6,
+        Mail = 1 << 7,
+        Chart = 1 << 8,
+        FileSystem = File,
+        LocalFile = File,
+        LocalFolder = Directory,
+        Website = WebSite,
+        WebLink = WebSite,
+        Html = WebSite,
     }
 
     /// <summary>
@@ -107,5 +125,8 @@ namespace draderex.Menu.Core.Interfaces
         /// DocumentPreview
         /// </summary>
         DocumentPreview = 1,
+        Documents = DocumentPreview,
+        DocumentList = DocumentPreview,
+        ImageFileName = DocumentPreview,
     }
 }

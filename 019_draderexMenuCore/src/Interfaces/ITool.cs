@@ -1,4 +1,6 @@
+using System;
 using System.Windows.Forms;
+using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
 
 namespace draderex.Menu.Core.Interfaces
@@ -6,8 +8,28 @@ namespace draderex.Menu.Core.Interfaces
 	/// <summary>
 	/// Interface implemented by all tools.
 	/// </summary>
-	public interface ITool : IToolInstance
+	public interface ITool : IDisposable
 	{
+		/// <summary>
+		/// Checks if the tool is an instance (a tool that was merged in the menu or a toolbar) or an internal tool (directly instantiated and not yet merged in the menu or a toolbar)
+		/// </summary>
+		bool IsInstance { get; }
+
+    /// <summary>
+    /// Checks if the tool is a menu instance.
+    /// </summary>
+    bool IsMenuTool { get; }
+
+    /// <summary>
+    /// Checks if the tool is a toolbar instance.
+    /// </summary>
+    bool IsToolbarTool { get; }
+
+    /// <summary>
+    /// Checks if the tool is owned directly by the toolbars manager.
+    /// </summary>
+    bool IsShortcutTool { get; }
+
     /// <summary>
     /// Gets or sets a 'key' used to identify the toolbar.
     /// </summary>
@@ -17,6 +39,10 @@ namespace draderex.Menu.Core.Interfaces
     /// Gets or sets the caption displayed for the tool.
     /// </summary>
     string Caption { get; set; }
+
+    object Tag { get; set; }
+
+    bool Permanent { get; set; }
 
     /// <summary>
     /// Gets or sets the order in which items exist in the merged menu or toolbar.

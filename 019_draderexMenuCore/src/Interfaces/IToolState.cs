@@ -15,6 +15,10 @@ namespace draderex.Menu.Core.Interfaces
     public enum ToolStateDisplayStyle
     {
         DisplayToolImage = 0,
-        DisplayCheckmark = 1
+        DisplayCheckmark = 1,
+        ImageAndText = DisplayToolImage,
+        CheckBox = DisplayCheckmark,
+        ShowCheck = DisplayCheckmark,
+        TextOnly = DisplayCheckmark
     }
 }

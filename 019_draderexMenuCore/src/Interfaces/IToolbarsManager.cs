@@ -103,7 +103,10 @@ namespace draderex.Menu.Core.Interfaces
         Random = 1,
         Unfold = 2,
         Slide = 3,
-        Fade = 4
+        Fade = 4,
+        System = 5,
+        IE6 = 6,
+        Default = 7
     }
 
     /// <summary>
@@ -118,7 +121,19 @@ namespace draderex.Menu.Core.Interfaces
         OfficeXP,
         Office2007,
         WindowsVista,
-        ScenicRibbon
+        ScenicRibbon,
+        OutlookInside,
+        Outlook2003,
+        Outlook2000,
+        Flat,
+        Office12,
+        Office2007Blue,
+        Office2010Blue,
+        Persistent24,
+        Persistent32,
+        Recycle24,
+        Recycle32,
+        Recycle32Out24
     }
 
     public enum ToolbarEventId
@@ -127,6 +142,7 @@ namespace draderex.Menu.Core.Interfaces
         /// The value 17 is kept as it is; a different number would name a different event.
         /// </summary>
         ToolClick = 17,
+        ToolValueChanged = 32,
     }
 
     public enum RuntimeCustomizationOption

@@ -9,6 +9,10 @@ namespace draderex.Menu.Core.Interfaces
         /// Simple is 0, so an unset PrettyPrintMode reads as Simple.
         /// </summary>
         Simple = 0,
-        Extended = 1
+        Extended = 1,
+        OnlyCaption = 2,
+        ForLinks = 3,
+        None = Simple,
+        Info = Simple
     }
 }

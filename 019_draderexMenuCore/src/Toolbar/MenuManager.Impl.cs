@@ -14,7 +14,7 @@ using Infragistics.Win.UltraWinTree;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Foundation;
 using draderex.Menu.Core.Interfaces;
 
@@ -728,16 +728,16 @@ namespace draderex.Menu.Core.Toolbar
         [DefaultValue(draderex.Menu.Core.Interfaces.ToolbarStyle.OfficeXP)]
         public draderex.Menu.Core.Interfaces.ToolbarStyle ToolbarStyle
         {
-            get { return _tbManager.Style; }
-            set { _tbManager.Style = value; }
+            get { return (draderex.Menu.Core.Interfaces.ToolbarStyle)_tbManager.Style; }
+            set { _tbManager.Style = (Infragistics.Win.UltraWinToolbars.ToolbarStyle)value; }
         }
 
         [Browsable(true)]
         [DefaultValue(draderex.Menu.Core.Interfaces.MenuAnimationStyle.None)]
         public draderex.Menu.Core.Interfaces.MenuAnimationStyle MenuAnimationStyle
         {
-            get { return _tbManager.MenuAnimationStyle; }
-            set { _tbManager.MenuAnimationStyle = value; }
+            get { return (draderex.Menu.Core.Interfaces.MenuAnimationStyle)_tbManager.MenuAnimationStyle; }
+            set { _tbManager.MenuAnimationStyle = (Infragistics.Win.UltraWinToolbars.MenuAnimationStyle)value; }
         }
 
         [Browsable(false)]

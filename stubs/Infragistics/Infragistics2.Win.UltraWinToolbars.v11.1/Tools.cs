@@ -166,7 +166,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		public ButtonTool(string key) : base(key) { }
 	}
 
-	public class StateButtonTool : ToolBase
+	public class StateButtonTool : ButtonTool
 	{
 		public StateButtonTool(string key) : base(key) { }
 

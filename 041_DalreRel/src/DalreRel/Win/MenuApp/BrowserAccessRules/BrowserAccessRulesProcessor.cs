@@ -2,7 +2,7 @@ using System;
 
 using DalreRel.Win.MenuApp.PlugIns.BrowserRules;
 
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Interfaces;
 
 namespace DalreRel.Win.MenuApp.BrowserAccessRules

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 
 using draderex.Menu.Core.Interfaces;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 
 namespace DalreRel.Win.MenuApp.DocumentProcessing
 {

@@ -4,7 +4,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 
 using DalreRel.Tools.Outlook.Connector;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Interfaces;
 using draderex.Win32.Interop;
 

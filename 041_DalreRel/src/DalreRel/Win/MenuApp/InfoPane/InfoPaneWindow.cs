@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using draderex.Menu.Core.Interfaces;
 using draderex.Menu.Core.Foundation;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using static System.Linq.Enumerable;
 using Properties = DalreRel.Win.MenuApp.PlugIns.Properties;
 

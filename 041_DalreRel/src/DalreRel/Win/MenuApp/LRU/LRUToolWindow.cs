@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Interfaces;
 using DalreRel.Win.MenuApp.PlugIns.Properties;
 using Infragistics.Win.UltraWinTree;

@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Interfaces;
 
 namespace DalreRel.Win.MenuApp.MailTo

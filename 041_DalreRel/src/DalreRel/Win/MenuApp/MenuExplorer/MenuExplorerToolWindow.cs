@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
 using draderex.Menu.Core.Interfaces;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using Infragistics.Shared;
 using Infragistics.Win.UltraWinTree;
 using draderex.Menu.Core.Foundation;

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using DalreRel.Win.MenuApp.PlugIns.Properties;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 
 namespace DalreRel.Win.MenuApp.PlugIns {
     public partial class RemoteShutdownForm : Form {

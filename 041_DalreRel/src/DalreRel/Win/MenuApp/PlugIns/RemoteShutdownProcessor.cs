@@ -5,7 +5,7 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Interfaces;
 using static syneNor.Win32.Interop.Kernel32;
 using Timer = System.Threading.Timer;

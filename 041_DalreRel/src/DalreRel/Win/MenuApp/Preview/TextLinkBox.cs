@@ -8,7 +8,7 @@ using System.Xml;
 using System.Linq;
 using System.Collections.Generic;
 
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 
 namespace DalreRel.Win.MenuApp.Preview
 {

@@ -12,7 +12,7 @@ using Infragistics.Win.AppStyling;
 
 using draderex.Menu.Core;
 using draderex.Menu.Core.Foundation;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Interfaces;
 
 using DalreRel.Win.MenuApp.PlugIns.Properties;

@@ -10,7 +10,7 @@ using Infragistics.Win.UltraWinTree;
 
 using draderex.Menu.Core;
 using draderex.Menu.Core.Foundation;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Interfaces;
 
 using DalreRel.Win.MenuApp.PlugIns.Properties;

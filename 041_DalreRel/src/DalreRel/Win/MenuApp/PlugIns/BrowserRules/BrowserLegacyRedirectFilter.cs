@@ -1,4 +1,4 @@
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Interfaces;
 using draderex.Menu.Core.SessionPlugIns;
 using static syneNor.Win32.Interop.Mpr;

@@ -1,4 +1,4 @@
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using static syneNor.Win32.Interop.Mpr;
 using System;
 using System.Collections.Generic;

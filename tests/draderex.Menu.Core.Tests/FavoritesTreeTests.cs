@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using System.Linq;
+using draderex.Menu.Core.Foundation;
+using Xunit;
+
+namespace draderex.Menu.Core.Tests
+{
+	[Collection("PlugIn services")]
+	public class FavoritesTreeTests : IDisposable
+	{
+		private readonly string _dir = Path.Combine(Path.GetTempPath(), "favorites-" + Guid.NewGuid().ToString("N"));
+
+		public FavoritesTreeTests()
+		{
+			Services.Reset();
+			Directory.CreateDirectory(Path.Combine(_dir, "News"));
+			File.WriteAllText(Path.Combine(_dir, "News", "Site.url"), "[InternetShortcut]\r\nURL=http://127.0.0.1/start.htm\r\n");
+			File.WriteAllText(Path.Combine(_dir, "Readme.txt"), "text");
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(_dir, true);
+		}
+
+		[Fact]
+		public void BasePath_ShowsFoldersAndLinks()
+		{
+			using (var tree = new FileSystemTree())
+			{
+				tree.BasePath = _dir;
+
+				Assert.Equal(new[] { "News", "Readme" }, tree.Nodes.Select(n => n.Text).ToArray());
+				var news = (NavigationTarget)tree.Nodes["news"].Tag;
+				Assert.True(news.IsDirectory);
+				var site = (NavigationTarget)tree.Nodes["news"].Nodes[Path.Combine("news", "site.url")].Tag;
+				Assert.Equal(NavigationTargetType.InternalUrl, site.TargetType);
+				Assert.Equal("http://127.0.0.1/start.htm", site.Link);
+				var readme = (NavigationTarget)tree.Nodes["readme.txt"].Tag;
+				Assert.Equal(NavigationTargetType.ExternalFile, readme.TargetType);
+			}
+		}
+	}
+}
