@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Mime;
 using System.Text;
+using SimpleSerializer = draderex.DMS.ProFx.SimpleSerializer;
 
 namespace draderex.DMS.CIMDatabase
 {

@@ -63,8 +63,7 @@ namespace draderex.DMS.CIMDatabase
                 content.WriteRequestStream(requestStream);
             }
 
-            // This closing delimiter lacks the trailing "--" that ends a multipart body.
-            string postfix = String.Format("\r\n--{0}\r\n", this.ContentType.Boundary);
+            string postfix = String.Format("\r\n--{0}--\r\n", this.ContentType.Boundary);
             byte[] postfixBuffer = Encoding.UTF8.GetBytes(postfix);
             requestStream.Write(postfixBuffer, 0, postfixBuffer.Length);
         }

@@ -123,9 +123,8 @@ namespace draderex.DMS.CIMDatabase
             }
             else if (token is JValue)
             {
-                // Throws for a JSON null, because Value is null then. A repeated flattened name
-                // overwrites the earlier value.
-                this[name] = ((JValue)token).Value.ToString();
+                // A JSON null gives "". A repeated flattened name overwrites the earlier value.
+                this[name] = Convert.ToString(((JValue)token).Value);
             }
         }
 

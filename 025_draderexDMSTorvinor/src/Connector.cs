@@ -5,7 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
-using draderex.Menu.Core.Foundation.PlugIn;
+using static draderex.Menu.Core.Foundation.PlugIn;
 using System.Security.AccessControl;
 using System.ServiceModel.Description;
 
@@ -446,7 +446,7 @@ namespace draderex.DMS.Torvinor {
 
                 int searchLimit;
                 // A missing or non-numeric DMS_SEARCH_LIMIT falls back to 10000 results.
-                if (!int.TryParse(DRADEREXSessionProxy.GetConfigParam("DOC", "DMS_SEARCH_LIMIT", "10000"), out searchLimit)) {
+                if (!int.TryParse(DRADEREXSessionProxy?.GetConfigParam("DOC", "DMS_SEARCH_LIMIT", "10000"), out searchLimit)) {
                     searchLimit = 10000;
                 }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using SimpleSerializer = draderex.DMS.ProFx.SimpleSerializer;
 
 namespace draderex.DMS.Torvinor
 {

@@ -17,6 +17,7 @@ namespace draderex.DMS.Torvinor.Lanletro
         [EnumMember] ParentWithDocuments = 2,
         [EnumMember] ParentWithoutDocuments = 3,
         [EnumMember] Global = 4,
+        [EnumMember] NormalWithDocuments = 5,
     }
 
 
