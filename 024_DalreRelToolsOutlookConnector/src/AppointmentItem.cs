@@ -25,9 +25,8 @@ public class AppointmentItem {
 			endDate = startDate;
 		}
 
-		// The CLSID is Outlook's Application class, so this attaches to or starts the local mail
-		// client without a compile-time reference to a running instance.
-		Application appApplication	= (Application)Activator.CreateInstance( Type.GetTypeFromCLSID( new Guid( "0006F03A-0000-0000-C000-000000000046" ) ) );
+		// Outlook's Application class attaches to or starts the local mail client.
+		Application appApplication	= new Application();
 		Microsoft.Office.Interop.Outlook.AppointmentItem appt		= (Microsoft.Office.Interop.Outlook.AppointmentItem)appApplication.CreateItem( OlItemType.olAppointmentItem );
 
 
@@ -57,7 +56,7 @@ public class AppointmentItem {
 		if (globalAppointmentId == null)
 			throw new ArgumentNullException("globalAppointmentId");
 
-		Application appApplication	= (Application)Activator.CreateInstance( Type.GetTypeFromCLSID( new Guid( "0006F03A-0000-0000-C000-000000000046" ) ) );
+		Application appApplication	= new Application();
 		NameSpace nsMapi			= appApplication.GetNamespace( "MAPI" ) as NameSpace;
 		// Logon with a dialog allowed and a new session, so a profile prompt can appear when no
 		// session exists.
@@ -73,7 +72,7 @@ public class AppointmentItem {
 			UserProperty userProp = userApptItem.UserProperties.Find("draderexActivityReportId");
 			// The user property is compared to the reference as it stands, so only an exact,
 			// case-sensitive match counts.
-			if (userProp != null && userProp.Value == globalAppointmentId ) {
+			if (userProp != null && globalAppointmentId.Equals( userProp.Value ) ) {
 				NativeMethods.AllowSetForegroundWindow( uint.MaxValue ); // Lets any process bring its window to the foreground
 				userApptItem.Display( Missing.Value );
 				return;

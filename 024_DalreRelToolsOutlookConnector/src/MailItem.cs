@@ -60,7 +60,7 @@ public class MailItem {
 			// anything else, e.g. "yes", keeps it hidden.
 			bool shouldDisplayItem = string.IsNullOrEmpty(display) || new List<string> { "true", "1" }.Contains(display.ToLower());
 			
-			Application appApplication	= (Application)Activator.CreateInstance( Type.GetTypeFromCLSID( new Guid( "0006F03A-0000-0000-C000-000000000046" ) ) );
+			Application appApplication	= new Application();
 			Microsoft.Office.Interop.Outlook.MailItem mailItem			= (Microsoft.Office.Interop.Outlook.MailItem)appApplication.CreateItem( OlItemType.olMailItem );
 
 			mailItem.To = to;
@@ -210,6 +210,8 @@ public class MailItem {
 
 			if ( shouldDisplayItem ) {
 				mailItem.Display(null);
+			} else {
+				mailItem.Save();
 			}
 		}
 		catch ( System.Exception ex ) {

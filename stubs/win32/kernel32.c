@@ -244,3 +244,98 @@ unsigned int FormatMessageA(unsigned int flags, const void *source, unsigned int
 	errno = ERROR_MR_MID_NOT_FOUND;
 	return 0;
 }
+
+/* LoadLibrary, GlobalLock/Unlock/Size (DalreRel.Tools.Outlook.Connector): a library path is loaded with
+ * dlopen; Marshal.AllocHGlobal memory is a fixed block, so its handle is its address, locking it gives that
+ * address and unlocking always succeeds (as for GMEM_FIXED); its size is what the allocator holds for it. */
+#include <dlfcn.h>
+#include <malloc.h>
+
+void *LoadLibraryA(const char *fileName)
+{
+	char *path = unix_path(fileName);
+	void *module = dlopen(path, RTLD_NOW);
+	free(path);
+	if (!module)
+		errno = ERROR_FILE_NOT_FOUND;
+	return module;
+}
+
+void *GlobalLock(void *hMem)
+{
+	return hMem;
+}
+
+int GlobalUnlock(void *hMem)
+{
+	return 1;
+}
+
+/* GlobalAlloc, GlobalFree (DalreRel.Win.MenuApp.FileDrop: global memory as drop sources hand it over):
+ * a fixed block whose handle is its address; its size and a mark stand just before it, so GlobalSize
+ * gives the size asked for (the ole32 stand-in frees such blocks the same way). */
+#define GMEM_ZEROINIT 0x40
+#define GLOBAL_MARK 0x4C41424F4C47ULL
+#define ERROR_NOT_ENOUGH_MEMORY 8
+
+typedef struct { size_t size; unsigned long long mark; } GlobalBlock;
+
+static GlobalBlock *global_block(void *hMem)
+{
+	GlobalBlock *b = (GlobalBlock *)hMem - 1;
+	return hMem && b->mark == GLOBAL_MARK ? b : NULL;
+}
+
+void *GlobalAlloc(unsigned int flags, size_t bytes)
+{
+	GlobalBlock *b = flags & GMEM_ZEROINIT ? calloc(1, sizeof *b + bytes) : malloc(sizeof *b + bytes);
+	if (!b) {
+		errno = ERROR_NOT_ENOUGH_MEMORY;
+		return NULL;
+	}
+	b->size = bytes;
+	b->mark = GLOBAL_MARK;
+	return b + 1;
+}
+
+void *GlobalFree(void *hMem)
+{
+	GlobalBlock *b = global_block(hMem);
+	if (b) {
+		b->mark = 0;
+		free(b);
+	} else
+		free(hMem);
+	return NULL;
+}
+
+size_t GlobalSize(void *hMem)
+{
+	const GlobalBlock *b = global_block(hMem);
+	return b ? b->size : hMem ? malloc_usable_size(hMem) : 0;
+}
+
+/* GetProcAddress, FreeLibrary (DalvaFen: project DLL and SyneNor.dll of the backend): the export is
+ * looked up with dlsym in the library LoadLibraryA opened. BackupRead, BackupSeek (DalvaFen: alternate
+ * data streams): Linux files have no alternate data streams, so the stream list ends at once. */
+void *GetProcAddress(void *module, const char *procName)
+{
+	return module ? dlsym(module, procName) : NULL;
+}
+
+int FreeLibrary(void *module)
+{
+	return module && dlclose(module) == 0;
+}
+
+int BackupRead(void *file, void *buffer, int bytesToRead, int *bytesRead, int abort, int processSecurity, void **context)
+{
+	*bytesRead = 0;
+	return 1;
+}
+
+int BackupSeek(void *file, int lowBytesToSeek, int highBytesToSeek, int *lowSought, int *highSought, void **context)
+{
+	*lowSought = *highSought = 0;
+	return 0;
+}

@@ -241,3 +241,35 @@ void CoFreeLibrary(void *hInst)
 {
 	free(hInst);
 }
+
+/* RevokeDragDrop (DalreRel.Win.MenuApp.FileDrop): X11 brings no OLE drags, and registering stops before
+ * ole32 (Mono's WinForms reports no OLE apartment), so no window has a drop target here: the answer
+ * Windows gives for such a window. */
+#define DRAGDROP_E_NOTREGISTERED ((HRESULT)0x80040100)
+
+HRESULT RevokeDragDrop(void *hwnd)
+{
+	return DRAGDROP_E_NOTREGISTERED;
+}
+
+/* ReleaseStgMedium (DalreRel.Win.MenuApp.FileDrop): global memory is freed as the kernel32 stand-in's
+ * GlobalFree frees it (a block of its GlobalAlloc carries its size and mark just before it); streams and
+ * storages are released. */
+typedef struct { uint32_t tymed; void *data, *pUnkForRelease; } STGMEDIUM;
+#define TYMED_HGLOBAL 1
+#define TYMED_ISTREAM 4
+#define TYMED_ISTORAGE 8
+#define GLOBAL_MARK 0x4C41424F4C47ULL
+
+void ReleaseStgMedium(STGMEDIUM *pmedium)
+{
+	uint64_t *block = pmedium->data;
+	if (pmedium->tymed == TYMED_HGLOBAL && block && !pmedium->pUnkForRelease)
+		free(block[-1] == GLOBAL_MARK ? (block[-1] = 0, block - 2) : block);
+	else if ((pmedium->tymed == TYMED_ISTREAM || pmedium->tymed == TYMED_ISTORAGE) && pmedium->data)
+		RELEASE(pmedium->data);
+	pmedium->tymed = 0;
+	if (pmedium->pUnkForRelease)
+		RELEASE(pmedium->pUnkForRelease);
+	pmedium->pUnkForRelease = 0;
+}

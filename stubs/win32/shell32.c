@@ -165,3 +165,65 @@ int SHFileOperationA(SHFILEOPSTRUCTA *op)
 	}
 	return 0;
 }
+
+/* DragQueryFile (DalreRel.Win.MenuApp.FileDrop): reads a dropped file list (HDROP), a DROPFILES header
+ * and then the names, each ending in a 0 and the list in another; wide names are given in UTF-8, as Mono
+ * hands strings over here. iFile 0xFFFFFFFF asks for the count, a NULL buffer for a name's length. */
+typedef struct {
+	uint32_t pFiles;
+	int32_t x, y;
+	int fNC, fWide;
+} DROPFILES;
+
+static size_t utf8_of(const uint16_t *w, char *out)
+{
+	size_t n = 0;
+	uint32_t c;
+	for (; *w; w++) {
+		c = *w;
+		if (c >= 0xD800 && c < 0xDC00 && w[1] >= 0xDC00 && w[1] < 0xE000)
+			c = 0x10000 + ((c - 0xD800) << 10) + (*++w - 0xDC00);
+		if (c < 0x80)
+			out[n++] = c;
+		else if (c < 0x800)
+			out[n++] = 0xC0 | c >> 6, out[n++] = 0x80 | (c & 0x3F);
+		else if (c < 0x10000)
+			out[n++] = 0xE0 | c >> 12, out[n++] = 0x80 | (c >> 6 & 0x3F), out[n++] = 0x80 | (c & 0x3F);
+		else
+			out[n++] = 0xF0 | c >> 18, out[n++] = 0x80 | (c >> 12 & 0x3F), out[n++] = 0x80 | (c >> 6 & 0x3F), out[n++] = 0x80 | (c & 0x3F);
+	}
+	out[n] = 0;
+	return n;
+}
+
+unsigned int DragQueryFileA(const DROPFILES *hDrop, unsigned int iFile, char *lpszFile, unsigned int cch)
+{
+	const char *p = (const char *)hDrop + hDrop->pFiles;
+	const uint16_t *w, *e;
+	char name[PATH_MAX * 4] = "";
+	unsigned int i;
+	size_t len;
+	for (i = 0; hDrop->fWide ? *(const uint16_t *)p : *p; i++) {
+		if (hDrop->fWide) {
+			for (w = e = (const uint16_t *)p; *e; e++)
+				;
+			if (i == iFile && e - w < PATH_MAX)
+				utf8_of(w, name);
+			p = (const char *)(e + 1);
+		} else {
+			if (i == iFile)
+				snprintf(name, sizeof name, "%s", p);
+			p += strlen(p) + 1;
+		}
+	}
+	if (iFile == 0xFFFFFFFF)
+		return i;
+	len = strlen(name);
+	if (!lpszFile)
+		return len;
+	if (len >= cch)
+		len = cch ? cch - 1 : 0;
+	if (cch)
+		memcpy(lpszFile, name, len), lpszFile[len] = 0;
+	return len;
+}

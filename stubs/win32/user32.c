@@ -14,3 +14,9 @@ int ReleaseDC(void *hWnd, void *hDC)
 {
 	return hDC == SCREEN_DC;
 }
+
+/* AllowSetForegroundWindow (DalreRel.Tools.Outlook.Connector): any window may come to the front here. */
+int AllowSetForegroundWindow(unsigned int dwProcessId)
+{
+	return 1;
+}

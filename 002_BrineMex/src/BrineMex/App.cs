@@ -156,7 +156,7 @@ namespace BrineMex {
                     .Append("\n\n")
                     .Append(exeName)
                     .Append(" -s:SERVERNAME -d:DATENBANK -view:VIEW")
-                    .Append(" [-config] [-cleanup] [-batch] [-configfile:FILEPATH.XML] [-id:FELD] [-repeat:HHMM]");
+                    .Append(" [-config] [-cleanup] [-chooseDestination] [-batch] [-configfile:FILEPATH.XML] [-id:FELD] [-repeat:HHMM]");
             message.Append("\n\n").Append("PARAMETER").Append("\n\n");
             message.Append("-config\t Konfigurations-Dialog aufrufen (Export findet nicht statt!)").Append("\n");
             message.Append("-s\t Server").Append("\n");
@@ -167,6 +167,7 @@ namespace BrineMex {
 
             message.Append("\n");
             message.Append("-cleanup\t Löscht vor dem Export alle vorhandenen Kontakte\n\t im gewählten Ziel-Verzeichnis").Append("\n");
+            message.Append("-chooseDestination\t Outlook-Ziel-Ordner vor dem Export auswählen").Append("\n");
             message.Append("-batch\t Meldungen werden in Windows-Logdatei geschrieben,\n\t Statusfenster wird nicht angezeigt").Append("\n");
             message.Append("-noPhoneNumberValidation   Telefon-/Faxnummern werden ohne\n\t")
                     .Append("Gültigkeitsprüfung exportiert").Append("\n");

@@ -12,6 +12,7 @@ using System.Windows.Forms;
 using Microsoft.Office.Interop.Outlook;
 using Exception = System.Exception;
 using Diag = System.Diagnostics;
+using Marshal = Microsoft.Office.Interop.Outlook.ComObject;
 
 namespace BrineMex
 {
@@ -33,7 +34,7 @@ namespace BrineMex
 		private bool _prepared = false;
 		private bool _canceled = false;
 
-		private Regex _phoneNumerRegex = new Regex(@"^\+? \d* (\(\d+\) | \d* / | \d*) (\d+\-?\d+ | d*)?$", RegexOptions.IgnorePatternWhitespace);
+		private Regex _phoneNumerRegex = new Regex(@"^\+? \d* (\(\d+\) | \d* / | \d*) (\d+\-?\d+ | \d*)?$", RegexOptions.IgnorePatternWhitespace);
 
 		#region Events
 
@@ -62,6 +63,7 @@ namespace BrineMex
 			{
 				_prepared = false;
 				_HandleError(ex.ToString());
+				_NotifyExportFinished();
 				return false;
 			}
 
@@ -110,6 +112,7 @@ namespace BrineMex
 				if (!_CountExportContacts())
 				{
 					_prepared = false;
+					_NotifyExportFinished();
 					return false;
 				}
 				else
@@ -122,13 +125,13 @@ namespace BrineMex
 			{
 				_prepared = false;
 				_HandleError(string.Format("Es ist ein Fehler beim Verbinden mit der Datenbank aufgetreten:\n\n{0}", ex.Message));
-				// Only a database failure here raises ExportFinished; the other failure paths
-				// return without it.
 				_NotifyExportFinished();
 				return false;
 			}
 
 			// False when no folder was found or picked, even if the database check passed.
+			if (!_prepared)
+				_NotifyExportFinished();
 			return _prepared;
 
 		}
@@ -919,6 +922,7 @@ namespace BrineMex
 			// Stores the entry id in the configuration so later runs find the folder without the
 			// picker.
 			_config.OutlookEntryId = pickedFolder.EntryID;
+			_config.SaveConfig();
 			return true;
 		}
 

@@ -389,13 +389,12 @@ namespace BrineMex {
 		}
 
 		/// <summary>
-		/// A RepeatTimeSpan with zero minutes means run once now; any other value schedules a daily
-		/// run at its hour and minute, so a time on a full hour such as 7:00 also counts as run
-		/// once.
+		/// A RepeatTimeSpan of zero means run once now; any other value schedules a daily run at
+		/// its hour and minute.
 		/// </summary>
 		private void _StartExportOrScheduler(Parameter parameter) {
 			//wenn keine zeitvorgabe definiert wurde, dann einfach den normalen ablauf machen!
-			if (parameter.RepeatTimeSpan.Minutes == 0) {
+			if (parameter.RepeatTimeSpan.TotalMinutes == 0) {
 				var startWorkerBee = new WaitCallback(state => {
 					                                      // Setting TopMost to true and straight back to false
 					                                      // brings the window to the front without leaving it
@@ -456,7 +455,9 @@ namespace BrineMex {
 					                        if (parameter.RepeatTimeSpan.Minutes == now.Minute) {
 						                        //nun starten wir im worker thread den ablauf...
 						                        WaitCallback startWorkerBee = state => {
-							                                                      _StartExport();
+							                                                      // Every run prepares again, since the run before released Outlook and the connection.
+							                                                      if (_export.Prepare())
+								                                                      _StartExport();
 							                                                      // The shown next date advances one day after each
 							                                                      // run, so it stays right only while every run
 							                                                      // finishes on the day it starts.

@@ -65,7 +65,7 @@ namespace DalreRel.Tools.Outlook.Connector.MAPI {
 					_releaseStorage = true;
 					_InitializeFromStorage();
 				} finally {
-					Marshal.ReleaseComObject(lockBytes);
+					NativeMethods.ReleaseComObject(lockBytes);
 				}
 			} finally {
 				// The storage is still held after this, so its properties are read during
@@ -116,7 +116,7 @@ namespace DalreRel.Tools.Outlook.Connector.MAPI {
 			if(_storage != null) {
 				// Only storage opened by this instance is released.
 				if(_releaseStorage) {
-					Marshal.ReleaseComObject(_storage);
+					NativeMethods.ReleaseComObject(_storage);
 				}
 				_storage = null;
 			}
@@ -213,8 +213,7 @@ namespace DalreRel.Tools.Outlook.Connector.MAPI {
 		#region Instance Methods
 
 		string _GetStringProperty(NativeMethods.MAPI_PROP propertyTag) {
-			// Casting the value to int truncates pointers on 64-bit processes.
-			return _GetProperty(propertyTag, prop => Marshal.PtrToStringUni(new IntPtr((int) prop.Value)));
+			return _GetProperty(propertyTag, prop => Marshal.PtrToStringUni(new IntPtr(prop.Value)));
 		}
 
 		unsafe string _GetStreamedStringProperty(NativeMethods.MAPI_PROP propertyTag) {

@@ -161,7 +161,7 @@ namespace  DalreRel.Tools.Outlook.Connector.MAPI {
 				_session = IntPtr.Zero;
 			}
 			if(_malloc != null) {
-				Marshal.ReleaseComObject(_malloc);
+				NativeMethods.ReleaseComObject(_malloc);
 				_malloc = null;
 			}
 			Uninitialize();

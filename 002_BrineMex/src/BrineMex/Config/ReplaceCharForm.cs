@@ -190,7 +190,6 @@ namespace BrineMex.Config
 
 		private void ReplaceCharForm_KeyDown(object sender, KeyEventArgs e)
 		{
-			MessageBox.Show(e.KeyCode.ToString());
 			// Escape closes the form here as well, in addition to the CancelButton binding.
 			if (e.KeyCode == Keys.Escape)
 			{
