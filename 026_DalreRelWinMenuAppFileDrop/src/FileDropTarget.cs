@@ -591,12 +591,6 @@ namespace DalreRel.Win.MenuApp.FileDrop
 			b = new byte[size];
 			Marshal.Copy( ptr, b, 0, size );
 			syneNor.Win32.Interop.Kernel32.UnsafeNativeMethods.GlobalUnlock( href );
-			// A medium is only freed here when there is no release owner. ReleaseStgMedium is also
-			// called afterwards by SaveToFile.
-			if( medium.pUnkForRelease == IntPtr.Zero )
-			{
-				Marshal.FreeHGlobal( medium.unionmember );
-			}
 
 			return b;
 		}
