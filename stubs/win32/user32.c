@@ -20,3 +20,15 @@ int AllowSetForegroundWindow(unsigned int dwProcessId)
 {
 	return 1;
 }
+
+/* GetWindowLong/SetWindowLong (draderex.Menu.Core MdiChildFormBase): Mono's WinForms windows are not
+ * Win32 windows, so these answer as Windows does for a window handle it does not know: 0. */
+intptr_t GetWindowLong(void *hWnd, int nIndex)
+{
+	return 0;
+}
+
+intptr_t SetWindowLong(void *hWnd, int nIndex, intptr_t dwNewLong)
+{
+	return 0;
+}
