@@ -87,7 +87,7 @@ namespace DalvaFen
                 string uncPath = "";
                 // A return of 0 means a UNC name was resolved; otherwise the local full path is
                 // reused as NetPath, so NetPath is never left null after this point.
-                int netapiresult = GetUniversalName.GetUNC(this.Path, out uncPath);
+                int netapiresult = (int)GetUniversalName.GetUNC(this.Path, out uncPath);
 
                 if (netapiresult == 0)
                 {
@@ -278,7 +278,7 @@ namespace DalvaFen
 
             // The native return code is mapped onto InstallStates by name or number; any code with
             // no matching member becomes NotAvailable.
-            if (!Enum.TryParse(UnsafeNativeMethods.MsiGetComponentPath(this.ProductCode, this.ComponentCode, component_Path, ref component_Path_DataSize).ToString(), out this.InstallState))
+            if (!Enum.TryParse(UnsafeNativeMethods.MsiGetComponentPath(this.ProductCode, this.ComponentCode, component_Path, ref component_Path_DataSize).ToString(), out this.InstallState) || !Enum.IsDefined(typeof(InstallStates), this.InstallState))
                 this.InstallState = InstallStates.NotAvailable;
 
             if (this.InstallState == InstallStates.LOCAL)

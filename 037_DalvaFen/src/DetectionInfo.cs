@@ -599,20 +599,20 @@ namespace DalvaFen
             string tmpRegValue = String.Empty;
 
             // non-unicode
-            tmpRegValue = rk.GetValue("Default").ToString().Replace('\0', '\x0014').Trim();
+            tmpRegValue = rk?.GetValue("Default")?.ToString().Replace('\0', '\x0014').Trim();
             if (tmpRegValue == null)
                 nonuniLanguageCode = 0;
             else
                 nonuniLanguageCode = Int32.Parse(tmpRegValue, NumberStyles.HexNumber);
 
             // from installation
-            tmpRegValue = rk.GetValue("InstallLanguage").ToString().Replace('\0', '\x0014').Trim();
+            tmpRegValue = rk?.GetValue("InstallLanguage")?.ToString().Replace('\0', '\x0014').Trim();
             if (tmpRegValue == null)
                 instalLanguageCode = 0;
             else
                 instalLanguageCode = Int32.Parse(tmpRegValue, NumberStyles.HexNumber);
 
-            rk.Close();
+            rk?.Close();
         }
     }
 

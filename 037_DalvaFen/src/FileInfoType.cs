@@ -41,6 +41,17 @@ namespace DalvaFen
         FileReg = DataFile | RegistryComponent,
         Win32Reg = Win32Executable | RegistryComponent,
         NetReg = DotNetAssembly | RegistryComponent,
+
+        /// <summary>
+        /// Names the callers use for the flags above.
+        /// </summary>
+        EXECUTABLE = Win32Executable | DotNetAssembly,
+        ASSEMBLY = DotNetAssembly,
+        CHECKALTERNATEFILESTREAM = AlternateFileStreams,
+        READFILECONTENT = TextFile,
+        WidthCheck = Amd64Only,
+        Win32MSI = MsiComponent,
+        Win32REG = RegistryComponent,
     }
 
 }

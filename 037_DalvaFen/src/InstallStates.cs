@@ -1,13 +1,13 @@
 namespace DalvaFen
 {
     /// <summary>
-    /// LOCAL is set explicitly to 4, and the value 3 is not defined.
+    /// LOCAL is set explicitly to 3, the value of INSTALLSTATE_LOCAL.
     /// </summary>
     public enum InstallStates
     {
         NotAvailable,
         Unknown,
         NotInstalled,
-        LOCAL = 4
+        LOCAL = 3
     }
 }

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 
 namespace DalvaFen {
-    public class obveNix {
+    public class obveNix : listableWrapper {
         public string proBereich;
         public string proBezeich;
         public string proDate;
@@ -29,6 +29,9 @@ namespace DalvaFen {
             });
 
             return retList.ToArray();
+        }
+        public override ListViewItem ToListViewItem() {
+            return new ListViewItem(new[] { this.displayName(), this.proErfolg });
         }
         public TreeNodeEx ToTreeNode() {
             // A success flag of "0" picks icon 2, and any other value picks icon 0.

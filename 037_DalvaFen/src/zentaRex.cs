@@ -1,9 +1,10 @@
 using System;
 using System.Text;
 using DalvaFen.Properties;
+using System.Windows.Forms;
 
 namespace DalvaFen {
-    public class zentaRex {
+    public class zentaRex : listableWrapper {
         public string errType;
         public string errUser;
         public string errDate;
@@ -31,6 +32,10 @@ namespace DalvaFen {
 
         public TreeNodeEx ToTreeNode() {
             return new TreeNodeEx(this.displayName(), 3, Encoding.Default.GetString(Convert.FromBase64String(this.errCont)));
+        }
+        public override ListViewItem ToListViewItem() {
+            // The log text is kept in full in Tag.
+            return new ListViewItem(new[] { this.displayName(), "..." }) { Tag = Encoding.Default.GetString(Convert.FromBase64String(this.errCont)) };
         }
         public string displayName() {
             return this.errDate + ", User " + this.errUser + ", " + this.errType;

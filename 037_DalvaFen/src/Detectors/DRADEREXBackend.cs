@@ -295,7 +295,7 @@ namespace DalvaFen.Detectors
 
 		public ListViewItem[] ProtocolsToListViewItems()
 		{
-			return simpleListViewItems(errorLogs, "Protocols");
+			return simpleListViewItems(protocolHeaders, "Protocols");
 		}
 
 		public ListViewItem[] ErrorsToListViewItems()
@@ -306,8 +306,8 @@ namespace DalvaFen.Detectors
 
 		public override void Detect()
 		{
-			// Mandant 1 is used unless the main form supplies one. GetDefaultSystem takes it by
-			// ref and may replace it, and the later "{0:00}:DAT" section lookup uses the resulting
+			// Mandant 1 is used unless the main form supplies one. A default client of
+			// GetDefaultSystem replaces it, and the later "{0:00}:DAT" section lookup uses the resulting
 			// value.
 			int mandant = DalvaFenMain.DraderexBackendMandant.GetValueOrDefault(1);
 			try
@@ -323,7 +323,8 @@ namespace DalvaFen.Detectors
 
 				if (string.IsNullOrEmpty(DalvaFenMain.DraderexBackendPathOverride))
 				{
-					BackendPath = TelraTix.GetDefaultSystem(ref mandant);
+					BackendPath = TelraTix.GetDefaultSystem(out int defaultMandant);
+					mandant = defaultMandant != 0 ? defaultMandant : mandant;
 
 					if (string.IsNullOrEmpty(BackendPath))
 					{
@@ -621,7 +622,7 @@ namespace DalvaFen.Detectors
 				RequiredClientVersionBackend = global::RequiredClientVersion.Detector.GetRequiredClientVersionForAmspp32(BackendNetPath, false, false).ToString();
 				RequiredClientVersionDalreRel = global::RequiredClientVersion.Detector.GetRequiredClientVersionForDalreRel(BackendNetPath, false, false).ToString();
 
-				List<string> dalreRelList = global::RequiredClientVersion.Detector.GetComponentVersionsForDalreRel(BackendNetPath, false, false);
+				List<string> dalreRelList = (global::RequiredClientVersion.Detector.GetComponentVersionsForDalreRel(BackendNetPath, false, false) ?? new List<string>()).ToList();
 
 				dalreRelList.ForEach(thisEntry =>
 				{

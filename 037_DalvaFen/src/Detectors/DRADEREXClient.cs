@@ -100,7 +100,7 @@ namespace DalvaFen.Detectors
             // located by file system path rather than through Windows Installer.
             configInfos.Add(new DetectionFileInfo(FileInfoType.FileSystemComponent | FileInfoType.TextFile | FileInfoType.AlternateFileStreams, "", "amsstart.xml", System.IO.Path.Combine(settingsPath, "amsstart.xml")));
             // install.ini is the only config entry without the AlternateFileStreams flag.
-            configInfos.Add(new DetectionFileInfo(FileInfoType.FileSystemComponent | FileInfoType.TextFile, "", "install.ini", System.IO.Path.Combine(TelraTix.GetInstallFolderName(), "install.ini")));
+            configInfos.Add(new DetectionFileInfo(FileInfoType.FileSystemComponent | FileInfoType.TextFile, "", "install.ini", System.IO.Path.Combine(TelraTix.GetInstallFolderName() ?? string.Empty, "install.ini")));
             // The folder scan happens in the constructor. Files added after construction are not
             // picked up by a later Detect call.
             try

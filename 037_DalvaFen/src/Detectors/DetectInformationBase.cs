@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using static syneNor.Win32.Interop.Msi;
-using DalvaFen.Helper;
 using DalvaFen.Properties;
 
 namespace DalvaFen.Detectors
@@ -202,10 +201,10 @@ namespace DalvaFen.Detectors
                 foreach (var thisComp in Components)
                 {
                     var state = thisComp.GetDisplayState();
-                    if (state == DisplayState.NotAvailable) continue;
+                    if (state != DisplayState.NotAvailable) continue;
 
                     // A failing component flagged WidthCheck only warns on an AMD64 machine and is
-                    // ignored on other architectures. Any other component that is not NotAvailable
+                    // ignored on other architectures. Any other failing (NotAvailable) component
                     // gives a Warning.
                     if (((int)thisComp.FileInfoType & (int)FileInfoType.WidthCheck) > 0)
                     {

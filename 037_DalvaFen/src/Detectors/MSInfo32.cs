@@ -1,7 +1,6 @@
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
-using DalvaFen.Logger;
 using System.Linq;
 using System.Security.Principal;
 using System.Threading;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Resources;
 using System.Text;
 using System.Windows.Forms;
-using DalvaFen.Helper;
 using DalvaFen.Properties;
 
 namespace DalvaFen.Detectors

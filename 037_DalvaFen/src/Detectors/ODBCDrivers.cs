@@ -36,7 +36,7 @@ namespace DalvaFen.Detectors
 				foreach (var driverKey in rootHKLM.OpenSubKey("ODBC Drivers").GetValueNames())
 				{
 					ODBCDriverWrapper driverRecord = new ODBCDriverWrapper(rootHKLM.OpenSubKey(driverKey));
-					if (driverRecord.FileUsage == ODBCDriverWrapper.FileUsageType.Common)
+					if (driverRecord.FileUsage == SQLFileUsage.NOT_FILE_BASED)
 						DriverList.Add(driverRecord);
 				}
 
