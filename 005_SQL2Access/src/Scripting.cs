@@ -150,9 +150,9 @@ namespace SQL2Access
 					//Length specified indicates that the CHARACTER_MAXIMUM_LENGTH column indicates the length. Some types, such as DBTYPE_WSTR (nvarchar) charge either 2 or 4 bytes for the terminating character. 
 					definition = "(" + (column["CHARACTER_MAXIMUM_LENGTH"] == null ? null : column["CHARACTER_MAXIMUM_LENGTH"].ToString()) + ")";
 					break;
-				case "precision, scale":
+				case "precision,scale":
 					//Precision and scale are specified in the data type of the column, e.g. a DECIMAL(8, 2) column would require the precision and the scale to be specified.
-					definition = "(" + (column["CHARACTER_NUMERIC_PRECISION"] == null ? null : column["CHARACTER_NUMERIC_PRECISION"].ToString()) + ", " + (column["NUMERIC_SCALE"] == null ? null : column["NUMERIC_SCALE"].ToString()) + ")";
+					definition = "(" + (column["NUMERIC_PRECISION"] == null ? null : column["NUMERIC_PRECISION"].ToString()) + ", " + (column["NUMERIC_SCALE"] == null ? null : column["NUMERIC_SCALE"].ToString()) + ")";
 					break;
 				default:
 					break;

@@ -1,5 +1,4 @@
 using System;
-using System.Data.OleDb;
 using SQL2Access;
 using SQL2Access.Extensions;
 
@@ -88,7 +87,7 @@ namespace SQL2AccessCmd
 			string query     = null;        // -Q
             string suffix    = "";          // -X
             string wherefilter = null;      // -W
-            OverwriteMethod method = OverwriteMethod.None; // -O
+            OverwriteMethod method = OverwriteMethod.Nothing; // -O
             bool isExport    = true;        // -EXPORT/-IMPORT
             bool verbose     = false;       // -V
             bool autobit     = true;        // -B
@@ -156,7 +155,7 @@ namespace SQL2AccessCmd
                         {
                             // A bare -O means Overwrite. With a digit, only the first character
                             // after -O is read, so -O23 gives Truncate, and anything other than 0
-                            // to 3 gives None.
+                            // to 3 gives Nothing.
                             method = OverwriteMethod.Overwrite;
 
                             if (arg.Length > 2)
@@ -164,7 +163,7 @@ namespace SQL2AccessCmd
                                 switch (arg.Substring(2,1).ToLower())
                                 {
                                     case "0":
-                                        method = OverwriteMethod.None;
+                                        method = OverwriteMethod.Nothing;
                                         break;
                                     case "1":
                                         method = OverwriteMethod.Overwrite;
@@ -173,10 +172,10 @@ namespace SQL2AccessCmd
                                         method = OverwriteMethod.Truncate;
                                         break;
                                     case "3":
-                                        method = OverwriteMethod.Recreate;
+                                        method = OverwriteMethod.Drop;
                                         break;
                                     default:
-                                        method = OverwriteMethod.None;
+                                        method = OverwriteMethod.Nothing;
                                         break;
                                 }
                             }

@@ -539,6 +539,7 @@ namespace SqlServerStandIn
 					// The T-SQL the callers' own statements need and SQLite writes otherwise.
 					sql = Regex.Replace(sql, @"\bISNULL\s*\(", "IFNULL(", RegexOptions.IgnoreCase);
 					sql = Regex.Replace(sql, @"\bDATEADD\s*\(\s*(\w+)\s*,", "DATEADD('$1',", RegexOptions.IgnoreCase);
+					sql = Regex.Replace(sql, @"\bTRUNCATE\s+TABLE\b", "DELETE FROM", RegexOptions.IgnoreCase);
 					command.CommandText = sql;
 					command.Parameters.AddRange(parameters.ToArray());
 				}

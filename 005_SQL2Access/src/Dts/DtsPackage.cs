@@ -84,7 +84,7 @@ namespace SQL2Access.Dts
 
             // Text raised by the parameter goes out through this package's OutputOccurred; it is
             // unsubscribed again in Uninitialize.
-            dtsJobParameter.OutputOccurred += new SQL2Access.TransferParameter.SendText(dtsPackageEvents_OutputOccurred);
+            dtsJobParameter.OutputOccurred += new global::SQL2Access.TransferParameter.SendText(dtsPackageEvents_OutputOccurred);
 
             package = new DTS.Package2Class();
             package.Name = parameter.Name;
@@ -119,7 +119,7 @@ namespace SQL2Access.Dts
         private void InitializePackageEvents(TransferParameter parameter)
         {
             dtsPackageEvents = new DtsPackageEvents(parameter.VerboseOutput);
-            dtsPackageEvents.OutputOccurred += new SQL2Access.Dts.DtsPackageEvents.SendText(dtsPackageEvents_OutputOccurred);
+            dtsPackageEvents.OutputOccurred += new global::SQL2Access.Dts.DtsPackageEvents.SendText(dtsPackageEvents_OutputOccurred);
 
             IConnectionPointContainer connectionPointContainer = (IConnectionPointContainer)package;
             int cookie = 0;
@@ -162,13 +162,13 @@ namespace SQL2Access.Dts
             package.UnInitialize();
             // The child wrappers in the lists are not disposed here.
             System.Runtime.InteropServices.Marshal.FinalReleaseComObject(package);
-            dtsJobParameter.OutputOccurred -= new SQL2Access.TransferParameter.SendText(dtsPackageEvents_OutputOccurred);
+            dtsJobParameter.OutputOccurred -= new global::SQL2Access.TransferParameter.SendText(dtsPackageEvents_OutputOccurred);
         }
 
         private void UninitializePackageEvents()
         {
             dtsPackageEventsConnectionPoint.Unadvise(dtsPackageEventsConnectionPointCookie);
-            dtsPackageEvents.OutputOccurred -= new SQL2Access.Dts.DtsPackageEvents.SendText(dtsPackageEvents_OutputOccurred);
+            dtsPackageEvents.OutputOccurred -= new global::SQL2Access.Dts.DtsPackageEvents.SendText(dtsPackageEvents_OutputOccurred);
         }
 
         private bool ExecutionErrors()

@@ -65,7 +65,8 @@ namespace SQL2Access.Dts
 
                 // If GetDTSVersionInfo throws, this release is skipped and the package is only
                 // freed when the wrapper is finalized.
-                Marshal.FinalReleaseComObject(pkg);
+                if (Marshal.IsComObject(pkg))
+                    Marshal.FinalReleaseComObject(pkg);
                 return vInfo;
             }
             catch (System.Runtime.InteropServices.COMException ex)

@@ -1,0 +1,4 @@
+CREATE TABLE customers (RECORDID int NOT NULL PRIMARY KEY, NAME nvarchar(40), UMSATZ decimal(12,2), ANGELEGT datetime, SYSTEMMASK varchar(8));
+INSERT INTO customers VALUES (1, 'Alpha', 12.5, '2024-01-02 00:00:00', '00000001');
+INSERT INTO customers VALUES (2, 'Beta', 100.25, '2024-02-03 10:00:00', '00000010');
+INSERT INTO customers VALUES (3, 'Gamma', NULL, NULL, NULL);
