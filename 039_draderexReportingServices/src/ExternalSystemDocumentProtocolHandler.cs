@@ -4,7 +4,6 @@ using System.Drawing;
 using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Interfaces;
 using draderex.ReportingServices.Properties;
-using DRADEREXSessionProxy = draderex.Menu.Core.Foundation.PlugIn.DRADEREXSessionProxy;
 using DpiHelper = draderex.Menu.Core.Foundation.DpiHelper;
 using DraderexUrl = DalreRel.Tools.LinkHelper.DraderexUrl;
 using DraderexUrlFormat = DalreRel.Tools.LinkHelper.DraderexUrlFormat;

@@ -5,7 +5,6 @@ using draderex.Menu.Core.Foundation;
 using draderex.Menu.Core.Interfaces;
 using System.Windows.Forms;
 using static draderex.Menu.Core.Foundation.PlugIn;
-using draderex.Menu.Core.Foundation.PlugIn.Emergency;
 using System.Drawing;
 using System.Security;
 

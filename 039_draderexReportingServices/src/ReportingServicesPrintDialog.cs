@@ -47,9 +47,9 @@ namespace draderex.ReportingServices
 
       if (parameters != null && parameters.Count > 0)
       {
-        var reportParameters = new List<ReportParameter>();
+        var reportParameters = new List<Microsoft.Reporting.WinForms.ReportParameter>();
         foreach (var entry in parameters)
-          reportParameters.Add(new ReportParameter(entry.Key, entry.Value));
+          reportParameters.Add(new Microsoft.Reporting.WinForms.ReportParameter(entry.Key, entry.Value));
         reportViewer.ServerReport.SetParameters(reportParameters);
       }
 
