@@ -289,8 +289,12 @@ namespace Infragistics.Win.UltraWinTree
 	}
 
 	/// <summary>A tree view with keyed nodes, multi-selection, label editing, a drag-start event and a draw filter.</summary>
-	public class UltraTree : TreeView
+	public class UltraTree : TreeView, System.ComponentModel.ISupportInitialize
 	{
+		void System.ComponentModel.ISupportInitialize.BeginInit() { }
+
+		void System.ComponentModel.ISupportInitialize.EndInit() { }
+
 		private TreeNodesCollection _nodes;
 		private readonly SelectedNodesCollection _selectedNodes = new SelectedNodesCollection();
 		private Override _override;

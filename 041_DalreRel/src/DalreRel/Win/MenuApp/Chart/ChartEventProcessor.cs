@@ -14,11 +14,11 @@ using System.Net;
 using draderex.Menu.Core;
 using draderex.Menu.Core.Foundation;
 using draderex.Menu.Core.Interfaces;
-using draderex.Menu.Core.Utilities;
 using DalreRel.Win.MenuApp.PlugIns.Properties;
 using syneNor.Win32.Interop;
 using mshtml;
 using Microsoft.Win32;
+using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
 using Microsoft.Office.Interop.Owc11;
 
 namespace DalreRel.Win.MenuApp.Chart

@@ -55,8 +55,8 @@ namespace DalreRel.Win.MenuApp.Chart
 					{
 						// Builds the last title column letter from the right; 3 gives "C", so the
 						// titles become "$A:$C".
-						cols = (((char)((Convert.ToInt32('A') + headCols % 26) - 1) + cols));
-						headCols = headCols / 26;
+						cols = (((char)(Convert.ToInt32('A') + (headCols - 1) % 26)) + cols);
+						headCols = (headCols - 1) / 26;
 					}
 					ps.PrintTitleColumns = "$A:$" + cols;
 				}

@@ -63,6 +63,12 @@ namespace DalreRel.Win.MenuApp.Favorites
             // Adds no menu items and only reports true.
             return true;
         }
+
+        bool IMenuExtension.ProcessMenuClick(IMdiChildForm child, ITool tool)
+        {
+            // The window adds no tools, so every click is left to the other plug-ins.
+            return true;
+        }
         #endregion Implementation - IToolWindow, IMenuExtension
 
 

@@ -371,6 +371,14 @@ namespace DalreRel.Win.MenuApp.InfoPane {
         }
 
         /// <summary>
+        /// Returns true unless the shown nodes are the cached node objects in the same order.
+        /// </summary>
+        private bool _NodesChanged(List<Infragistics.Win.UltraWinTree.UltraTreeNode> shownNodes, List<Infragistics.Win.UltraWinTree.UltraTreeNode> cachedNodes)
+        {
+            return !shownNodes.SequenceEqual(cachedNodes ?? new List<Infragistics.Win.UltraWinTree.UltraTreeNode>());
+        }
+
+        /// <summary>
         /// Returns true if any node with children, at any depth, is collapsed. Leaves are ignored,
         /// so a tree with no children at all disables Expand. Example: a collapsed root whose
         /// children are all leaves gives true.

@@ -75,6 +75,18 @@ namespace DalreRel.Win.MenuApp.LRU
             get { return ultraTreeLRU; }
         }
 
+        protected override void ShowContextMenu(UltraTreeNode node, Point screenPoint)
+        {
+            // The open entries carry the clicked service's target to ProcessMenuClick.
+            IToolbar tools = MenuProvider.ToolbarsManager.Tools;
+            foreach (string key in new[] { "LRUTreeOpen", "LRUTreeOpenInNewWindow" })
+            {
+                ((ITool)tools[key]).Enabled = node != null;
+                ((ITool)tools[key]).Tag = node != null ? node.Tag : null;
+            }
+            MenuProvider.ToolbarsManager.ShowPopup("LRUTreeContextFile", screenPoint);
+        }
+
         #endregion
         #region Component Designer generated code
         /// <summary> 
@@ -221,7 +233,7 @@ namespace DalreRel.Win.MenuApp.LRU
                     break;
 
                 case "LRUTreeOpenInNewWindow":
-                    MdiParentForm.BrowserNavigate((NavigationTarget)tool.Tag);
+                    MdiParentForm.BrowserNavigate((NavigationTarget)tool.Tag, BrowserNavigateFlag.NewWindow);
                     break;
 
                 case "LRUTreeClearList":
@@ -235,7 +247,7 @@ namespace DalreRel.Win.MenuApp.LRU
                     break;
 
                 case "LRUTreeClientSettings":
-                    MdiParentForm.BrowserNavigate(new NavigationTarget(NavigationTargetType.Url, "amsconfig://show/MainForm"));
+                    MdiParentForm.BrowserNavigate(new NavigationTarget(NavigationTargetType.Url, "amsconfig://show/MainForm"), BrowserNavigateFlag.NewWindow);
                     break;
 
                 default:

@@ -85,6 +85,20 @@ namespace DalreRel.Win.MenuApp.MenuExplorer
             get { return this.mainMenuTree; }
         }
 
+        protected override void ShowContextMenu(UltraTreeNode node, Point screenPoint)
+        {
+            // The open entries carry the clicked node's target to ProcessMenuClick; menu groups
+            // (SubTree) and empty space cannot be opened.
+            IToolbar tools = MenuProvider.ToolbarsManager.Tools;
+            bool canOpen = node != null && ((NavigationTarget)node.Tag).TargetType != NavigationTargetType.SubTree;
+            foreach (string key in new[] { "MenuTreeOpen", "MenuTreeOpenInNewWindow" })
+            {
+                ((ITool)tools[key]).Enabled = canOpen;
+                ((ITool)tools[key]).Tag = canOpen ? node.Tag : null;
+            }
+            MenuProvider.ToolbarsManager.ShowPopup("MenuTreeContextFile", screenPoint);
+        }
+
         #endregion
 
         #region IPlugInManagerRegister override
@@ -112,7 +126,7 @@ namespace DalreRel.Win.MenuApp.MenuExplorer
             {
                 // The group starts empty. RefreshDRADEREXMenu fills its tools, and only then is the
                 // tree built from them, so this order must hold.
-                IToolGroup teMainTreeTools = MenuProvider.ToolbarsManager.Tools.CreateToolGroup("#MenuExplorerWindow", String.Empty, ToolDisplayStyle.Default, false);
+                IToolGroup teMainTreeTools = MenuProvider.ToolbarsManager.Tools.CreateToolGroup("#MenuExplorerWindow", String.Empty, 0, false);
                 
                 MenuProvider.RefreshDRADEREXMenu(null, MenuProvider.ToolbarsManager, "#AMSMODULE", null, teMainTreeTools.Tools, -1, true, true);
                 FileSystemTreeHelper.CreateMenuTree(teMainTreeTools.Tools, mainMenuTree.Nodes, false);
@@ -183,11 +197,11 @@ namespace DalreRel.Win.MenuApp.MenuExplorer
                     break;
 
                 case "MenuTreeOpenInNewWindow":
-                    MdiParentForm.BrowserNavigate((NavigationTarget)tool.Tag);
+                    MdiParentForm.BrowserNavigate((NavigationTarget)tool.Tag, BrowserNavigateFlag.NewWindow);
                     break;
 
                 case "MenuTreeClientSettings":
-                    MdiParentForm.BrowserNavigate(new NavigationTarget(NavigationTargetType.Url, "amsconfig://show/MainForm"));
+                    MdiParentForm.BrowserNavigate(new NavigationTarget(NavigationTargetType.Url, "amsconfig://show/MainForm"), BrowserNavigateFlag.NewWindow);
                     break;
 
                 default:

@@ -4,7 +4,7 @@ namespace DalreRel.Win.MenuApp.PlugIns
     using System.Collections.Generic;
     using System.Linq;
 
-    using draderex.Menu.Core.Foundation.PlugIn;
+    using static draderex.Menu.Core.Foundation.PlugIn;
     using draderex.Menu.Core.Interfaces;
 
     /// <summary>
@@ -36,7 +36,7 @@ namespace DalreRel.Win.MenuApp.PlugIns
             ExternalEventData eventReceived;
             if (DRADEREXSessionProxy.SendExternalMessageWithResult(System.IntPtr.Zero, new ExternalEventData("frontend.getaddressaliases", Guid.NewGuid().ToString("b")), out eventReceived) && eventReceived != null)
             {
-                foreach (string alias in eventReceived.Keys)
+                foreach (string alias in eventReceived.Keys.Where(k => k != "event" && k != "eventid"))
                 {
                     // Trailing slashes are removed before normalizing so prefix matching can add
                     // its own "/" separator; Uri throws for relative values.

@@ -149,7 +149,7 @@ namespace DalreRel.Win.MenuApp.Preview
                 // The reset clears _currentPreviewData first; without it _ShowPreview would skip a
                 // preview equal to the one already held.
                 this._Reset();
-                this._ShowPreview(PreviewEventProcessor.ActivePreviewData);
+                this._ShowPreview(PlugIn.PreviewEventProcessor.ActivePreviewData);
             }
         }
 
@@ -293,7 +293,7 @@ namespace DalreRel.Win.MenuApp.Preview
                 e.Handled = true;
 			}
 			else if (key == Keys.Back &&
-				PreviewEventProcessor.BrowseLinkedFolders &&
+				PlugIn.PreviewEventProcessor.BrowseLinkedFolders &&
 				_currentPreviewData.ParentPreview != null && _currentPreviewData.ParentPreview != _currentPreviewData &&
 				_currentPreviewData.Links != null && _currentPreviewData.Links.Length > 0 &&
 				_currentPreviewData.Links[0].Type == PreviewLinkType.LocalFolder && _currentPreviewData.Links[0].Caption == "..")
@@ -340,7 +340,7 @@ namespace DalreRel.Win.MenuApp.Preview
                      !link.StartsWith("amsdms://searchfolderparent?", StringComparison.InvariantCultureIgnoreCase)))
                 {
 
-                    PreviewEventProcessor.SetPreview(_currentPreviewData.ParentBrowser, _currentPreviewData.ParentPreview);
+                    PlugIn.PreviewEventProcessor.SetPreview(_currentPreviewData.ParentBrowser, _currentPreviewData.ParentPreview);
                     return;
                 }
             }
@@ -374,7 +374,7 @@ namespace DalreRel.Win.MenuApp.Preview
 
                     PreviewData prev = new ExtendedPreviewData(PreviewDataType.DocumentList, _currentPreviewData.EventId, 0, links.Take(linkCount).ToArray(), null, (linkCount < links.Count), links.Count, mulipleSelectionSupported);
                     prev.ParentPreview = _currentPreviewData;
-                    PreviewEventProcessor.SetPreview(_currentPreviewData.ParentBrowser, prev);
+                    PlugIn.PreviewEventProcessor.SetPreview(_currentPreviewData.ParentBrowser, prev);
                 }
                 catch
                 {
@@ -459,7 +459,7 @@ namespace DalreRel.Win.MenuApp.Preview
 			{
                 // A newer preview may have become active while this work was queued; building
                 // items for a stale preview would overwrite the current list.
-                if (previewData != PreviewEventProcessor.ActivePreviewData)
+                if (previewData != PlugIn.PreviewEventProcessor.ActivePreviewData)
                 {
                     return;
                 }
@@ -576,7 +576,7 @@ namespace DalreRel.Win.MenuApp.Preview
             {
                 // Second staleness check: the active preview can change between the worker
                 // finishing and this callback running.
-                if (previewData != PreviewEventProcessor.ActivePreviewData)
+                if (previewData != PlugIn.PreviewEventProcessor.ActivePreviewData)
                 {
                     return;
                 }
@@ -769,7 +769,7 @@ namespace DalreRel.Win.MenuApp.Preview
                                                                               !multipleSelection &&
                                                                               !(_currentPreviewData.CurrentLink.Type == PreviewLinkType.LocalFolder));
 
-            MenuProvider.ToolbarsManager.Tools["DocumentListOpenFolder"].Visible = (PreviewEventProcessor.BrowseLinkedFolders && !foreignStorage &&
+            MenuProvider.ToolbarsManager.Tools["DocumentListOpenFolder"].Visible = (PlugIn.PreviewEventProcessor.BrowseLinkedFolders && !foreignStorage &&
                                                                               !multipleSelection &&
                                                                               (_currentPreviewData.CurrentLink.Type == PreviewLinkType.LocalFolder && _currentPreviewData.CurrentLink.Caption != ".."));
 
@@ -896,10 +896,10 @@ namespace DalreRel.Win.MenuApp.Preview
                 MenuProvider.ToolbarsManager.Tools["DocumentListOpen"].DisplayHighlighted = false;
                 MenuProvider.ToolbarsManager.Tools["DocumentListOpenInNewWindow"].Enabled = false;
                 MenuProvider.ToolbarsManager.Tools["DocumentListOpenInNewWindow"].DisplayHighlighted = false;
-                MenuProvider.ToolbarsManager.Tools["DocumentListOpenFolder"].Enabled = PreviewEventProcessor.BrowseLinkedFolders;
-                MenuProvider.ToolbarsManager.Tools["DocumentListOpenFolder"].DisplayHighlighted = (!defaultTool && PreviewEventProcessor.BrowseLinkedFolders);
+                MenuProvider.ToolbarsManager.Tools["DocumentListOpenFolder"].Enabled = PlugIn.PreviewEventProcessor.BrowseLinkedFolders;
+                MenuProvider.ToolbarsManager.Tools["DocumentListOpenFolder"].DisplayHighlighted = (!defaultTool && PlugIn.PreviewEventProcessor.BrowseLinkedFolders);
                 MenuProvider.ToolbarsManager.Tools["DocumentListOpenFolderInNewWindow"].Enabled = (_currentPreviewData.CurrentLink.Caption != "..");
-                MenuProvider.ToolbarsManager.Tools["DocumentListOpenFolderInNewWindow"].DisplayHighlighted = (!defaultTool && !PreviewEventProcessor.BrowseLinkedFolders);
+                MenuProvider.ToolbarsManager.Tools["DocumentListOpenFolderInNewWindow"].DisplayHighlighted = (!defaultTool && !PlugIn.PreviewEventProcessor.BrowseLinkedFolders);
             }
             else
             {
@@ -1048,7 +1048,7 @@ namespace DalreRel.Win.MenuApp.Preview
 
             extension = (extension[0] == '.' ? extension.Substring(1) : extension);
 
-            foreach (string ext in PreviewEventProcessor.FileTypesOpenInternal)
+            foreach (string ext in PlugIn.PreviewEventProcessor.FileTypesOpenInternal)
             {
                 if (ext.Equals(extension, StringComparison.InvariantCultureIgnoreCase))
                 {
@@ -1126,7 +1126,7 @@ namespace DalreRel.Win.MenuApp.Preview
             if (!executed && _currentPreviewData.CurrentLink.Type != PreviewLinkType.ForeignStorage)
             {
                 NavigationTarget target = this._CreateCurrentNavigationTarget();
-                if (target.IsDirectory && PreviewEventProcessor.BrowseLinkedFolders)
+                if (target.IsDirectory && PlugIn.PreviewEventProcessor.BrowseLinkedFolders)
                 {
                     this._ExecuteLocalFolderPreview();
                 }

@@ -1,8 +1,5 @@
 using System;
-using DalreRel.Core.Preview;
-using DalreRel.Win.MenuApp.Foundation;
 using DalreRel.Win.MenuApp.PlugIns.Properties;
-using DRADEREX.Win32.DRADEREXGui.Foundation;
 using draderex.Menu.Core.Foundation;
 using draderex.Menu.Core.Interfaces;
 using draderex.PreviewHandlers;
@@ -232,7 +229,7 @@ namespace DalreRel.Win.MenuApp.Preview
                     // The handle arrives as a hex string with a two-character prefix that is
                     // stripped before parsing. A malformed value throws here and ends in the catch
                     // block below, which resets the panels.
-                    browser = PlugIn.MdiManager.GetMdiChildFromDraderexHandle(int.Parse(eventData["handle"].Substring(2), NumberStyles.HexNumber)); // use event source to get belonging browser
+                    browser = PlugIn.MdiManager.GetMdiChildFromDraderexHandle(int.Parse(((string)eventData["handle"]).Substring(2), NumberStyles.HexNumber)); // use event source to get belonging browser
                 }
                 else
                 {
@@ -489,7 +486,7 @@ namespace DalreRel.Win.MenuApp.Preview
             // The new host is re-parented into the foreign window and sized to that window's
             // client area. It is then registered under the parent's handle, which a later
             // loadpreview event uses to find it.
-            IntPtr parentHwnd = new IntPtr(int.Parse(eventData["hwnd"].Substring(2), NumberStyles.HexNumber));
+            IntPtr parentHwnd = new IntPtr(int.Parse(((string)eventData["hwnd"]).Substring(2), NumberStyles.HexNumber));
             PreviewHostControl hostControl = new PreviewHostControl();
             IntPtr hostHandle = hostControl.Handle;
 
@@ -529,7 +526,7 @@ namespace DalreRel.Win.MenuApp.Preview
 
         private void _HandleEventLoadPreview(ExternalEventData eventData)
         {
-            IntPtr parentHwnd = new IntPtr(int.Parse(eventData["hwnd"].Substring(2), NumberStyles.HexNumber));
+            IntPtr parentHwnd = new IntPtr(int.Parse(((string)eventData["hwnd"]).Substring(2), NumberStyles.HexNumber));
             PreviewHostControl hostControl;
             // A loadpreview for a window that has no registered host is ignored.
             _prevHostControls.TryGetValue(parentHwnd, out hostControl);

@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.ComponentModel;
 using System.Windows.Forms;
+using Infragistics.Win;
 using Infragistics.Win.UltraWinStatusBar;
 using draderex.Menu.Core.Interfaces;
 using draderex.Menu.Core.Foundation;
@@ -381,7 +382,7 @@ namespace DalreRel.Win.MenuApp.Preview
             if (_initialized)
             {
                 _Reset();
-                _ShowPreview(PreviewEventProcessor.ActivePreviewData);
+                _ShowPreview(PlugIn.PreviewEventProcessor.ActivePreviewData);
             }
         }
 
@@ -596,8 +597,8 @@ namespace DalreRel.Win.MenuApp.Preview
                     _toolBarManager.Tools["PreviewToolWindow_Next"].Enabled = this._currentPreviewData.Links.Length > 1;
                     // The "show preview" button is only visible while previews are switched off,
                     // either globally or on terminal-service clients.
-                    _toolBarManager.Tools["PreviewToolWindow_Show"].Visible = PreviewEventProcessor.DisableImagePreview || 
-                        (EnvironmentInfo.TerminalService && PreviewEventProcessor.DisableImagePreviewOnTerminalServiceClient);
+                    _toolBarManager.Tools["PreviewToolWindow_Show"].Visible = PlugIn.PreviewEventProcessor.DisableImagePreview || 
+                        (EnvironmentInfo.TerminalService && PlugIn.PreviewEventProcessor.DisableImagePreviewOnTerminalServiceClient);
                     _toolBarManager.Tools["PreviewToolWindow_Show"].Enabled = true;
                     // Events are muted while Checked is set in code, so that change does not
                     // trigger ToolValueChanged.
@@ -771,8 +772,8 @@ namespace DalreRel.Win.MenuApp.Preview
                     _toolBarManager.Tools["PreviewToolWindow_Prev"].Enabled = this._currentPreviewData.Links.Length > 1;
                     _toolBarManager.Tools["PreviewToolWindow_Current"].Enabled = true;
                     _toolBarManager.Tools["PreviewToolWindow_Next"].Enabled = this._currentPreviewData.Links.Length > 1;
-                    _toolBarManager.Tools["PreviewToolWindow_Show"].Visible = PreviewEventProcessor.DisableImagePreview
-                        || (EnvironmentInfo.TerminalService && PreviewEventProcessor.DisableImagePreviewOnTerminalServiceClient);
+                    _toolBarManager.Tools["PreviewToolWindow_Show"].Visible = PlugIn.PreviewEventProcessor.DisableImagePreview
+                        || (EnvironmentInfo.TerminalService && PlugIn.PreviewEventProcessor.DisableImagePreviewOnTerminalServiceClient);
                     _toolBarManager.Tools["PreviewToolWindow_Show"].Enabled = true;
                     //Re-Sync Show-Button
                     _toolBarManager.SetEventEnabled(ToolbarEventId.ToolValueChanged, false);
@@ -1108,8 +1109,8 @@ namespace DalreRel.Win.MenuApp.Preview
                         _toolBarManager.Tools["PreviewToolWindow_Prev"].Enabled = previewData.Links.Length > 1;
                         _toolBarManager.Tools["PreviewToolWindow_Current"].Enabled = true;
                         _toolBarManager.Tools["PreviewToolWindow_Next"].Enabled = previewData.Links.Length > 1;
-                        _toolBarManager.Tools["PreviewToolWindow_Show"].Visible = PreviewEventProcessor.DisableImagePreview
-                            || (EnvironmentInfo.TerminalService && PreviewEventProcessor.DisableImagePreviewOnTerminalServiceClient);
+                        _toolBarManager.Tools["PreviewToolWindow_Show"].Visible = PlugIn.PreviewEventProcessor.DisableImagePreview
+                            || (EnvironmentInfo.TerminalService && PlugIn.PreviewEventProcessor.DisableImagePreviewOnTerminalServiceClient);
                         _toolBarManager.Tools["PreviewToolWindow_Show"].Enabled = true;
                         //Re-Sync Show-Button
                         _toolBarManager.SetEventEnabled(ToolbarEventId.ToolValueChanged, false);
@@ -1218,9 +1219,9 @@ namespace DalreRel.Win.MenuApp.Preview
             _toolBarManager.Tools["PreviewToolWindow_Current"].Enabled = false;
             _toolBarManager.Tools["PreviewToolWindow_Current"].Caption = string.Format(Properties.Resources._0__of__1_, 0, 0);
             _toolBarManager.Tools["PreviewToolWindow_Next"].Enabled = false;
-            _toolBarManager.Tools["PreviewToolWindow_Show"].Visible = PreviewEventProcessor.DisableImagePreview ||
+            _toolBarManager.Tools["PreviewToolWindow_Show"].Visible = PlugIn.PreviewEventProcessor.DisableImagePreview ||
                                                                   (EnvironmentInfo.TerminalService &&
-                                                                   PreviewEventProcessor.
+                                                                   PlugIn.PreviewEventProcessor.
                                                                        DisableImagePreviewOnTerminalServiceClient);
             _toolBarManager.Tools["PreviewToolWindow_Show"].Enabled = false;
             //Re-Sync Show-Button

@@ -78,6 +78,44 @@ namespace DalreRel.Win.MenuApp.Workspaces
             return true;
         }
 
+        /// <summary>
+        /// Handles the keys of the context popups; the tools' Tags carry the clicked NavigationTarget.
+        /// </summary>
+        bool IMenuExtension.ProcessMenuClick(IMdiChildForm child, ITool tool)
+        {
+            switch (tool.Key)
+            {
+                case "WorkspacesTreeRestore":
+                    WorkspaceManager.RestoreWorkspace(((NavigationTarget)tool.Tag).FullPath);
+                    break;
+
+                case "WorkspacesTreeOpenNew":
+                    new DalreRel.Tools.LinkHelper.Invoker(string.Format("\"{0}\"", ((NavigationTarget)tool.Tag).FullPath)).Invoke();
+                    break;
+
+                case "WorkspacesTreeSelectSystem":
+                    new DalreRel.Tools.LinkHelper.Invoker(string.Format("\"{0}\" -selectsystem", ((NavigationTarget)tool.Tag).FullPath)).Invoke();
+                    break;
+
+                case "WorkspacesTreeOpenFolder":
+                    MdiParentForm.BrowserNavigate(new NavigationTarget(NavigationTargetType.ExternalFile, ((NavigationTarget)tool.Tag).FullPath), BrowserNavigateFlag.DefaultOpenAction);
+                    break;
+
+                case "WorkspacesTreeDelete":
+                    this.workspaceMenuTree.Delete(false);
+                    break;
+
+                case "WorkspacesTreeRename":
+                    this.workspaceMenuTree.Rename();
+                    break;
+
+                default:
+                    return true;
+            }
+
+            return false;
+        }
+
         #endregion  // Plug-In Interface
 
         // Creates a new WorkspacesToolWindow object.

@@ -1,6 +1,5 @@
 using static draderex.Menu.Core.Foundation.PlugIn;
 using draderex.Menu.Core.Interfaces;
-using draderex.Menu.Core.SessionPlugIns;
 using static syneNor.Win32.Interop.Mpr;
 using System;
 

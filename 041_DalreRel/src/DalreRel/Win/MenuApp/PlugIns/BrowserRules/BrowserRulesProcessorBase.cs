@@ -58,7 +58,7 @@ namespace DalreRel.Win.MenuApp.PlugIns.BrowserRules
 			{
 				try
 				{
-					string universalName = Helper.WNetGetUniversalName(rawUrl);
+					string universalName = syneNor.Win32.Interop.Mpr.Helper.WNetGetUniversalName(rawUrl);
 					if (universalName != null)
 					{
 						uncUri = new Uri(universalName);

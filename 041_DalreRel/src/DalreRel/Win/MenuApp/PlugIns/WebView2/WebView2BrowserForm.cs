@@ -19,7 +19,7 @@ using WinFormsSynchronizationContext = System.Threading.SynchronizationContext;
 
 namespace DalreRel.Win.MenuApp.PlugIns.WebView2
 {
-    public class WebView2BrowserForm : MdiChildBrowserFormBase
+    public class WebView2BrowserForm : MdiChildBrowserFormBase, IMdiChildBrowserForm
     {
         private WebView2BrowserFormSettingsProvider _settingsProvider;
         private bool _initializeCalled;

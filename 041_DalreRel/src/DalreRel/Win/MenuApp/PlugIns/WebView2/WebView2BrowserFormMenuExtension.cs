@@ -1,4 +1,5 @@
 using static draderex.Menu.Core.Foundation.PlugIn;
+using draderex.Menu.Core.Foundation;
 using draderex.Menu.Core.Interfaces;
 using System.Linq;
 
