@@ -131,7 +131,7 @@ namespace DalreRel.Win.MenuApp
             menuEntry.nClass = MenuClass.byApplication;
             menuEntry.nCargo = 1;
 
-            MenuProvider.InvokeMenuEntryCommand(menuEntry, MdiManager.ActiveMdiChildForm);
+            MenuProvider.InvokeMenuEntryCommand(menuEntry, draderex.Menu.Core.Foundation.PlugIn.MdiManager.ActiveMdiChildForm);
         }
 
         #endregion

@@ -125,7 +125,7 @@ namespace DalreRel.Win.MenuApp
 
                 //Register singleton rot entry
                 string objectName = Path.Combine(DRADEREXSessionProxy.Backend.BinPath, "amsgui.dll");
-                Ole32.UnsafeNativeMethods.CreateFileMoniker(objectName, ref objectMoniker);
+                Ole32.UnsafeNativeMethods.CreateFileMoniker(objectName, out objectMoniker);
 
                 // With REGISTRATIONKEEPSALIVE the table holds a strong reference, so the proxy
                 // stays alive until it is revoked.
@@ -139,7 +139,7 @@ namespace DalreRel.Win.MenuApp
 
                 //Register singleton instance per client rot entry
                 objectName = objectName + "?client=" + DRADEREXSessionProxy.Client.Id.ToString();
-                Ole32.UnsafeNativeMethods.CreateFileMoniker(objectName, ref objectMoniker);
+                Ole32.UnsafeNativeMethods.CreateFileMoniker(objectName, out objectMoniker);
 
                 _rotRegisterId2 = rot.Register((
                     int)(
@@ -153,7 +153,7 @@ namespace DalreRel.Win.MenuApp
                 {
                     //Register singleton rot entry if local
                     objectName = Path.Combine(DRADEREXSessionProxy.LocalBinPath, "amsgui.dll");
-                    Ole32.UnsafeNativeMethods.CreateFileMoniker(objectName, ref objectMoniker);
+                    Ole32.UnsafeNativeMethods.CreateFileMoniker(objectName, out objectMoniker);
 
                     _rotRegisterId3 = rot.Register((
                         int)(

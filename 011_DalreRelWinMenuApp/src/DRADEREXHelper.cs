@@ -32,11 +32,11 @@ namespace DalreRel.Win.MenuApp
         {
             if (url.StartsWith("draderex://", StringComparison.InvariantCultureIgnoreCase))
             {
-                return url.Substring(6);
+                return url.Substring(11);
             }
             else if (url.StartsWith("draderex:", StringComparison.InvariantCultureIgnoreCase))
             {
-                return url.Substring(4);
+                return url.Substring(9);
             }
             else if (url.StartsWith("amsdoc:", StringComparison.InvariantCultureIgnoreCase))
             {
@@ -49,7 +49,7 @@ namespace DalreRel.Win.MenuApp
         {
             if (url.StartsWith("draderex://", StringComparison.InvariantCultureIgnoreCase))
             {
-                url = "draderex:" + url.Substring(6);
+                url = "draderex:" + url.Substring(11);
             }
 
             if (url.StartsWith("draderex:", StringComparison.InvariantCultureIgnoreCase))

@@ -68,6 +68,7 @@ namespace DalreRel.Win.MenuApp
         private bool disposed;
         private MdiClient _mdiClient;
         private bool _addressBarAutoCompleteSet;
+        private bool _loaded;
         #endregion Private members
 
         #region Constructor
@@ -388,9 +389,9 @@ namespace DalreRel.Win.MenuApp
         private string _TrimDraderexServiceName(string url)
         {
             if (url.StartsWith("draderex://", StringComparison.OrdinalIgnoreCase))
-                url = url.Substring(6);
+                url = url.Substring(11);
             else if (url.StartsWith("draderex:", StringComparison.OrdinalIgnoreCase))
-                url = url.Substring(4);
+                url = url.Substring(9);
             else if (url.StartsWith("amsdoc:", StringComparison.OrdinalIgnoreCase))
                 url = url.Substring(7);
             // Everything from the first '.' or '?' onward is dropped. Example: "abc.x?p=1" yields
@@ -589,7 +590,7 @@ namespace DalreRel.Win.MenuApp
                         // bound to their parent window.
                         browserInstance.RegisterAsBrowser();
                     }
-                    browserInstance.RegisterCallback(this);
+                    ((INavigationContainer)browserInstance).RegisterCallback(this);
                     // OpenInactive creates the window without showing it. The backend shows it
                     // later through RegisterServiceIdent or RegisterServiceLink.
                     if ((flags & BrowserNavigateFlag.OpenInactive) == 0)
@@ -845,7 +846,7 @@ namespace DalreRel.Win.MenuApp
             // Only the "draderex:" prefix is cut from the displayed url. Other schemes are shown in
             // full.
             if (url.StartsWith("draderex:", StringComparison.InvariantCultureIgnoreCase))
-                url = url.Substring(4);
+                url = url.Substring(9);
 
             return string.Format("{0} ({1})", caption, url);
         }
@@ -1129,9 +1130,9 @@ namespace DalreRel.Win.MenuApp
                 else if (target.WindowLess)
                 {
                     var menuEntry = new DRADEREX.Win32.MenuEntry();
-                    // The first four characters (the "draderex:" prefix added by the caller is
-                    // assumed) are removed to leave the service item.
-                    menuEntry.cItem = target.Link.Substring(4).TrimStart();
+                    // The "draderex:" prefix added by the caller is assumed and removed to leave the
+                    // service item.
+                    menuEntry.cItem = target.Link.Substring(9).TrimStart();
                     menuEntry.nClass = DRADEREX.Win32.MenuClass.Service;
                     menuEntry.nCargo = 1;
                     PlugIn.MenuProvider.InvokeMenuEntryCommand(menuEntry, MdiChildFormHelper.GetSelfOrManagingParent(PlugIn.MdiManager.ActiveMdiChildForm), flags);
@@ -3420,11 +3421,14 @@ namespace DalreRel.Win.MenuApp
         /// <param name="e">Event arguments.</param>
         protected override void OnLoad(EventArgs e)
         {
+            // Mono raises Load again when the handle is recreated (ShowInTaskbar below); the form loads once.
+            if (_loaded)
+                return;
+            _loaded = true;
             base.OnLoad(e);
 
             // Get access to MDI child window handling
-            var piMdiClient = typeof(Form).GetProperty("MdiClient", BindingFlags.NonPublic | BindingFlags.Instance);
-            _mdiClient = piMdiClient.GetValue(this, null) as MdiClient;
+            _mdiClient = this.Controls.OfType<MdiClient>().FirstOrDefault();
 
             try
             {

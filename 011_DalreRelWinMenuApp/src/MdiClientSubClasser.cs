@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using System.Reflection;
 using static draderex.Menu.Core.Foundation.PlugIn;
@@ -29,8 +30,7 @@ namespace DalreRel.Win.MenuApp
             if (!_hooked)
             {
                 //hook mdi client window
-                FieldInfo mdiProp = typeof(Form).GetField("ctlClient", BindingFlags.NonPublic | BindingFlags.Instance); 
-                _mdiClient = mdiProp.GetValue(MdiParentForm) as MdiClient;
+                _mdiClient = MdiParentForm.Form.Controls.OfType<MdiClient>().FirstOrDefault();
                 if (_mdiClient != null)
                 {
                     this.AssignHandle(_mdiClient.Handle);

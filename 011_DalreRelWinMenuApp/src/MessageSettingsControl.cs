@@ -6,7 +6,6 @@ using DalreRel.Win.MenuApp.Interfaces;
 using draderex.Menu.Core.Foundation;
 using draderex.Menu.Core.Interfaces;
 using System.Collections.Generic;
-using draderex.Menu.Core.Controls;
 using static draderex.Menu.Core.Foundation.PlugIn;
 
 namespace DalreRel.Win.MenuApp

@@ -31,7 +31,7 @@ namespace syneNor.Win32.Interop
 			public static extern int GetRunningObjectTable(int reserved, out IRunningObjectTable pprot);
 
 			[DllImport("ole32.dll", CharSet = CharSet.Unicode)]
-			public static extern int CreateFileMoniker(string lpszPathName, ref IMoniker ppmk);
+			public static extern int CreateFileMoniker(string lpszPathName, out IMoniker ppmk);
 
 			public enum HRESULT
 			{

@@ -12,7 +12,6 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
 using DalreRel.Win.MenuApp.Resources;
-using DalreRel.Win.MenuApp.Foundation;
 using DalreRel.Win.MenuApp.Interfaces;
 using DRADEREX.Win32;
 using draderex.Menu.Core.Foundation;

@@ -3,7 +3,6 @@ using System.Xml;
 using System.Collections.Generic;
 using draderex.Menu.Core.Foundation;
 using draderex.Menu.Core.Interfaces;
-using draderex.Menu.Core.Data;
 
 namespace DalreRel.Win.MenuApp.MdiManager
 {

@@ -265,7 +265,7 @@ namespace DalreRel.Win.MenuApp.Plugins
 			try
 			{
 				var dph = PlugIn.GetPlugIns<IDocumentProtocolHandler>().
-					FirstOrDefault(p => p.CanHandleProtocol(url)) ?? PlugIn.CommonDocumentProtocolHandler;
+					FirstOrDefault(p => p.CanHandleProtocol(url)) ?? (IDocumentProtocolHandlerBase)PlugIn.CommonDocumentProtocolHandler;
 
 				return dph.CanAccess(url);
 			}

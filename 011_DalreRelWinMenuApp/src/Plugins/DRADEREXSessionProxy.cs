@@ -17,7 +17,6 @@ using System.Threading;
 using DRADEREX.Win32;
 using DalreRel.Tools.Security;
 
-using draderex.Menu.Core.Foundation.WorkspaceManagement;
 
 using DalreRel.Win.MenuApp.Resources;
 
@@ -469,8 +468,8 @@ namespace DalreRel.Win.MenuApp.Plugins
                     null,
                     toolGroup.Tools,
                     -1,
-                    replaceExisting: true,
-                    homeEnabled: true);
+                    seperateBefore: true,
+                    permanent: true);
 
                 this._AddServiceFromTool(services, toolGroup);
             }
@@ -625,8 +624,7 @@ namespace DalreRel.Win.MenuApp.Plugins
             url = url.StartsWith("amsdoc:") ? "draderex:" + url.Substring(7) : url;
             url = (url.StartsWith("draderex:") && url.Contains("?")) ? url.Substring(0, url.IndexOf("?")) : url;
 
-            // Cuts only four characters, so "draderex:x" becomes "safen:x".
-            string urlRaw = url.StartsWith("draderex:") ? url.Substring(4) : url;
+            string urlRaw = url.StartsWith("draderex:") ? url.Substring(9) : url;
             string urlExpanded = ((draderex.Menu.Core.Interfaces.IAMSSessionProxy)this).ExpandSystemEnvironment(url);
 
             // Entries whose key equals the raw link are skipped, so a link is not named after

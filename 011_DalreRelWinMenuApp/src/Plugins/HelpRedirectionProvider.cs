@@ -46,8 +46,8 @@ namespace DalreRel.Win.MenuApp.Plugins
 			{
 				if (string.IsNullOrEmpty(_helpRedirectionDirectory))
 					_helpRedirectionDirectory =
-						DRADEREXSessionProxy.ExpandSystemEnvironment(
-							DRADEREXSessionProxy.Backend.GetParam("help", "HelpRedirectionDirectory",
+						PlugIn.DRADEREXSessionProxy.ExpandSystemEnvironment(
+							PlugIn.DRADEREXSessionProxy.Backend.GetParam("help", "HelpRedirectionDirectory",
 								@"%env.localappdata%\draderex.erp\help\%var.systemalias%"));
 
 				return _helpRedirectionDirectory;
@@ -95,13 +95,13 @@ namespace DalreRel.Win.MenuApp.Plugins
 			// Starts disabled, so each registration decides afresh from the backend parameters.
 			HelpRedirectionEnabled = false;
 
-			if (!DRADEREXSessionProxy.Backend.GetParamBool("help", "HelpRedirectionEnabled", true))
+			if (!PlugIn.DRADEREXSessionProxy.Backend.GetParamBool("help", "HelpRedirectionEnabled", true))
 			{
 				Trace.TraceInformation("Help redirection is disabled.");
 				return;
 			}
 
-			bool helpRedirectionAutoCopy = DRADEREXSessionProxy.Backend.GetParamBool("help", "HelpRedirectionAutoCopy", true);
+			bool helpRedirectionAutoCopy = PlugIn.DRADEREXSessionProxy.Backend.GetParamBool("help", "HelpRedirectionAutoCopy", true);
 
 			if (!helpRedirectionAutoCopy)
 			{
@@ -112,12 +112,12 @@ namespace DalreRel.Win.MenuApp.Plugins
 
 				HelpRedirectionEnabled = true;
 			}
-			else if (FileHelper.IsNetworkPath(DRADEREXSessionProxy.Backend.BinPath))
+			else if (FileHelper.IsNetworkPath(PlugIn.DRADEREXSessionProxy.Backend.BinPath))
 			{
 				// Copies only when no usable local path exists. With a network bin path and an
 				// existing local path, nothing is copied and redirection stays disabled.
-				if (string.IsNullOrEmpty(DRADEREXSessionProxy.Backend.LocalPath)
-					|| !Directory.Exists(DRADEREXSessionProxy.Backend.LocalPath))
+				if (string.IsNullOrEmpty(PlugIn.DRADEREXSessionProxy.Backend.LocalPath)
+					|| !Directory.Exists(PlugIn.DRADEREXSessionProxy.Backend.LocalPath))
 				{
 					Trace.TraceInformation(
 						string.Format(
@@ -129,8 +129,8 @@ namespace DalreRel.Win.MenuApp.Plugins
 					// formats as "0407".
 					new Thread(new ParameterizedThreadStart(_CopyHelp)).Start(new string[]
 						{
-							DRADEREXSessionProxy.Backend.BinPath, HelpRedirectionDirectory,
-							DRADEREXSessionProxy.Lcid.ToString("x4")
+							PlugIn.DRADEREXSessionProxy.Backend.BinPath, HelpRedirectionDirectory,
+							PlugIn.DRADEREXSessionProxy.Lcid.ToString("x4")
 						});
 					// Set before the copy has finished; the help files may arrive later.
 					HelpRedirectionEnabled = true;
@@ -140,7 +140,7 @@ namespace DalreRel.Win.MenuApp.Plugins
 			#region Apply Patch
 
 			Version version =
-				DRADEREXSessionProxy.Version;
+				PlugIn.DRADEREXSessionProxy.Version;
 
 			// The patch applies below 7.0.17 and from 8.0.0 up to, but not including, 8.0.3. It is
 			// skipped from 7.0.17 up to 8.0.0 and from 8.0.3 on.
@@ -162,14 +162,14 @@ namespace DalreRel.Win.MenuApp.Plugins
 							&& Directory.GetFiles(binDirectory, "*.chm", SearchOption.TopDirectoryOnly).Any()))
 						SetRedirectionDirectory(binDirectory);
 					else
-						DiagnosticsManager.LogWarning(
+						PlugIn.DiagnosticsManager.LogWarning(
 							string.Format(
 								"Help redirection patch not applied. Help redirection directory '{0}' not found or does not contain help files. Help might not work properly.",
 								HelpRedirectionDirectory));
 				}
 				catch (EntryPointNotFoundException)
 				{
-					DiagnosticsManager.LogWarning(string.Format(
+					PlugIn.DiagnosticsManager.LogWarning(string.Format(
 						"Help redirection patch not applied. Cannot set redirection directory '{0}'. Help might not work properly.",
 						HelpRedirectionDirectory));
 					// A missing entry point in hhctrl.ocx means redirection cannot work, so it is
@@ -231,7 +231,7 @@ namespace DalreRel.Win.MenuApp.Plugins
 			}
 			catch (Exception e)
 			{
-				DiagnosticsManager.LogWarning(string.Format("Error copying to help redirection directory '{0}':\r\n{1}",
+				PlugIn.DiagnosticsManager.LogWarning(string.Format("Error copying to help redirection directory '{0}':\r\n{1}",
 					targetDirectory, e));
 			}
 		}

@@ -324,7 +324,7 @@ namespace DalreRel.Win.MenuApp.Plugins
 					if (isToolGroup || isVersionContainer)
 					{
 						//create a node with children...
-						tool = tools.CreateToolGroup(key);
+						tool = tools.CreateToolGroup(key, string.Empty);
 
 					}
 					else if (entries[i].lChecked)
@@ -337,7 +337,7 @@ namespace DalreRel.Win.MenuApp.Plugins
 					else
 					{
 						//create a normal item
-						tool = tools.CreateTool(key);
+						tool = tools.CreateTool(key, string.Empty);
 					}
 
 					//set basic properties

@@ -359,9 +359,8 @@ namespace DalreRel.Win.MenuApp.Plugins
       {
         switch(value)
         {
-          // Enum arithmetic picks the two values after System. These branches set the VS2008 and
-          // Office 2007 looks; VS2008 alone turns animation on.
-          case VisualizationStyle.System+2:
+          // These branches set the VS2008 and Office 2007 looks; VS2008 alone turns animation on.
+          case VisualizationStyle.VS2008:
             _dockManager.WindowStyle = WindowStyle.VisualStudio2008;
             _dockManager.CaptionStyle = CaptionStyle.VisualStudio2008;
             _dockManager.UnpinnedTabStyle = TabStyle.VisualStudio2008;
@@ -369,7 +368,7 @@ namespace DalreRel.Win.MenuApp.Plugins
             _dockManager.DragWindowStyle = DragWindowStyle.LayeredWindowWithIndicators;
             _dockManager.AnimationEnabled = true;
             break;
-          case VisualizationStyle.System + 1:
+          case VisualizationStyle.Office2007:
             _dockManager.WindowStyle = WindowStyle.Office2007;
             _dockManager.CaptionStyle = CaptionStyle.Office2007;
             _dockManager.UnpinnedTabStyle = TabStyle.Office2007Ribbon;
