@@ -15,7 +15,7 @@ namespace DalreRel.Win.MenuApp.PlugIns.Tests
 	public class PlugInServicesCollection { }
 
 	[Collection("PlugIn services")]
-	public class PlugInTests : IDisposable
+	public partial class PlugInTests : IDisposable
 	{
 		private readonly string _dir = Path.Combine(Path.GetTempPath(), "plugins-" + Guid.NewGuid().ToString("N"));
 
@@ -37,7 +37,7 @@ namespace DalreRel.Win.MenuApp.PlugIns.Tests
 		}
 
 		/// <summary>The plug-in of a catalog entry, created as the PlugInManager creates it.</summary>
-		private static T Create<T>() where T : IPlugIn
+		internal static T Create<T>() where T : IPlugIn
 		{
 			var entry = _Catalog().Single(e => e.Name == typeof(T).Name);
 			var type = Assembly.LoadFrom(entry.AssemblyFile).GetType(entry.TypeName.Substring(0, entry.TypeName.IndexOf(',')), false, true);
@@ -45,7 +45,7 @@ namespace DalreRel.Win.MenuApp.PlugIns.Tests
 		}
 
 		/// <summary>A plug-in that a catalog plug-in demands, created as the PlugInManager creates it.</summary>
-		private static T CreateDepending<TOwner, T>() where T : IPlugIn
+		internal static T CreateDepending<TOwner, T>() where T : IPlugIn
 		{
 			var attribute = typeof(TOwner).GetCustomAttribute<PlugInCreateDependingAttribute>();
 			return (T)Activator.CreateInstance(attribute.DependingPlugIns.Single(t => t == typeof(T)));
@@ -172,7 +172,7 @@ namespace DalreRel.Win.MenuApp.PlugIns.Tests
 			Assert.Null(Get(mode, "LogoffBySchedule"));
 		}
 	
-		private static T Field<T>(object o, string name)
+		internal static T Field<T>(object o, string name)
 		{
 			return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 		}

@@ -341,7 +341,10 @@ namespace draderex.Menu.Core.Foundation
 					// Iterate demanded plug-ins
 					foreach (var dependingPlugInType in attrib.DependingPlugIns)
 					{
-						// See if this plug-in type is already instantiated
+						try
+						{
+						// See if this plug-in type is already instantiated; loading the requested
+						// type can fail as well, and is logged like a failing creation below.
 						var exists = false;
 						// Any existing instance assignable to the requested type counts, so a
 						// subclass or implementing type already loaded suppresses creation.
@@ -357,7 +360,6 @@ namespace draderex.Menu.Core.Foundation
 						// If not, create instance and Add
 						if (!exists)
 						{
-							try
 							{
 								// Requires a public parameterless constructor; if creation fails
 								// or the result is not an IPlugIn, the resulting exception is only
@@ -380,11 +382,12 @@ namespace draderex.Menu.Core.Foundation
 								});
 
 							}
-							catch (Exception e)
-							{
-								// Fehler ausgeben
-								PlugIn.DiagnosticsManager.LogError(e);
-							}
+						}
+						}
+						catch (Exception e)
+						{
+							// Fehler ausgeben
+							PlugIn.DiagnosticsManager.LogError(e);
 						}
 					}
 				}
