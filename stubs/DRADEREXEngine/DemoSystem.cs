@@ -7,6 +7,7 @@ namespace DRADEREX.Win32
     using System.Drawing;
     using System.IO;
     using System.Linq;
+    using System.Security;
     using System.Windows.Forms;
     using System.Xml.Linq;
 
@@ -166,7 +167,8 @@ namespace DRADEREX.Win32
 
     /// <summary>
     /// The plain window that stands for a service window: titled with the service name, listing the link's
-    /// parameters, the values sent to it and the links the service offers (opened through the shell's
+    /// parameters, the values sent to it, the records of its table (choosing one tells the shell, as the
+    /// engine's "rowchanged" event does) and the links the service offers (opened through the shell's
     /// callback, as the engine does).
     /// </summary>
     internal sealed class ServiceForm : Form
@@ -176,6 +178,9 @@ namespace DRADEREX.Win32
         internal readonly List<KeyValuePair<string, string>> Parameters;
         internal readonly ListBox Lines = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false };
         internal readonly ListBox Links = new ListBox { Dock = DockStyle.Bottom, Height = 60 };
+        internal readonly ListBox Records = new ListBox { Dock = DockStyle.Top, Height = 60 };
+        readonly List<string> _links;
+        string _recordId;
 
         internal ServiceForm(XElement service, string name, List<KeyValuePair<string, string>> parameters)
         {
@@ -186,20 +191,60 @@ namespace DRADEREX.Win32
             Size = new Size(400, 300);
             foreach (var p in parameters)
                 Lines.Items.Add(p.Key + " = " + p.Value);
-            if (service != null)
-            {
-                foreach (var link in service.Elements("link"))
-                    Links.Items.Add(parameters.Aggregate((string)link, (l, p) => l.Replace("%" + p.Key + "%", p.Value)));
-            }
+            _links = service == null ? new List<string>() : service.Elements("link").Select(l => (string)l).ToList();
+            _FillLinks();
+            foreach (var record in DemoSystem.Current.Root.Elements("record").Where(r => Table != null && string.Equals((string)r.Attribute("table"), Table, StringComparison.OrdinalIgnoreCase)))
+                Records.Items.Add((string)record.Attribute("id") + " " + (string)record.Elements("field").Where(f => (string)f.Attribute("name") == "NAME").Select(f => f.Attribute("value")).FirstOrDefault());
             Links.DoubleClick += (s, e) => OpenSelectedLink();
+            Records.SelectedIndexChanged += (s, e) => _OnRowChanged();
             Controls.Add(Lines);
             if (Links.Items.Count > 0)
                 Controls.Add(Links);
+            if (Records.Items.Count > 0)
+                Controls.Add(Records);
         }
 
+        /// <summary>
+        /// The chosen record, else the link's id parameter.
+        /// </summary>
         internal string RecordId
         {
-            get { return Parameters.Where(p => string.Equals(p.Key, "id", StringComparison.OrdinalIgnoreCase)).Select(p => p.Value).FirstOrDefault(); }
+            get { return _recordId ?? Parameters.Where(p => string.Equals(p.Key, "id", StringComparison.OrdinalIgnoreCase)).Select(p => p.Value).FirstOrDefault(); }
+        }
+
+        private void _FillLinks()
+        {
+            Links.Items.Clear();
+            foreach (var link in _links)
+                Links.Items.Add(Parameters.Aggregate(RecordId == null ? link : link.Replace("%id%", RecordId), (l, p) => l.Replace("%" + p.Key + "%", p.Value)));
+        }
+
+        /// <summary>
+        /// A chosen record becomes the window's record; the shell hears of it through
+        /// IAMSSessionCallback.ProcessExternalEvent("rowchanged"), with this window's handle.
+        /// </summary>
+        private void _OnRowChanged()
+        {
+            var item = Records.SelectedItem as string;
+            if (item == null)
+                return;
+            _recordId = item.Split(' ')[0];
+            _FillLinks();
+            _Callback("ProcessExternalEvent", "rowchanged", string.Format("<event><parameter name=\"handle\">0x{0}</parameter><parameter name=\"rowid\">{1}</parameter><parameter name=\"table\">{2}</parameter><parameter name=\"refresh\">true</parameter></event>",
+                Handle.ToString("X"), SecurityElement.Escape(_recordId), SecurityElement.Escape(Table)));
+        }
+
+        /// <summary>
+        /// Calls the shell's IAMSSessionCallback; false without a callback.
+        /// </summary>
+        private bool _Callback(string method, params object[] args)
+        {
+            var callback = DemoSystem.Current.Callback;
+            var callbackInterface = callback == null ? null : callback.GetType().GetInterface("DRADEREX.Win32.IAMSSessionCallback");
+            if (callbackInterface == null)
+                return false;
+            callbackInterface.GetMethod(method).Invoke(callback, args);
+            return true;
         }
 
         /// <summary>
@@ -211,11 +256,7 @@ namespace DRADEREX.Win32
             var link = Links.SelectedItem as string;
             if (link == null)
                 return;
-            var callback = DemoSystem.Current.Callback;
-            var callbackInterface = callback == null ? null : callback.GetType().GetInterface("DRADEREX.Win32.IAMSSessionCallback");
-            if (callbackInterface != null)
-                callbackInterface.GetMethod("OpenLinkInNewWindow").Invoke(callback, new object[] { link, Handle });
-            else
+            if (!_Callback("OpenLinkInNewWindow", link, Handle))
                 PritaTec.PRITATEC_OpenLink(link, Handle);
         }
     }
