@@ -39,5 +39,7 @@ namespace DalreRel.Tools.ProFile
     OnlyWithCadIntegration,
     /// <summary> No Profile-File exists </summary>
     NoFileExists,
+    /// <summary> Abgebrochen durch Benutzer </summary>
+    UserAbort = CanceledByUser,
   }
 }

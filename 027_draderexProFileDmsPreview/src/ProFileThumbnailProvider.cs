@@ -9,6 +9,7 @@ using draderex.Menu.Core.Interfaces;
 using draderex.Menu.Core.Foundation;
 using draderex.ProFileDmsClient;
 using draderex.ProFileDmsPreview.Properties;
+using ProFileThumbnailProviderSettingsControl = DalreRel.Tools.ProFile.Preview.ProFileThumbnailProviderSettingsControl;
 
 namespace draderex.ProFileDmsPreview
 {
@@ -196,7 +197,7 @@ namespace draderex.ProFileDmsPreview
           try
           {
             Trace.TraceInformation($"draderex: Before GetDocumentMetaData({objID}).");
-            metadata = _profile.GetMetaData(objID);
+            metadata = ((IFile)_profile).GetMetaData(objID);
             Trace.TraceInformation("draderex: After GetDocumentMetaData.");
           }
           catch (DmsClientException ex)

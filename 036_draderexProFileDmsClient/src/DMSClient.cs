@@ -192,6 +192,20 @@ namespace draderex.ProFileDmsClient {
                 } catch { } finally {
                     _fileClient = null;
                 }
+                try {
+                    if (_docClient != null) {
+                        ((IDisposable)_docClient).Dispose();
+                    }
+                } catch { } finally {
+                    _docClient = null;
+                }
+                try {
+                    if (_linkClient != null) {
+                        ((IDisposable)_linkClient).Dispose();
+                    }
+                } catch { } finally {
+                    _linkClient = null;
+                }
             }
         }
         
@@ -577,13 +591,13 @@ namespace draderex.ProFileDmsClient {
 			try {
                 var client = _GetDocumentClient(false);
                 try {
-                    return client.GetDocumentTypes(_ticket);
+                    return client.Search(_ticket, queryCriteria.Select(qc => (draderex.ProFileDmsClient.DocumentService.Field)qc).ToArray());
                 } catch (CommunicationException ex) { // in case the communication between client and server was broken, just re-create the client and try again
                     if(!(ex is FaultException<draderex.ProFileDmsClient.DocumentService.AuthenticationFault>)) {
                         client = _GetDocumentClient(true);
                     }
                     _RefreshTicket();
-                    return client.GetDocumentTypes(_ticket);
+                    return client.Search(_ticket, queryCriteria.Select(qc => (draderex.ProFileDmsClient.DocumentService.Field)qc).ToArray());
                 }
             } catch (Exception ex) {
                 throw _HandleException("IDocument.Search", DocumentServiceAddress, ex);
@@ -768,7 +782,7 @@ namespace draderex.ProFileDmsClient {
                     _RefreshTicket();
                     client.CheckInDocument((draderex.ProFileDmsClient.FileService.CheckInMode)(newVersion ? 0 : 1), ref documentID, filename, _ticket, stream);
                 }
-                return retDocID;
+                return documentID;
             } catch (Exception ex) {
                 throw _HandleException("IFile.CheckInDocument", FileServiceAddress, ex);
             }

@@ -11,8 +11,8 @@ namespace draderex.RemoteClient.Services
         private static readonly ProtocolService _instance = new ProtocolService();
 
         /// <summary>
-        /// Entries are keyed and ordered by ReferenceTime, so two entries with the same time cannot
-        /// both be stored.
+        /// Entries are keyed and ordered by ReferenceTime; an entry whose time is already taken is
+        /// moved to the next free tick (see ProtocolEntry.ReferenceTime).
         /// </summary>
         private static readonly SortedList<DateTime, ProtocolEntry> _protocol = new SortedList<DateTime, ProtocolEntry>();
 
@@ -72,8 +72,8 @@ namespace draderex.RemoteClient.Services
         /// </summary>
         private void _Log(ProtocolEntry entry)
         {
-            // SortedList.Add throws ArgumentException on a duplicate ReferenceTime, and in that
-            // case EntryAdded is not raised.
+            while (_protocol.ContainsKey(entry.ReferenceTime))
+                entry.ReferenceTime = entry.ReferenceTime.AddTicks(1);
             _protocol.Add(entry.ReferenceTime, entry);
             OnEntryAdded(entry);
         }

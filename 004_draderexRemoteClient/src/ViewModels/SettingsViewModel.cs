@@ -68,6 +68,7 @@ namespace draderex.RemoteClient.ViewModels
             SaveAndApplySettingsCommand = new RelayCommand(param => this.OnSaveAndApplySettings());
             CancelSettingsCommand = new RelayCommand(param => this.OnCancelSettings());
             RestoreDefaultSettingsCommand = new RelayCommand(param => this.OnRestoreDefaultSettings());
+            ApplyLanguageCommand = new RelayCommand(param => this.OnApplyLanguage((string)param));
         }
 
         private void _LoadSettings()
@@ -124,6 +125,14 @@ namespace draderex.RemoteClient.ViewModels
             _settings = new Settings();
             _SetSettings(_settings);
             SettingsChanged = false;
+        }
+
+        public ICommand ApplyLanguageCommand { get; private set; }
+        private void OnApplyLanguage(string cultureName)
+        {
+            SelectedCulture = new CultureInfo(cultureName);
+            SaveSettings();
+            LocalizationManager.SetLanguage(SelectedCulture);
         }
 
         public ICommand RestoreDefaultSettingsCommand { get; private set; }

@@ -96,7 +96,7 @@ namespace draderex.RemoteClient.ViewModels
 
             // The document types are loaded once at startup. When the list is empty,
             // SelectedDocumentType stays null, and AddFileToAttach would then fail on its Name.
-            ProFileDocumentTypes = new ObservableCollection<ProFileDocumentTypes>(_proFileService.GetProFileDocumentTypes());
+            ProFileDocumentTypes = new ObservableCollection<ProFileDocumentTypes>(_proFileService.GetProFileDocumentTypes() ?? new List<ProFileDocumentTypes>());
             if (ProFileDocumentTypes.Count > 0)
             {
                 SelectedDocumentType = ProFileDocumentTypes[0];

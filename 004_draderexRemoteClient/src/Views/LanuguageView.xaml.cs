@@ -1,4 +1,4 @@
 namespace draderex.RemoteClient.Views
 {
-    public partial class LanuguageView { public LanuguageView() { InitializeComponent(); } }
+    public partial class LanuguageView { public LanuguageView() { InitializeComponent(); DataContext = new ViewModels.SettingsViewModel(); } }
 }

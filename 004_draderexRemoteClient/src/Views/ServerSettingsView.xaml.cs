@@ -12,6 +12,7 @@ namespace draderex.RemoteClient.Views
         public ServerSettingsView()
         {
             InitializeComponent();
+            this.DataContext = new SettingsViewModel();
         }
 
         public void OnFragmentNavigation(UI.Navigation.FragmentNavigationEventArgs e)

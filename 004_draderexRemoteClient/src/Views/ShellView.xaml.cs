@@ -7,7 +7,6 @@ using draderex.RemoteClient.ViewModels;
 using draderex.RemoteClient.UI.Themes;
 using draderex.RemoteClient.UI.Controls;
 using draderex.RemoteClient.UI;
-using draderex.RemoteClient.UI.Behaviors;
 using draderex.RemoteClient.Properties;
 using System.Windows.Media;
 using System.Windows.Controls;

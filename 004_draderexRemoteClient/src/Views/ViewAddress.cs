@@ -12,6 +12,6 @@ namespace draderex.RemoteClient.Views
         public static readonly Uri HistoryLogView = new Uri("/Views/HistoryLogView.xaml", UriKind.Relative);
         public static readonly Uri ServerSettingsView = new Uri("/Views/ServerSettingsView.xaml", UriKind.Relative);
         public static readonly Uri AppearanceView = new Uri("/Views/AppearanceView.xaml", UriKind.Relative);
-        public static readonly Uri LanguageView = new Uri("/Views/LanguageView.xaml", UriKind.Relative);
+        public static readonly Uri LanguageView = new Uri("/Views/LanuguageView.xaml", UriKind.Relative);
     }
 }

@@ -2,7 +2,6 @@ using System.ComponentModel.Design.Serialization;
 using draderex.ProFileDmsClient.AuthenticationService;
 using draderex.ProFileDmsClient.DocumentService;
 using draderex.ProFileDmsClient.FileService;
-using draderex.ProFileDmsClient.Properties;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
