@@ -48,14 +48,14 @@ namespace DalreRel.Win.MenuApp
             var line = new StringBuilder();
 
             // Switches start with '-' or '/': "name=value" for paths, "name:value" for user and client;
-            // every other switch is passed on to the session. Other arguments are a workspace file or
+            // every other switch is passed on to the session; an existing file whose path starts with '/' is no switch. Other arguments are a workspace file or
             // keyword (none, empty, home, start) and the addresses to open at startup.
             foreach (string a in args)
             {
                 string arg = a.Trim();
                 if (arg.Length == 0)
                     continue;
-                if (arg[0] == '-' || arg[0] == '/')
+                if (arg[0] == '-' || arg[0] == '/' && !File.Exists(arg))
                 {
                     string s = arg.Substring(1);
                     int p = s.IndexOfAny(new[] { '=', ':' });

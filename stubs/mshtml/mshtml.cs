@@ -27,4 +27,14 @@ namespace mshtml
 	{
 		object @object { get; }
 	}
+
+	public interface IHTMLWindow2
+	{
+		object external { get; }
+	}
+
+	public interface ICustomDoc
+	{
+		void SetUIHandler(object pUIHandler);
+	}
 }

@@ -32,3 +32,26 @@ intptr_t SetWindowLong(void *hWnd, int nIndex, intptr_t dwNewLong)
 {
 	return 0;
 }
+
+/* PostMessage, SetForegroundWindow (DalreRel.Win.MenuApp MdiManager, MainForm), GetWindow, SetFocus (its
+ * WebBrowserUserControl): Mono's WinForms windows are not Win32 windows, so these answer as Windows does for a
+ * window handle it does not know: FALSE or NULL. */
+int PostMessage(void *hWnd, unsigned int Msg, intptr_t wParam, intptr_t lParam)
+{
+	return 0;
+}
+
+int SetForegroundWindow(void *hWnd)
+{
+	return 0;
+}
+
+void *GetWindow(void *hWnd, unsigned int uCmd)
+{
+	return 0;
+}
+
+void *SetFocus(void *hWnd)
+{
+	return 0;
+}

@@ -41,6 +41,7 @@ namespace DalreRel.Win.MenuApp.Tests
 		/// </summary>
 		private static void RunProgram(string[] args, Func<bool> onIdle)
 		{
+			BrowserTests.ResetProcess();
 			Exception error = null;
 			MessageBoxes.Clear();
 			Errors.Clear();

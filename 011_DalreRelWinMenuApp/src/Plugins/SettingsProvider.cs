@@ -93,6 +93,8 @@ namespace DalreRel.Win.MenuApp.Plugins
         {
             if (_userSettings != null)
             {
+                if (!Directory.Exists(PlugIn.EnvironmentInfo.SettingsStoragePath))
+                    Directory.CreateDirectory(PlugIn.EnvironmentInfo.SettingsStoragePath);
                 foreach (var singlePlugIn in PlugIn.GetPlugIns<ISettingsSupported>())
                 {
                     try
