@@ -2,10 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using Program.Tests;
 using Xunit;
 
 // The Outlook stand-in's store folder is an environment variable of the process.
@@ -19,16 +18,13 @@ namespace BrineMex.Tests
     /// </summary>
     public class DemoServer : IDisposable
     {
-        public readonly string Root;
+        public readonly string Root = SqlServerStandIn.Root;
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "brinemex-" + Guid.NewGuid().ToString("N"));
         public readonly string Server;
-        private readonly Process _server;
+        private readonly SqlServerStandIn _server;
 
         public DemoServer()
         {
-            Root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(Root, "Program.sln")))
-                Root = Path.GetDirectoryName(Root);
             string data = Path.Combine(Folder, "sqlserver");
             Directory.CreateDirectory(data);
             foreach (string file in Directory.GetFiles(Path.Combine(Root, "002_BrineMex", "sqlserver")))
@@ -36,24 +32,13 @@ namespace BrineMex.Tests
             string users = Path.Combine(Folder, "ntlm.txt");
             File.WriteAllText(users, "WORKGROUP:" + Environment.UserName + ":secret\n");
             Environment.SetEnvironmentVariable("NTLM_USER_FILE", users);
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            _server = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\"", Path.Combine(Root, "bin", "SqlServerStandIn.exe"), port, data))
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            });
-            // The stand-in prints one line once it listens.
-            _server.StandardOutput.ReadLine();
-            Server = "127.0.0.1," + port;
+            _server = new SqlServerStandIn(data);
+            Server = _server.Server;
         }
 
         public void Dispose()
         {
-            _server.Kill();
-            _server.WaitForExit();
+            _server.Dispose();
             Directory.Delete(Folder, true);
         }
     }

@@ -1,10 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Xml;
+using Program.Tests;
 using Xunit;
 
 namespace DalreRel.Tools.Export.Tests
@@ -17,39 +16,24 @@ namespace DalreRel.Tools.Export.Tests
     {
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "gdpdu-" + Guid.NewGuid().ToString("N"));
         public readonly string Connection;
-        private readonly Process _server;
+        private readonly SqlServerStandIn _server;
 
         public DefinitionServer()
         {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Program.sln")))
-            {
-                root = Path.GetDirectoryName(root);
-            }
+            string root = SqlServerStandIn.Root;
             string data = Path.Combine(Folder, "sqlserver");
             Directory.CreateDirectory(data);
             foreach (string file in Directory.GetFiles(Path.Combine(root, "010_DalreRelToolsExport", "sqlserver")))
             {
                 File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
             }
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            _server = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\"", Path.Combine(root, "bin", "SqlServerStandIn.exe"), port, data))
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            });
-            // The stand-in prints one line once it listens.
-            _server.StandardOutput.ReadLine();
-            Connection = string.Format("server=127.0.0.1,{0};database=draderex;user id=sa;password=x", port);
+            _server = new SqlServerStandIn(data);
+            Connection = string.Format("server={0};database=draderex;user id=sa;password=x", _server.Server);
         }
 
         public void Dispose()
         {
-            _server.Kill();
-            _server.WaitForExit();
+            _server.Dispose();
             Directory.Delete(Folder, true);
         }
     }

@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
@@ -11,6 +9,7 @@ using System.Xml.Linq;
 using DalvaFen;
 using DalvaFen.Detectors;
 using syneNor.CmdLineParser;
+using Program.Tests;
 using Xunit;
 
 // The installer database, the backend path and the mail outbox are process-wide settings.
@@ -27,23 +26,18 @@ namespace DalvaFen.Tests
     public class DemoSystem : IDisposable
     {
         public const string ProductCode = "{6B3F1D6C-0A51-4E1B-9B6E-2D0E0C5A7B11}";
-        public readonly string Root;
+        public readonly string Root = SqlServerStandIn.Root;
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "dalvafen-" + Guid.NewGuid().ToString("N"));
         public readonly string BackendBin;
-        private readonly Process _server;
+        private readonly SqlServerStandIn _server;
 
         public DemoSystem()
         {
-            Root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(Root, "Program.sln")))
-                Root = Path.GetDirectoryName(Root);
             string data = Path.Combine(Folder, "sqlserver");
             Directory.CreateDirectory(data);
             File.Copy(Path.Combine(Root, "037_DalvaFen", "sqlserver", "demo.db.sql"), Path.Combine(data, "demo.db.sql"));
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            _server = new SqlServerStandIn(data);
+            int port = _server.Port;
 
             BackendBin = Path.Combine(Folder, "system", "bin");
             foreach (string dir in new[] { "bin", "ERR", "PRO", "installedUpdates" })
@@ -71,13 +65,6 @@ namespace DalvaFen.Tests
             File.WriteAllText(users, "WORKGROUP:" + Environment.UserName + ":secret\n");
             Environment.SetEnvironmentVariable("NTLM_USER_FILE", users);
             Environment.SetEnvironmentVariable("MONO_IOMAP", "all");
-            _server = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\"", Path.Combine(Root, "bin", "SqlServerStandIn.exe"), port, data))
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            });
-            // The stand-in prints one line once it listens.
-            _server.StandardOutput.ReadLine();
         }
 
         /// <summary>
@@ -94,8 +81,7 @@ namespace DalvaFen.Tests
 
         public void Dispose()
         {
-            _server.Kill();
-            _server.WaitForExit();
+            _server.Dispose();
             Directory.Delete(Folder, true);
         }
     }

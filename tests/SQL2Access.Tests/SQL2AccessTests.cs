@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using Mono.Data.Sqlite;
 using SQL2Access;
 using SQL2Access.Extensions;
+using Program.Tests;
 using Xunit;
 
 // The system-mask and licence tests change the working directory of the process.
@@ -23,13 +22,10 @@ namespace SQL2Access.Tests
 	{
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "sql2access-" + Guid.NewGuid().ToString("N"));
 		public readonly string Server;
-		private readonly Process _server;
+		private readonly SqlServerStandIn _server;
 
 		public DemoServer()
 		{
-			string root = AppDomain.CurrentDomain.BaseDirectory;
-			while (!File.Exists(Path.Combine(root, "Program.sln")))
-				root = Path.GetDirectoryName(root);
 			string data = Path.Combine(Folder, "sqlserver");
 			Directory.CreateDirectory(data);
 			File.WriteAllText(Path.Combine(data, "demo.db.sql"),
@@ -40,24 +36,13 @@ namespace SQL2Access.Tests
 			string users = Path.Combine(Folder, "ntlm.txt");
 			File.WriteAllText(users, "WORKGROUP:" + Environment.UserName + ":secret\n");
 			Environment.SetEnvironmentVariable("NTLM_USER_FILE", users);
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
-			_server = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\"", Path.Combine(root, "bin", "SqlServerStandIn.exe"), port, data))
-			{
-				UseShellExecute = false,
-				RedirectStandardOutput = true
-			});
-			// The stand-in prints one line once it listens.
-			_server.StandardOutput.ReadLine();
-			Server = "127.0.0.1," + port;
+			_server = new SqlServerStandIn(data);
+			Server = _server.Server;
 		}
 
 		public void Dispose()
 		{
-			_server.Kill();
-			_server.WaitForExit();
+			_server.Dispose();
 			Directory.Delete(Folder, true);
 		}
 	}

@@ -2,9 +2,8 @@ using System;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using Mono.Data.Sqlite;
+using Program.Tests;
 using Xunit;
 
 namespace SQL2AccessCmd.Tests
@@ -15,16 +14,13 @@ namespace SQL2AccessCmd.Tests
 	/// </summary>
 	public class DemoServer : IDisposable
 	{
-		public readonly string Root;
+		public readonly string Root = SqlServerStandIn.Root;
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "sql2accesscmd-" + Guid.NewGuid().ToString("N"));
 		public readonly string Server;
-		private readonly Process _server;
+		private readonly SqlServerStandIn _server;
 
 		public DemoServer()
 		{
-			Root = AppDomain.CurrentDomain.BaseDirectory;
-			while (!File.Exists(Path.Combine(Root, "Program.sln")))
-				Root = Path.GetDirectoryName(Root);
 			string data = Path.Combine(Folder, "sqlserver");
 			Directory.CreateDirectory(data);
 			File.WriteAllText(Path.Combine(data, "demo.db.sql"),
@@ -33,24 +29,13 @@ namespace SQL2AccessCmd.Tests
 			string users = Path.Combine(Folder, "ntlm.txt");
 			File.WriteAllText(users, "WORKGROUP:" + Environment.UserName + ":secret\n");
 			Environment.SetEnvironmentVariable("NTLM_USER_FILE", users);
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
-			_server = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\"", Path.Combine(Root, "bin", "SqlServerStandIn.exe"), port, data))
-			{
-				UseShellExecute = false,
-				RedirectStandardOutput = true
-			});
-			// The stand-in prints one line once it listens.
-			_server.StandardOutput.ReadLine();
-			Server = "127.0.0.1," + port;
+			_server = new SqlServerStandIn(data);
+			Server = _server.Server;
 		}
 
 		public void Dispose()
 		{
-			_server.Kill();
-			_server.WaitForExit();
+			_server.Dispose();
 			Directory.Delete(Folder, true);
 		}
 	}
