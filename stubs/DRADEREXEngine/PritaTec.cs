@@ -17,6 +17,12 @@ namespace DRADEREX.Win32
     public static class PritaTec
     {
         const int E_NOTFOUND = unchecked((int)0x80070490);
+        const uint ERROR_LOGON_FAILURE = 1326;
+
+        // The engine reports a refused logon through the thread's last Win32 error, which the session's
+        // GetLastErrorMessage reads; kernel32's stand-in (bin/libkernel32.so) sets it.
+        [System.Runtime.InteropServices.DllImport("libkernel32.so", SetLastError = true)]
+        private static extern void SetLastError(uint dwErrCode);
 
         private static DemoSystem Demo
         {
@@ -57,12 +63,18 @@ namespace DRADEREX.Win32
                 name = (string)(Demo.FindUser(Environment.UserName) ?? Demo.Root.Element("users").Elements("user").FirstOrDefault(u => (bool?)u.Attribute("default") == true))?.Attribute("name");
             var user = Demo.FindUser(name);
             if (user == null)
+            {
+                SetLastError(ERROR_LOGON_FAILURE);
                 return false;
+            }
             var clients = ((string)user.Attribute("clients")).Split(';').Select(int.Parse).ToList();
             if (client == 0)
                 client = clients.First();
             if (!clients.Contains(client) || !Demo.ClientExists(client))
+            {
+                SetLastError(ERROR_LOGON_FAILURE);
                 return false;
+            }
             Demo.User = user;
             Demo.Client = client;
             userName.Length = 0;

@@ -339,3 +339,10 @@ int BackupSeek(void *file, int lowBytesToSeek, int highBytesToSeek, int *lowSoug
 	*lowSought = *highSought = 0;
 	return 0;
 }
+
+/* SetLastError (the DRADEREX engine stand-in, which reports a refused logon the way the engine does): Mono reads
+ * errno after a call declared with SetLastError=true, so this sets the value Marshal.GetLastWin32Error returns. */
+void SetLastError(unsigned int dwErrCode)
+{
+	errno = (int)dwErrCode;
+}
