@@ -85,6 +85,8 @@ namespace ScreeningServer
                     string strLine;
                     while ((strLine = ReadLine(stream)).Length > 0)
                         headers[strLine.Substring(0, strLine.IndexOf(':')).Trim()] = strLine.Substring(strLine.IndexOf(':') + 1).Trim();
+                    if (headers.ContainsKey("Expect"))
+                        stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n"), 0, 25);
                     var body = new byte[headers.ContainsKey("Content-Length") ? int.Parse(headers["Content-Length"]) : 0];
                     for (int nRead = 0; nRead < body.Length; )
                         nRead += stream.Read(body, nRead, body.Length - nRead);

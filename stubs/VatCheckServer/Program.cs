@@ -56,6 +56,8 @@ namespace VatCheckServer
                         int n = strLine.IndexOf(':');
                         headers[strLine.Substring(0, n).Trim()] = strLine.Substring(n + 1).Trim();
                     }
+                    if (headers.ContainsKey("Expect"))
+                        stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n"), 0, 25);
                     var body = new byte[headers.ContainsKey("Content-Length") ? int.Parse(headers["Content-Length"]) : 0];
                     for (int nRead = 0; nRead < body.Length; )
                         nRead += stream.Read(body, nRead, body.Length - nRead);
