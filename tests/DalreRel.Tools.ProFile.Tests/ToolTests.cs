@@ -7,6 +7,8 @@ using Xunit;
 namespace DalreRel.Tools.ProFile.Tests
 {
     /// <summary>The helpers the host calls without the DMS, the selection dialog and the preview settings page.</summary>
+    // 020 holds the fields document in static fields: run one after another with the batch tests, which use it too.
+    [Collection("ProDb")]
     public class ToolTests
     {
         [Fact]
