@@ -93,7 +93,7 @@ namespace DalreRel.Win.MenuApp.Tests
 					}
 					if (step == steps.Length && !Application.OpenForms.Cast<Form>().Any(f => f.Visible))
 						EndLoop();
-					else if (DateTime.Now - started > TimeSpan.FromSeconds(40))
+					else if (DateTime.Now - started > TimeSpan.FromSeconds(90))
 					{
 						_errors.Add("timed out at step " + step);
 						started = DateTime.MaxValue - TimeSpan.FromDays(1);

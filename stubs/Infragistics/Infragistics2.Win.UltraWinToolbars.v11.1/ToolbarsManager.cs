@@ -483,6 +483,12 @@ namespace Infragistics.Win.UltraWinToolbars
 			_dirty = false;
 			if (IsDisposed)
 				return;
+			// an open menu stays as it is; its closing shows the changes
+			if (DockAreas.SelectMany(a => a.Controls.OfType<ToolStrip>()).SelectMany(s => s.Items.OfType<ToolStripDropDownItem>()).Any(i => i.HasDropDownItems && i.DropDown.Visible))
+			{
+				_dirty = true;
+				return;
+			}
 			if (DockAreas.Count == 0 && _container != null)
 			{
 				var area = new UltraToolbarsDockArea(DockedPosition.Top);
@@ -506,7 +512,9 @@ namespace Infragistics.Win.UltraWinToolbars
 				foreach (var toolbar in areaBars)
 				{
 					var strip = StripOf(toolbar, area.DockedPosition);
+					var old = strip.Items.OfType<ToolStripDropDownItem>().ToList();
 					strip.Items.Clear();
+					old.ForEach(o => o.Dispose());
 					var childTools = child != null && child.Toolbars.Exists(toolbar.Key) && toolbar.ToolbarsManager == this ? child.Toolbars[toolbar.Key].Tools.List : null;
 					AddItems(strip.Items, Merge(toolbar.Tools.List, childTools), !(strip is MenuStrip), toolbar.IsMainMenuBar);
 					area.Controls.Add(strip);
@@ -588,9 +596,13 @@ namespace Infragistics.Win.UltraWinToolbars
 				var popup = (PopupMenuTool)tool;
 				var drop = onToolbar ? (ToolStripDropDownItem)new ToolStripDropDownButton() : new ToolStripMenuItem();
 				drop.DropDownItems.Add(new ToolStripMenuItem(string.Empty));
+				drop.DropDownClosed += delegate { if (_dirty) Invalidate(); };
 				drop.DropDownOpening += delegate
 				{
+					// the sub-menus of the last opening go with their popup windows
+					var old = drop.DropDownItems.OfType<ToolStripDropDownItem>().ToList();
 					drop.DropDownItems.Clear();
+					old.ForEach(o => o.Dispose());
 					FillDropDown(drop.DropDownItems, popup);
 					if (drop.DropDownItems.Count == 0)
 						drop.DropDownItems.Add(new ToolStripMenuItem(string.Empty) { Enabled = false });
