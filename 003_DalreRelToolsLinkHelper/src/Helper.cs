@@ -43,5 +43,33 @@ namespace DalreRel.Tools.LinkHelper
                 Marshal.ReleaseComObject(link);
             }
         }
+
+        /// <summary>
+        /// Binds the object registered under a moniker display name, in the steps Marshal.BindToMoniker
+        /// takes through ole32 (bind context, parsed display name, bound moniker); a failure throws a
+        /// COMException with the ole32 error code (MK_E_* when nothing runs under that name).
+        /// </summary>
+        public static object BindToMoniker(string monikerName)
+        {
+            IBindCtx bindCtx;
+            IMoniker moniker;
+            uint eaten;
+            object obj;
+            System.Guid iidIUnknown = new System.Guid("00000000-0000-0000-C000-000000000046");
+
+            Marshal.ThrowExceptionForHR(CreateBindCtx(0, out bindCtx));
+            Marshal.ThrowExceptionForHR(MkParseDisplayName(bindCtx, monikerName, out eaten, out moniker));
+            Marshal.ThrowExceptionForHR(BindMoniker(moniker, 0, ref iidIUnknown, out obj));
+            return obj;
+        }
+
+        [DllImport("ole32.dll")]
+        private static extern int CreateBindCtx(uint reserved, out IBindCtx ppbc);
+
+        [DllImport("ole32.dll")]
+        private static extern int MkParseDisplayName(IBindCtx pbc, [MarshalAs(UnmanagedType.LPWStr)] string szUserName, out uint pchEaten, out IMoniker ppmk);
+
+        [DllImport("ole32.dll")]
+        private static extern int BindMoniker(IMoniker pmk, uint grfOpt, ref System.Guid iidResult, [MarshalAs(UnmanagedType.Interface)] out object ppvResult);
     }
 }

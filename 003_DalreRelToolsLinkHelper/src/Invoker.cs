@@ -646,7 +646,7 @@ namespace DalreRel.Tools.LinkHelper
                     {
                         monikerString += "?client=" + clientId.ToString();
                     }
-                    object obj = Marshal.BindToMoniker(monikerString);
+                    object obj = Helper.BindToMoniker(monikerString);
                     IAMSApplication app = ((IAMSApplication)(obj));
 
                     foreach (string address in addresses)

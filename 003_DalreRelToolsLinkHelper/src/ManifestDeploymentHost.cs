@@ -894,7 +894,7 @@ namespace DalreRel.Tools.LinkHelper
             {
                 var guiAssemblyPath = Path.Combine(applicationDirectory, "amsgui.dll");
 
-                var unk = Marshal.BindToMoniker(guiAssemblyPath);
+                var unk = Helper.BindToMoniker(guiAssemblyPath);
                 var application = (IAMSApplication)unk;
                 var result = application != null;
                 Marshal.ReleaseComObject(unk);

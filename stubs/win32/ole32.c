@@ -1,7 +1,8 @@
 /* Stand-in for ole32.dll under Mono on Linux (native, built into bin/ as libole32.so).
  * Holds only the functions the project calls: the running object table (register, revoke, enumerate),
- * file monikers (their path is their display name) and bind contexts. Linux has no system-wide table,
- * so it is kept per process: objects registered by another program are absent, as if none ran. */
+ * file monikers (their path is their display name), bind contexts and binding a display name. Linux
+ * has no system-wide table, so it is kept per process: objects registered by another program are
+ * absent, as if none ran. */
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
@@ -216,6 +217,64 @@ HRESULT GetRunningObjectTable(uint32_t reserved, void **pprot)
 	return S_OK;
 }
 
+/* MkParseDisplayName and BindMoniker (the steps of Marshal.BindToMoniker, which the link handler takes
+ * through them): a name registered in the table gives its moniker and binds to its object. Otherwise a
+ * name that is no file is MK_E_CANTOPENFILE, and an existing file gets a file moniker that binds to
+ * nothing: Windows looks for a class registered for the file's type and answers MK_E_INVALIDEXTENSION. */
+#include <unistd.h>
+#define MK_E_INVALIDEXTENSION ((HRESULT)0x800401E6)
+#define MK_E_CANTOPENFILE ((HRESULT)0x800401EA)
+#define LOWER(c) ((c) >= 'A' && (c) <= 'Z' ? (c) + 32 : (c))
+
+static Entry *find_entry(const WCHAR *name)
+{
+	int i;
+	size_t j;
+	const WCHAR *other;
+	for (i = 0; i < entry_count; i++) {
+		other = ((Obj *)entries[i].mk)->name;
+		for (j = 0; name[j] && LOWER(name[j]) == LOWER(other[j]); j++)
+			;
+		if (!name[j] && !other[j])
+			return &entries[i];
+	}
+	return 0;
+}
+
+HRESULT MkParseDisplayName(void *pbc, const WCHAR *szUserName, uint32_t *pchEaten, void **ppmk)
+{
+	Entry *e = find_entry(szUserName);
+	size_t i, n = wlen(szUserName);
+	char *path;
+	int exists;
+	*ppmk = 0;
+	if (e) {
+		ADDREF(e->mk);
+		*ppmk = e->mk;
+	} else {
+		if (!(path = malloc(n + 1)))
+			return E_OUTOFMEMORY;
+		for (i = 0; i < n; i++)
+			path[i] = szUserName[i] == '\\' ? '/' : (char)szUserName[i];
+		path[n] = 0;
+		exists = access(path, F_OK) == 0;
+		free(path);
+		if (!exists)
+			return MK_E_CANTOPENFILE;
+		if (CreateFileMoniker(szUserName, ppmk) != S_OK)
+			return E_OUTOFMEMORY;
+	}
+	*pchEaten = (uint32_t)n;
+	return S_OK;
+}
+
+HRESULT BindMoniker(void *pmk, uint32_t grfOpt, const GUID *iidResult, void **ppvResult)
+{
+	Entry *e = find_entry(((Obj *)pmk)->name);
+	*ppvResult = 0;
+	return e ? CALL(e->obj, 0)(e->obj, iidResult, ppvResult) : MK_E_INVALIDEXTENSION;
+}
+
 /* CoLoadLibrary: Linux cannot load a Windows DLL, so the "module" is the file itself: a handle (a copy of
  * its path) while the file exists, NULL as Windows answers for a missing one. CoFreeLibrary frees it. */
 #include <sys/stat.h>
@@ -272,4 +331,45 @@ void ReleaseStgMedium(STGMEDIUM *pmedium)
 	if (pmedium->pUnkForRelease)
 		RELEASE(pmedium->pUnkForRelease);
 	pmedium->pUnkForRelease = 0;
+}
+
+/* CLSIDFromProgID (DalreRel.Win.MenuApp.PlugIns OutlookMailMessagePreprocessor): Windows reads the class from
+ * HKEY_CLASSES_ROOT\<ProgID>\CLSID; here from Mono's emulated registry, which keeps that hive in
+ * $MONO_REGISTRY_PATH (else /etc/mono/registry)/ClassesRoot, one folder per key in lower case, the values of a
+ * key in its values.xml. A ProgID registered nowhere gives CO_E_CLASSSTRING, as on Windows. */
+#include <stdio.h>
+#include <ctype.h>
+#define CO_E_CLASSSTRING ((HRESULT)0x800401F3)
+
+HRESULT CLSIDFromProgID(const WCHAR *lpszProgID, GUID *lpclsid)
+{
+	char path[1024], text[4096], *p;
+	const char *root = getenv("MONO_REGISTRY_PATH");
+	size_t i, n = wlen(lpszProgID), len;
+	unsigned int d[11];
+	FILE *f;
+	memset(lpclsid, 0, sizeof(GUID));
+	len = snprintf(path, sizeof(path), "%s/ClassesRoot/", root ? root : "/etc/mono/registry");
+	if (n == 0 || len + n + 18 > sizeof(path))
+		return CO_E_CLASSSTRING;
+	for (i = 0; i < n; i++) {
+		if (lpszProgID[i] > 127 || lpszProgID[i] == '/' || lpszProgID[i] == '\\')
+			return CO_E_CLASSSTRING;
+		path[len + i] = (char)tolower(lpszProgID[i]);
+	}
+	strcpy(path + len + n, "/clsid/values.xml");
+	if (!(f = fopen(path, "r")))
+		return CO_E_CLASSSTRING;
+	text[fread(text, 1, sizeof(text) - 1, f)] = 0;
+	fclose(f);
+	/* the key's default value: <value name="" type="string">{xxxxxxxx-xxxx-xxxx-xxxx-xxxxxxxxxxxx}</value> */
+	if (!(p = strstr(text, "name=\"\"")) || !(p = strchr(p, '{'))
+		|| sscanf(p, "{%8x-%4x-%4x-%2x%2x-%2x%2x%2x%2x%2x%2x}", &d[0], &d[1], &d[2], &d[3], &d[4], &d[5], &d[6], &d[7], &d[8], &d[9], &d[10]) != 11)
+		return CO_E_CLASSSTRING;
+	lpclsid->d1 = d[0];
+	lpclsid->d2 = (uint16_t)d[1];
+	lpclsid->d3 = (uint16_t)d[2];
+	for (i = 0; i < 8; i++)
+		lpclsid->d4[i] = (uint8_t)d[3 + i];
+	return S_OK;
 }

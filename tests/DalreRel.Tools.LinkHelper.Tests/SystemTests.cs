@@ -1,4 +1,5 @@
 using System;
+using System.Deployment.Application;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -30,7 +31,7 @@ namespace DalreRel.Tools.LinkHelper.Tests
 				"[00]\nDescription=Test System\nAlias=TEST\nServer=srv0\n\n[00:Login]\nUser=admin\n\n"
 				+ "[01]\nDescription=Mandant Eins\nAlias=M1\nServer=srv1\n\n[2]\nDescription=Mandant Zwei\n\n"
 				+ "[03]\nDescription=Versteckt\nHidden=1\n");
-			File.WriteAllText(Path.Combine(Bin, "draderex.exe"), "#!/bin/sh\necho \"$@\" > \"$(dirname \"$0\")/../../args.txt\"\n");
+			File.WriteAllText(Path.Combine(Bin, "draderex.exe"), "#!/bin/sh\necho \"$@\" >> \"$(dirname \"$0\")/../../args.txt\"\n");
 			Process.Start("chmod", "+x \"" + Path.Combine(Bin, "draderex.exe") + "\"").WaitForExit();
 			foreach (string name in new[] { "backend.dll", "frontend.mod", "amsgui.dll" })
 				File.WriteAllText(Path.Combine(Bin, name), "");
@@ -55,13 +56,14 @@ namespace DalreRel.Tools.LinkHelper.Tests
 
 		public string ArgsFile { get { return Path.Combine(Root, "args.txt"); } }
 
-		/// <summary>Runs bin's link handler with its own settings folder and waits for it; returns draderex.exe's arguments, if it was started.</summary>
-		public string RunDraderexStart(string settings, string arguments)
+		/// <summary>Runs bin's link handler with its own settings folder and waits for it; returns draderex.exe's arguments (a line per start), if it was started.</summary>
+		public string RunDraderexStart(string settings, string arguments, string workingDirectory = null)
 		{
 			File.Delete(ArgsFile);
 			var info = new ProcessStartInfo("mono", "\"" + Path.Combine(Path.GetDirectoryName(typeof(SystemFolder).Assembly.Location), "DRADEREXStart.exe") + "\" " + arguments) { UseShellExecute = false };
 			info.EnvironmentVariables["XDG_DATA_HOME"] = settings;
 			info.EnvironmentVariables["MONO_IOMAP"] = "all";
+			info.WorkingDirectory = workingDirectory ?? "";
 			using (Process process = Process.Start(info))
 			{
 				if (!process.WaitForExit(30000))
@@ -209,6 +211,59 @@ namespace DalreRel.Tools.LinkHelper.Tests
 			// links without a system go together to the default system
 			Assert.Equal("draderex://adressen draderex://artikel?nr=3 -nosplash -startfromhtmlapp -forcenetworkstart",
 				_system.RunDraderexStart(settings, "draderex://adressen \"draderex://artikel?nr=3\" -forcenewinstance"));
+		}
+
+		[Fact]
+		public void DraderexStart_OpensEachLinkOfALinkListInANewClient()
+		{
+			// a lone .draderex file is a link list (given relative: a leading '/' would make it a switch); no client
+			// runs, so the moniker of the system's amsgui.dll binds to nothing and each link starts a client
+			File.WriteAllText(Path.Combine(_system.Root, "links.draderex"), "<amslinks>"
+				+ "<amslink><address>draderex://adressen?id=1</address><system>" + _system.Bin + "</system><client>2</client></amslink>"
+				+ "<amslink><address>draderex://artikel</address><system>" + _system.Bin + "</system></amslink></amslinks>");
+
+			_system.RunDraderexStart(Path.Combine(_system.Root, "list-settings"), "links.draderex", _system.Root);
+			for (int i = 0; i < 50 && File.ReadAllLines(_system.ArgsFile).Length < 2; i++)
+				Thread.Sleep(100);
+
+			Assert.Equal(new[] { "draderex://adressen?id=1 -mand:02 -nosplash -startfromhtmlapp -forcenetworkstart", "draderex://artikel -nosplash -startfromhtmlapp -forcenetworkstart" },
+				File.ReadAllLines(_system.ArgsFile));
+		}
+
+		[Fact]
+		public void ManifestDeployment_CopiesTheSystemLocallyOnlyWhenItsManifestChecksOut()
+		{
+			// the deployment manifest beside bin names the application manifest, whose install dependencies and files
+			// are copied to the local cache (XDG_DATA_HOME here) under the system alias
+			string deployment = Path.Combine(_system.Root, "sys", "draderex.application");
+			string manifest = Path.Combine(_system.Bin, "draderex.Launcher.exe.manifest");
+			File.WriteAllText(deployment, "<asmv1:assembly xmlns:asmv1=\"urn:schemas-microsoft-com:asm.v1\" xmlns=\"urn:schemas-microsoft-com:asm.v2\">"
+				+ "<dependency><dependentAssembly codebase=\"bin/draderex.Launcher.exe.manifest\" /></dependency></asmv1:assembly>");
+			try
+			{
+				File.WriteAllText(manifest, "<assembly xmlns=\"urn:schemas-microsoft-com:asm.v2\"><dependency><dependentAssembly dependencyType=\"install\" codebase=\"backend.dll\" /></dependency>"
+					+ "<file name=\"frontend.mod\" size=\"0\" /></assembly>");
+				using (var host = new ManifestDeploymentHost(deployment))
+				{
+					Assert.True(host.Install(false));
+					Assert.Equal(Path.Combine(_system.Settings, "draderex.erp", "system", "TEST", "bin"), host.TargetApplicationManifestAbsoluteDirectory.Replace('\\', '/'));
+					Assert.Equal(new[] { "backend.dll", "draderex.Launcher.exe.manifest", "frontend.mod" },
+						Directory.GetFiles(host.TargetApplicationManifestAbsoluteDirectory).Select(Path.GetFileName).OrderBy(name => name, StringComparer.Ordinal));
+				}
+
+				// a file whose size differs from the manifest's stops the deployment before anything is copied
+				File.WriteAllText(manifest, "<assembly xmlns=\"urn:schemas-microsoft-com:asm.v2\"><file name=\"frontend.mod\" size=\"7\" /></assembly>");
+				using (var host = new ManifestDeploymentHost(deployment))
+				{
+					Assert.False(host.Install(true));
+					Assert.IsType<InvalidDeploymentException>(host.Exception);
+				}
+			}
+			finally
+			{
+				File.Delete(deployment);
+				File.Delete(manifest);
+			}
 		}
 
 		[Fact]
