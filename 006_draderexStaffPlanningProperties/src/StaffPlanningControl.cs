@@ -32,7 +32,13 @@ namespace draderex.StaffPlanning
 			}
 		}
 
-		private IDataProvider _dataProvider = new TestDataProvider();
+		/// <summary>
+		/// The provider a new control starts with. Neither host (030, 035) chooses one and the first commit has
+		/// no other, so it is the test data provider.
+		/// </summary>
+		internal static IDataProvider DefaultDataProvider = new TestDataProvider();
+
+		private IDataProvider _dataProvider = DefaultDataProvider;
 		private Guid _resourceId;
 		private List<PlanningCell> _cells = new List<PlanningCell>();
 		private DateTime _firstDay;

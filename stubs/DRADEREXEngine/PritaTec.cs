@@ -294,16 +294,88 @@ namespace DRADEREX.Win32
         }
 
         /// <summary>
-        /// The service window lists the event it receives (0 head, 1 value, 2 commit); the result is the
-        /// number of lines the window holds, or null for a handle that is no service window.
+        /// A service window lists the event it receives (0 head, 1 value, 2 commit) and answers a head or value
+        /// with the number of lines it holds; handle zero sends the event to the engine itself. The commit
+        /// returns the engine's answer as event XML (_Answer); a handle that is no service window gets null.
         /// </summary>
         public static string PRITATEC_SetExternalEventDataWithResult(IntPtr handle, int command, string attribute, string value)
         {
             var form = Control.FromHandle(handle) as ServiceForm;
-            if (form == null)
+            if (form == null && handle != IntPtr.Zero)
                 return null;
-            form.Lines.Items.Add(command == 0 ? "Event " + attribute + " (" + value + ")" : command == 1 ? attribute + " = " + value : "Commit");
-            return form.Lines.Items.Count.ToString();
+            if (form != null)
+                form.Lines.Items.Add(command == 0 ? "Event " + attribute + " (" + value + ")" : command == 1 ? attribute + " = " + value : "Commit");
+            if (command == 0)
+                _message = new XElement("event", new XAttribute("name", attribute ?? string.Empty), _Parameter("eventid", value));
+            else if (command == 1 && _message != null)
+                _message.Add(_Parameter(attribute, value));
+            else if (command == 2 && _message != null)
+            {
+                var answer = _Answer(_message);
+                _message = null;
+                return answer.ToString();
+            }
+            return form == null ? null : form.Lines.Items.Count.ToString();
+        }
+
+        private static XElement _message;
+
+        private static XElement _Parameter(string name, object value)
+        {
+            return new XElement("parameter", new XAttribute("name", name ?? string.Empty), value);
+        }
+
+        /// <summary>
+        /// The engine's answers from the demo system: the address aliases (alias elements), and for its
+        /// documents (document elements: id = foreign id, docid, path relative to the system folder, action
+        /// children) the document path, the path to drag out (else the link's own existing file, aliases
+        /// resolved) and the host actions, each carrying the document's ids. Other events get an empty answer.
+        /// </summary>
+        private static XElement _Answer(XElement message)
+        {
+            Func<string, string> value = name => (string)message.Elements("parameter").FirstOrDefault(p => (string)p.Attribute("name") == name);
+            var docids = (value("docids") ?? string.Empty).Split(',');
+            var document = Demo.Root.Elements("document").FirstOrDefault(d => _SameId((string)d.Attribute("id"), value("foreignid"))
+                || (string)d.Attribute("docid") == (value("docid") ?? docids[0])
+                || ((string)message.Attribute("name") == "preview.getdocumentpath" && _SameId((string)d.Attribute("id"), value("eventid"))));
+            var path = document == null ? null : Path.GetFullPath(Path.Combine(Demo.SystemPath, (string)document.Attribute("path")));
+            var answer = new XElement("event", new XAttribute("name", (string)message.Attribute("name") + ".result"));
+            switch (((string)message.Attribute("name")).ToLowerInvariant())
+            {
+                case "frontend.getaddressaliases":
+                    foreach (var alias in Demo.Root.Elements("alias"))
+                        answer.Add(_Parameter((string)alias.Attribute("name"), _AliasAddress(alias)));
+                    break;
+                case "preview.getdocumentpath":
+                    if (path != null)
+                        answer.Add(_Parameter("documentpath", path), _Parameter("removeafteruse", "false"));
+                    break;
+                case "getdocumentfordragdrop":
+                    var url = Demo.Root.Elements("alias").Aggregate(value("url") ?? string.Empty, (u, a) => u.Replace("%" + (string)a.Attribute("name") + "%", _AliasAddress(a)));
+                    answer.Add(_Parameter("Path", path ?? (File.Exists(url) ? Path.GetFullPath(url) : string.Empty)));
+                    break;
+                case "getforeignstorageactions":
+                    if (document != null)
+                        answer.Add(new XElement("parameters", new XAttribute("name", "actions"), document.Elements("action").Select((a, i) => new XElement("parameters", new XAttribute("name", i + 1),
+                            _Parameter("actionid", (string)a.Attribute("id")), a.Attributes().Where(x => x.Name != "id").Select(x => _Parameter(x.Name.LocalName, x.Value)),
+                            _Parameter("foreignid", (string)document.Attribute("id")), _Parameter("docid", (string)document.Attribute("docid"))))));
+                    break;
+            }
+            return answer;
+        }
+
+        /// <summary>
+        /// An alias stands for an absolute address, or for a folder given relative to the system folder.
+        /// </summary>
+        private static string _AliasAddress(XElement alias)
+        {
+            var address = (string)alias.Attribute("value");
+            return Uri.IsWellFormedUriString(address, UriKind.Absolute) ? address : Path.GetFullPath(Path.Combine(Demo.SystemPath, address));
+        }
+
+        private static bool _SameId(string id, string other)
+        {
+            return !string.IsNullOrEmpty(id) && string.Equals(id.Trim('{', '}'), (other ?? string.Empty).Trim('{', '}'), StringComparison.OrdinalIgnoreCase);
         }
 
         public static void PRITATEC_SaveWindowPlacement(string ident, IntPtr hwnd)

@@ -2,7 +2,7 @@
  * Holds only the functions the project calls. No Windows Installer exists here, so every query gives
  * the answer Windows gives for a product or component that is not installed, unless $MSI_DATABASE
  * names a file that declares installed products, one INI section per product code:
- *   [{product code}]  ProductName=, VersionString=, AssignmentType= (product properties),
+ *   [{product code}]  ProductName=, VersionString=, AssignmentType= (product properties), UpgradeCode=,
  *   Feature.<feature>=<INSTALLSTATE number>, {component code}=<key path of the component>. */
 #include <stdio.h>
 #include <stdlib.h>
@@ -98,7 +98,29 @@ int MsiGetComponentPathA(const char *product, const char *component, char *path,
 	return give(text, path, size) == ERROR_SUCCESS ? INSTALLSTATE_LOCAL : INSTALLSTATE_UNKNOWN;
 }
 
+/* The products whose section holds UpgradeCode=<upgradeCode>, in file order. */
 unsigned int MsiEnumRelatedProductsA(const char *upgradeCode, unsigned int reserved, unsigned int index, char *productBuf)
 {
-	return ERROR_NO_MORE_ITEMS;
+	char line[4096], current[256] = "", *eq, *end;
+	const char *file = getenv("MSI_DATABASE");
+	unsigned int found = 0, result = ERROR_NO_MORE_ITEMS;
+	FILE *f;
+
+	if (!file || !*file || !upgradeCode || !(f = fopen(file, "r")))
+		return ERROR_NO_MORE_ITEMS;
+	while (result != ERROR_SUCCESS && fgets(line, sizeof line, f)) {
+		line[strcspn(line, "\r\n")] = 0;
+		if (line[0] == '[' && (end = strchr(line, ']'))) {
+			*end = 0;
+			snprintf(current, sizeof current, "%s", line + 1);
+		} else if ((eq = strchr(line, '=')) && strlen(current) <= 38) {
+			*eq = 0;
+			if (strcasecmp(line, "UpgradeCode") == 0 && strcasecmp(eq + 1, upgradeCode) == 0 && found++ == index) {
+				strcpy(productBuf, current);
+				result = ERROR_SUCCESS;
+			}
+		}
+	}
+	fclose(f);
+	return result;
 }

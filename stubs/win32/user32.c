@@ -55,3 +55,24 @@ void *SetFocus(void *hWnd)
 {
 	return 0;
 }
+
+/* SetParent, GetWindowRect, ScreenToClient (DalreRel.Win.MenuApp.PlugIns PreviewEventProcessor, the preview host
+ * put into a backend form): neither the backend's forms nor Mono's WinForms windows are Win32 windows, so these
+ * answer as Windows does for a window handle it does not know: NULL or FALSE, the rectangle left empty. */
+typedef struct { int32_t left, top, right, bottom; } RECT;
+
+void *SetParent(void *hWndChild, void *hWndNewParent)
+{
+	return 0;
+}
+
+int GetWindowRect(void *hWnd, RECT *lpRect)
+{
+	lpRect->left = lpRect->top = lpRect->right = lpRect->bottom = 0;
+	return 0;
+}
+
+int ScreenToClient(void *hWnd, void *lpPoint)
+{
+	return 0;
+}

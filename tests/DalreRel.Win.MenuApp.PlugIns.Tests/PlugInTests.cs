@@ -236,6 +236,50 @@ namespace DalreRel.Win.MenuApp.PlugIns.Tests
 			Assert.Equal("1", attributes["cancel"]);
 		}
 	
+		[Fact]
+		public void OutlookMessagePreprocessing_NamesTheFileBySentTime_AndTakesSubjectAndText()
+		{
+			const string outlookKey = @"SOFTWARE\Clients\Mail\Microsoft Outlook";
+			// Outlook on this machine: its ProgID among the classes, its MAPI library (the mapi32 stand-in beside the tests)
+			using (var key = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(@"Outlook.Application\CLSID"))
+				key.SetValue("", "{0006F03A-0000-0000-C000-000000000046}");
+			using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(outlookKey))
+				key.SetValue("DLLPathEx", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libmapi32.so"));
+			string file = Path.Combine(_dir, "mail.msg");
+			var sent = new DateTime(2024, 3, 5, 9, 31, 0, DateTimeKind.Utc);
+			using (var email = new MsgKit.Email(new MsgKit.Sender("anna@demo.example", "Anna"), "Angebot 4711"))
+			{
+				email.Recipients.AddTo("jan@beispiel.example", "Jan");
+				email.ReceivedOn = sent;
+				email.BodyText = "Hallo Jan";
+				email.Save(file);
+			}
+			try
+			{
+				Services.ConfigParams["PIM_APPLICATION"] = "OL";
+				IDocumentPreprocessor preprocessor = Create<DocumentProcessing.OutlookMailMessagePreprocessor>();
+				((IPlugInManagerRegister)preprocessor).Register(null);
+				preprocessor.ThreadBind();
+				Assert.True(preprocessor.CanHandleFileExtension(".msg"));
+				string fileName = "Angebot.msg";
+				FileInfo current = null;
+				var attributes = new System.Collections.Generic.Dictionary<string, string>();
+
+				preprocessor.PreprocessFileOnPath(ref fileName, new FileInfo(file), ref current, attributes);
+				preprocessor.ThreadUnbind();
+
+				Assert.Equal(sent.ToLocalTime().ToString("yyyy-MM-dd - HH.mm ") + " - Angebot.msg", fileName);
+				Assert.Equal("Angebot 4711", attributes["Description"]);
+				Assert.Equal(sent.ToLocalTime().ToString("s"), attributes["DateTimeSent"]);
+				Assert.Equal("Hallo Jan", attributes["FullTextExtract"]);
+			}
+			finally
+			{
+				Microsoft.Win32.Registry.ClassesRoot.DeleteSubKeyTree("Outlook.Application", false);
+				Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(outlookKey, false);
+			}
+		}
+
 		private static ITool Tool(string key)
 		{
 			var tool = new Moq.Mock<ITool>();

@@ -216,6 +216,45 @@ namespace DalreRel.Win.MenuApp.PlugIns.Tests
 		}
 
 		[Fact]
+		public void Preview_UrlLinks_KeepTheShownDocument_WhenOnlyTheQueryChanges()
+		{
+			Func<string, string, string> url = (caption, address) => "<parameters name=\"" + caption + "\"><parameter name=\"type\">UR</parameter><parameter name=\"caption\">" +
+				caption + "</parameter><parameter name=\"url\">" + address + "</parameter></parameters>";
+			PreviewShell.Event(PreviewShell.Preview(url("Start", "http://127.0.0.1/start?id=1"), url("Report", "http://127.0.0.1/report?id=1")));
+			Assert.Equal(PreviewLinkType.WebSite, PlugIn.PreviewEventProcessor.ActivePreviewData.CurrentLink.Type);
+			PreviewShell.List.Items[1].Selected = true;
+			Application.DoEvents();
+
+			// the address without its query is the link's correlation key
+			PreviewShell.Event(PreviewShell.Preview(url("Start", "http://127.0.0.1/start?id=2"), url("Report", "http://127.0.0.1/report?id=2")));
+			Assert.Equal(1, PreviewShell.List.SelectedIndices[0]);
+			Assert.Equal("http://127.0.0.1/report?id=2", PlugIn.PreviewEventProcessor.ActivePreviewData.CurrentLink.Link);
+		}
+
+		[Fact]
+		public void BackendFormPreviewHost_IsMadeForTheFormsWindow_AndLoadsOnlyThere()
+		{
+			IExternalEventProcessor events = PreviewShell.Processor;
+			Func<string, string, string, ExternalEventData> formEvent = (name, hwnd, url) =>
+			{
+				var document = new System.Xml.XmlDocument();
+				document.LoadXml("<event name=\"" + name + "\"><parameter name=\"hwnd\">" + hwnd + "</parameter><parameter name=\"url\">" + url + "</parameter></event>");
+				return new ExternalEventData(name, document);
+			};
+
+			Assert.False(events.ProcessEvent(formEvent("documentform.createpreviewhost", "0x4D2", null)));
+			var host = PlugInTests.Field<Dictionary<IntPtr, draderex.PreviewHandlers.PreviewHostControl>>(PreviewShell.Processor, "_prevHostControls")[new IntPtr(0x4D2)];
+			// the backend form's window is no window of this machine: user32 gives it no area
+			Assert.Equal(Rectangle.Empty, host.Bounds);
+
+			// no shell preview handler is registered for the file's type
+			var failure = Assert.Throws<draderex.PreviewHandlers.PreviewHandlerFailedException>(() => events.ProcessEvent(formEvent("documentform.loadpreview", "0x4D2", Path.Combine(_dir, "offer.pdf"))));
+			Assert.Contains(".pdf", failure.Message);
+			// a form without a preview host loads nothing
+			Assert.False(events.ProcessEvent(formEvent("documentform.loadpreview", "0x4D3", Path.Combine(_dir, "offer.pdf"))));
+		}
+
+		[Fact]
 		public void PreviewSettingsPage_AppliesAndSavesTheValues()
 		{
 			ISettingsSupported settings = PreviewShell.Processor;

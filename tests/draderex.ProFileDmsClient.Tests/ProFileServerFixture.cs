@@ -29,7 +29,11 @@ namespace draderex.ProFileDmsClient.Tests
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
             });
-            Port = int.Parse(Regex.Match(process.StandardOutput.ReadLine(), @":(\d+)-").Groups[1].Value);
+            Match ready;
+            while (!(ready = Regex.Match(process.StandardOutput.ReadLine(), @"listening on net\.tcp://127\.0\.0\.1:(\d+)-")).Success) { }
+            Port = int.Parse(ready.Groups[1].Value);
+            // Mono's service host writes what goes wrong inside it to standard output: keep reading, or a full pipe stops the server.
+            new System.Threading.Thread(() => process.StandardOutput.ReadToEnd()) { IsBackground = true }.Start();
         }
 
         /// <summary>The address of one service: Authentication, Document, File or Link.</summary>

@@ -1,10 +1,13 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using draderex.Menu.Core.Foundation;
 using draderex.Menu.Core.Interfaces;
 using draderex.StaffPlanning;
+using draderex.StaffPlanning.DataProvider.Common;
 using Moq;
 using Xunit;
 
@@ -52,5 +55,52 @@ public class StaffPlanningProcessorTests
 
 		Assert.True(Send("other", ""));
 		Assert.Equal(open, Application.OpenForms.Count);
+	}
+
+	// Records the parameters the planning view passes to its provider.
+	class Provider : IDataProvider
+	{
+		public string Planpersons, Minfreekap;
+
+		public void GetStaffResourceDailyInfos(Guid resourceId, string planpersons, string minfreekap, out StaffResourceDailyInfo[] infos)
+		{
+			Planpersons = planpersons;
+			Minfreekap = minfreekap;
+			infos = new StaffResourceDailyInfo[0];
+		}
+
+		public bool SaveStaffPlannedHours(Guid resourceId, StaffPlannedHoursInfo[] records, out StaffResourceDailyInfo[] modifiedInfos, out string message)
+		{
+			modifiedInfos = null;
+			message = null;
+			return false;
+		}
+	}
+
+	[Theory]
+	[InlineData("de-DE", "0,5", 0.5)]
+	[InlineData("en-US", "0.5", 0.5)]
+	[InlineData("en-US", "0,5", 5.0)]
+	[InlineData("de-DE", "x", 0.0)]
+	public void MinFreeCap_IsReadInTheShellsCulture(string culture, string minfreecap, double expected)
+	{
+		CultureInfo previous = Thread.CurrentThread.CurrentCulture;
+		Provider provider = new Provider();
+		StaffPlanningControl.DefaultDataProvider = provider;
+		Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
+		try
+		{
+			Assert.False(Send("staffplanning", "<parameter name=\"planpersons\">3</parameter><parameter name=\"minfreecap\">" + minfreecap + "</parameter><parameter name=\"title\">Culture</parameter>"));
+
+			Assert.Equal(expected, double.Parse(provider.Minfreekap));
+			Assert.Equal("3", provider.Planpersons);
+		}
+		finally
+		{
+			Thread.CurrentThread.CurrentCulture = previous;
+			StaffPlanningControl.DefaultDataProvider = new TestDataProvider();
+			foreach (Form child in Application.OpenForms.OfType<StaffPlanningMdiChildForm>().Where(f => f.Text == "Culture").ToArray())
+				child.Close();
+		}
 	}
 }

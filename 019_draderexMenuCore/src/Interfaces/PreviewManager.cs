@@ -163,9 +163,16 @@ namespace draderex.Menu.Core.Interfaces
 			case "fs":
 				return PreviewLinkType.ForeignStorage;
 			case "ws":
+			case "ur":
 				return PreviewLinkType.WebSite;
 			case "hl":
 				return PreviewLinkType.Hyperlink;
+			case "ed":
+				return PreviewLinkType.Document;
+			case "ma":
+				return PreviewLinkType.Mail;
+			case "ch":
+				return PreviewLinkType.Chart;
 			default:
 				return PreviewLinkType.Undefined;
 			}
