@@ -442,7 +442,7 @@ namespace DalreRel.Win.MenuApp
             bool windowless = false;
 
             if (!string.IsNullOrEmpty(url) && url.StartsWith("draderex://./", StringComparison.OrdinalIgnoreCase))
-                url = PlugIn.DRADEREXSessionProxy.Client.Uri + url.Substring(8);
+                url = PlugIn.DRADEREXSessionProxy.Client.Uri + url.Substring(13);
 
             if (DRADEREXHelper.IsDRADEREXLink(url))
                 draderexUrl = DalreRel.Tools.LinkHelper.DraderexUrl.Create(url);
@@ -2213,7 +2213,7 @@ namespace DalreRel.Win.MenuApp
 
         string IMdiParentForm.AccessDeniedUrl
         {
-            get { return _AccessDeniedUrl; }
+            get { return new Uri(_AccessDeniedUrl).AbsoluteUri; }
         }
 
         Form IMdiParentForm.Form

@@ -107,7 +107,7 @@ namespace DRADEREX.Win32
         {
             var query = link.IndexOf('?');
             var service = query < 0 ? link : link.Substring(0, query);
-            foreach (var prefix in new[] { "draderex:", "class:" })
+            foreach (var prefix in new[] { "draderex:", "amsdoc:", "class:" })
                 if (service.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
                     service = service.Substring(prefix.Length);
             service = service.Trim('/');
@@ -235,29 +235,32 @@ namespace DRADEREX.Win32
         }
 
         /// <summary>
-        /// Calls the shell's IAMSSessionCallback; false without a callback.
+        /// Calls the shell's IAMSSessionCallback (or IAMSSessionCallback2); null without a callback.
         /// </summary>
-        private bool _Callback(string method, params object[] args)
+        private object _Callback(string method, params object[] args)
         {
             var callback = DemoSystem.Current.Callback;
-            var callbackInterface = callback == null ? null : callback.GetType().GetInterface("DRADEREX.Win32.IAMSSessionCallback");
+            var callbackInterface = callback == null ? null : callback.GetType().GetInterfaces().FirstOrDefault(i => i.FullName.StartsWith("DRADEREX.Win32.IAMSSessionCallback") && i.GetMethod(method) != null && i.GetMethod(method).GetParameters().Length == args.Length);
             if (callbackInterface == null)
-                return false;
-            callbackInterface.GetMethod(method).Invoke(callback, args);
-            return true;
+                return null;
+            return callbackInterface.GetMethod(method).Invoke(callback, args) ?? string.Empty;
         }
 
         /// <summary>
-        /// A link chosen in a service window goes to the shell's IAMSSessionCallback.OpenLinkInNewWindow;
-        /// without a callback the engine opens it itself.
+        /// A link chosen in a service window goes to the shell's IAMSSessionCallback.OpenLinkInNewWindow, which
+        /// opens the detail window inactive; the engine then links it to this window
+        /// (IAMSSessionCallback2.RegisterServiceLink), which shows it. Without a callback the engine opens it itself.
         /// </summary>
         internal void OpenSelectedLink()
         {
             var link = Links.SelectedItem as string;
             if (link == null)
                 return;
-            if (!_Callback("OpenLinkInNewWindow", link, Handle))
+            var detail = _Callback("OpenLinkInNewWindow", link, Handle);
+            if (detail == null)
                 PritaTec.PRITATEC_OpenLink(link, Handle);
+            else if (detail is IntPtr && (IntPtr)detail != IntPtr.Zero)
+                _Callback("RegisterServiceLink", detail, Handle, ServiceName, Table, false, false);
         }
     }
 }

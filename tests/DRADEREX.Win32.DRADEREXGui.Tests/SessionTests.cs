@@ -187,7 +187,7 @@ namespace DRADEREX.Win32.DRADEREXGui.Tests
 				Assert.Equal(new[] { 0, 1, 1, 0, 1, 0, 0 }, entries.Take(count).Select(e => e.nLevel));
 				Assert.Equal(MenuClass.Menu, entries[0].nClass);
 				Assert.Equal("ADRESSEN", entries[1].cItem);
-				Assert.Equal(MenuClass.Service, entries[1].nClass);
+				Assert.Equal(MenuClass.MenuClassUrl, entries[1].nClass);
 				Assert.True(entries[1].lEnabled);
 				Assert.False(entries[1].IsEmpty);
 

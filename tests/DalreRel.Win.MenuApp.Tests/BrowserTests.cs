@@ -33,6 +33,7 @@ namespace DalreRel.Win.MenuApp.Tests
 
 		public void Dispose()
 		{
+			Environment.SetEnvironmentVariable("draderexClientPluginPath", null);
 			if (Directory.Exists(_userData))
 				Directory.Delete(_userData, true);
 		}
@@ -250,6 +251,37 @@ namespace DalreRel.Win.MenuApp.Tests
 			Assert.Empty(_errors);
 		}
 
+		/// <summary>Chooses the link of a service window that starts with the text, as a double click does.</summary>
+		private static void OpenLink(Form serviceWindow, string start)
+		{
+			var links = (ListBox)serviceWindow.GetType().GetField("Links", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(serviceWindow);
+			links.SelectedItem = links.Items.Cast<string>().First(l => l.StartsWith(start));
+			serviceWindow.GetType().GetMethod("OpenSelectedLink", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(serviceWindow, null);
+		}
+
+		[Fact]
+		public void AddressBar_ServiceNameAndLinksOfServiceWindows_OpenTheirServices()
+		{
+			var opened = new List<string>();
+			Run(Started, () =>
+			{
+				Type("Adressen");
+				opened.Add(Active.Address + " " + Active.Text);
+				var auftraege = ServiceWindow((BrowserForm)PlugIn.MdiParentForm.BrowserNavigate("draderex:AUFTRAEGE?adr=2", BrowserNavigateFlag.OpenNewWindow));
+				foreach (var link in new[] { "draderex:ADRESSEN", "amsdoc:", "draderex://./" })
+				{
+					OpenLink(auftraege, link);
+					var detail = Browsers.Last();
+					opened.Add(detail.Address + " " + detail.Text + " " + detail.Visible + " " + detail.ParentIdent);
+				}
+				return true;
+			});
+
+			Assert.Equal(new[] { "draderex:ADRESSEN?tab=overview ADRESSEN", "draderex:ADRESSEN?id=2 ADRESSEN True AUFTRAEGE", "amsdoc:ADRESSEN?id=2 ADRESSEN True AUFTRAEGE", "draderex://ARTIKEL ARTIKEL True AUFTRAEGE" }, opened);
+			Assert.Empty(_messageBoxes);
+			Assert.Empty(_errors);
+		}
+
 		[Fact]
 		public void AddressBar_ServiceTheUserMayNotStart_ReportsTheFailureAndLeavesNoWindow()
 		{
@@ -296,6 +328,30 @@ namespace DalreRel.Win.MenuApp.Tests
 
 			Assert.Equal("True True", results["file"]);
 			Assert.Equal("AboutDialog", results["amshelp"]);
+			Assert.Empty(_errors);
+		}
+
+		[Fact]
+		public void WebPages_TheAccessRulesAllowOpen_OthersShowTheAccessDeniedPage()
+		{
+			var pages = new List<string>();
+			var allowed = Path.Combine(_userData, "page.html");
+			Directory.CreateDirectory(_userData);
+			File.WriteAllText(allowed, "<html><head><title>Local page</title></head><body>text</body></html>");
+			// the access rules of the demo system are applied by the plug-in of 041, from the program's folder
+			Environment.SetEnvironmentVariable("draderexClientPluginPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "bin")));
+			Run(Started, () =>
+			{
+				foreach (var url in new[] { new Uri(allowed).AbsoluteUri, "http://example.invalid/page.html" })
+				{
+					var browser = (BrowserForm)PlugIn.MdiParentForm.BrowserNavigate(url, BrowserNavigateFlag.OpenNewWindow);
+					pages.Add(browser.Address + " " + browser.GetCurrentDocument<mshtml.IHTMLDocument2>().title);
+				}
+				return true;
+			});
+
+			Assert.Equal(new Uri(allowed).AbsoluteUri + " Local page", pages[0]);
+			Assert.Matches("^file:///.*/htm/AccessDenied.html Access denied$", pages[1]);
 			Assert.Empty(_errors);
 		}
 

@@ -91,9 +91,7 @@ namespace DalreRel.Win.MenuApp.Tests
 						_errors.Add(string.Join("\n", ef.Controls.Cast<Control>().Select(c => c.Text)));
 						ef.Close();
 					}
-					if (step == steps.Length && !Application.OpenForms.Cast<Form>().Any(f => f.Visible))
-						EndLoop();
-					else if (DateTime.Now - started > TimeSpan.FromSeconds(90))
+					if (DateTime.Now - started > TimeSpan.FromSeconds(90))
 					{
 						_errors.Add("timed out at step " + step);
 						started = DateTime.MaxValue - TimeSpan.FromDays(1);
@@ -125,22 +123,6 @@ namespace DalreRel.Win.MenuApp.Tests
 			get { return Application.OpenForms.OfType<MainForm>().FirstOrDefault(f => f.Visible && f.Opacity == 1); }
 		}
 
-		/// <summary>
-		/// Ends the message loop once the main window is gone. After a modal dialog Mono posts the loop's quit
-		/// message to the disposed main window, where it is lost; without a main window it goes to the loop itself.
-		/// </summary>
-		private static void EndLoop()
-		{
-			var thread = typeof(Application).GetNestedType("MWFThread", BindingFlags.NonPublic);
-			var current = thread.GetProperty("Current", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-			var context = (ApplicationContext)thread.GetProperty("Context").GetValue(current);
-			if (context != null && context.MainForm != null && context.MainForm.IsDisposed)
-			{
-				context.MainForm = null;
-				Application.ExitThread();
-			}
-		}
-
 		/// <summary>The main window is up with its home page.</summary>
 		private static bool Started()
 		{
@@ -155,10 +137,15 @@ namespace DalreRel.Win.MenuApp.Tests
 			ultra.GetType().GetMethod("OnToolClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ultra, new object[] { ultra.Tools[key] });
 		}
 
-		/// <summary>File ▸ Exit, once no dialog is open any more.</summary>
+		/// <summary>
+		/// File ▸ Exit, once the message loop of a dialog has returned: a closed dialog's loop (Mono) ends only
+		/// with the next message, and a quit posted before then ends that loop instead of the program's.
+		/// </summary>
 		private static bool Exit()
 		{
-			if (Application.OpenForms.Cast<Form>().Any(f => f.Modal && f.Visible))
+			var thread = typeof(Application).GetNestedType("MWFThread", BindingFlags.NonPublic);
+			var context = thread == null ? null : (ApplicationContext)thread.GetProperty("Context").GetValue(thread.GetProperty("Current", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+			if (Application.OpenForms.Cast<Form>().Any(f => f.Modal && f.Visible) || context != null && !(context.MainForm is MainForm))
 				return false;
 			Main.BeginInvoke(new Action(() => Click("FileExit")));
 			return true;
@@ -195,6 +182,44 @@ namespace DalreRel.Win.MenuApp.Tests
 			Assert.Equal(active, left);
 			// the home page is the last window and stays
 			Assert.EndsWith("/htm/StartPage.xml?tab=detail", Assert.Single(afterAll));
+			Assert.Empty(_errors);
+		}
+
+		[Fact]
+		public void ClientOptions_ShowOnePagePerPlugIn_AndOkStoresTheChangedMdiManagerSetting()
+		{
+			string[] pages = null;
+			bool before = false;
+			string stored = null;
+			Run(new string[0],
+				Started,
+				() => { Main.BeginInvoke(new Action(() => Click("FileSetupClientOptions"))); return true; },
+				() =>
+				{
+					var options = Application.OpenForms.OfType<OptionsDialog>().FirstOrDefault(f => f.Visible);
+					if (options == null)
+						return false;
+					var tree = options.Controls.OfType<TreeView>().Single();
+					pages = tree.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+					tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "Workspace");
+					var page = options.Controls.OfType<Panel>().Single(p => p.Controls.Count > 0).Controls[0];
+					var highlight = (CheckBox)page.GetType().GetField("checkBoxHighlightActiveTab", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
+					before = highlight.Checked;
+					highlight.Checked = !before;
+					options.Controls.OfType<Button>().Single(b => b.Text == "Ok").PerformClick();
+					return true;
+				},
+				() =>
+				{
+					stored = File.ReadAllText(Path.Combine(SettingsFolder, "MdiManager.amscfg"));
+					return Exit();
+				});
+
+			// the MDI manager's page is the workspace page
+			Assert.Contains("General Settings", pages);
+			Assert.Contains("Workspace", pages);
+			Assert.Contains("Loaded PlugIns", pages);
+			Assert.Contains("<HighlightActiveTab>" + (!before).ToString() + "</HighlightActiveTab>", stored);
 			Assert.Empty(_errors);
 		}
 
