@@ -623,7 +623,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			else
 				item = new ToolStripMenuItem();
 
-			item.Text = props.Caption;
+			// a hosted control keeps its own text (the caption of its tool is no text of the control)
+			if (!(item is ToolStripControlHost))
+				item.Text = props.Caption;
 			item.ToolTipText = props.ToolTipText ?? (props.Caption ?? string.Empty).Replace("&", string.Empty);
 			item.Enabled = props.Enabled;
 			item.Tag = tool;
