@@ -22,6 +22,10 @@ namespace DalreRel.Tools.Misc.Tests
 
 		public StandInServers()
 		{
+			// The tools create their forms on the calling test thread, which runs no message loop. Mono's HttpWebRequest
+			// posts the continuation of a WCF call to the WinForms context such a form installs on that thread, where
+			// the blocked call never sees it (a load-dependent hang until the binding's timeout): no context is installed.
+			System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
 			string strBin = FindBin();
 			VatUrl = Start(strBin, "VatCheckServer.exe", 1)[0];
 			var urls = Start(strBin, "ScreeningServer.exe", 2);
