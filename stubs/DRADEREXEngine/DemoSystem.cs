@@ -237,7 +237,7 @@ namespace DRADEREX.Win32
         /// <summary>
         /// Calls the shell's IAMSSessionCallback (or IAMSSessionCallback2); null without a callback.
         /// </summary>
-        private object _Callback(string method, params object[] args)
+        internal static object _Callback(string method, params object[] args)
         {
             var callback = DemoSystem.Current.Callback;
             var callbackInterface = callback == null ? null : callback.GetType().GetInterfaces().FirstOrDefault(i => i.FullName.StartsWith("DRADEREX.Win32.IAMSSessionCallback") && i.GetMethod(method) != null && i.GetMethod(method).GetParameters().Length == args.Length);

@@ -278,6 +278,9 @@ namespace DRADEREX.Win32
             var parameters = new List<KeyValuePair<string, string>>();
             if (url != null)
                 parameters.Add(new KeyValuePair<string, string>("url", url));
+            // help files come from the folder the shell's help redirection names, when it is on
+            if ((string)ServiceForm._Callback("GetShellParam", "HelpRedirectionProvider", "helpredirectionenabled", "0") == "1")
+                parameters.Add(new KeyValuePair<string, string>("directory", (string)ServiceForm._Callback("GetShellParam", "HelpRedirectionProvider", "helpredirectiondirectory", string.Empty)));
             new ServiceForm(null, "Help", parameters).Show();
         }
 

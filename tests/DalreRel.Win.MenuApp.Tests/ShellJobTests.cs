@@ -339,5 +339,65 @@ namespace DalreRel.Win.MenuApp.Tests
 			Assert.Contains("Subject:", mail);
 			Assert.Empty(_errors);
 		}
+
+		[Fact]
+		public void ToolWindows_ShowAndHideFromTheWindowMenu_AndTheStoredLayoutRestoresThem()
+		{
+			bool shown = false, othersShown = true, afterClose = true, restored = false;
+			Run(new string[0],
+				Started,
+				() =>
+				{
+					// Window ▸ Tool Windows as its drop-down fills it, then a click on Favorites
+					typeof(MainForm).GetMethod("_AddDynamicMenusRecursive", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Main, new object[] { PlugIn.MenuProvider.ToolbarsManager, PlugIn.MenuProvider.ToolbarsManager.Tools["Window"] });
+					Click("WindowToolWindows_FavoritesToolWindow");
+					var manager = PlugIn.ToolWindowManager;
+					shown = manager.GetToolWindowVisible("FavoritesToolWindow");
+					othersShown = manager.GetToolWindowVisible("MenuExplorerToolWindow");
+					var layout = manager.Store();
+					Click("WindowToolWindows_FavoritesToolWindow");
+					afterClose = manager.GetToolWindowVisible("FavoritesToolWindow");
+					manager.Restore(layout);
+					restored = manager.GetToolWindowVisible("FavoritesToolWindow");
+					return Exit();
+				});
+
+			Assert.True(shown);
+			Assert.False(othersShown);
+			Assert.False(afterClose);
+			Assert.True(restored);
+			Assert.Empty(_errors);
+		}
+
+		[Fact]
+		public void HelpRedirection_ToAConfiguredFolder_ReachesTheEnginesHelp()
+		{
+			string ini = Path.Combine(_demo, "..", "mandant.ini"), original = File.ReadAllText(ini), folder = Path.Combine(_userData, "help");
+			string[] help = null;
+			File.AppendAllText(ini, "\n[00:help]\nHelpRedirectionEnabled=1\nHelpRedirectionAutoCopy=0\nHelpRedirectionDirectory=" + folder + "\n");
+			try
+			{
+				Run(new string[0],
+					Started,
+					() => { Click("HelpOnline"); return true; },
+					() =>
+					{
+						var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "ServiceForm" && f.Visible);
+						if (form == null)
+							return false;
+						help = form.Controls.OfType<ListBox>().SelectMany(l => l.Items.Cast<object>()).Select(i => i.ToString()).ToArray();
+						form.Close();
+						return true;
+					},
+					Exit);
+			}
+			finally
+			{
+				File.WriteAllText(ini, original);
+			}
+
+			Assert.Contains("directory = " + folder, help);
+			Assert.Empty(_errors);
+		}
 	}
 }
