@@ -16,6 +16,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Xml.Linq;
+using StandIns;
 
 namespace ExchangeServer
 {
@@ -63,20 +64,9 @@ namespace ExchangeServer
             {
                 try
                 {
-                    ReadLine(stream);
-                    var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                    string strLine;
-                    while ((strLine = ReadLine(stream)).Length > 0)
-                    {
-                        int n = strLine.IndexOf(':');
-                        headers[strLine.Substring(0, n).Trim()] = strLine.Substring(n + 1).Trim();
-                    }
-                    string strValue;
-                    if (headers.TryGetValue("Expect", out strValue) && strValue.StartsWith("100"))
-                        stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n"), 0, 25);
-                    var body = new byte[headers.TryGetValue("Content-Length", out strValue) ? int.Parse(strValue) : 0];
-                    for (int nRead = 0; nRead < body.Length; )
-                        nRead += stream.Read(body, nRead, body.Length - nRead);
+                    var request = HttpExchange.Read(stream);
+                    var headers = request.Headers;
+                    var body = request.Body;
 
                     int nStatus = 200;
                     string strAnswer = "";
@@ -106,25 +96,14 @@ namespace ExchangeServer
                             new XElement(Soap + "Body", response))).ToString(SaveOptions.DisableFormatting);
                     }
                     var abAnswer = Encoding.UTF8.GetBytes(strAnswer);
-                    var abHead = Encoding.ASCII.GetBytes("HTTP/1.1 " + nStatus + (nStatus == 200 ? " OK" : nStatus == 401 ? " Unauthorized\r\nWWW-Authenticate: Basic realm=\"127.0.0.1\"" : " Internal Server Error") +
-                        "\r\nContent-Type: text/xml; charset=utf-8\r\nContent-Length: " + abAnswer.Length + "\r\nConnection: close\r\n\r\n");
-                    stream.Write(abHead, 0, abHead.Length);
-                    stream.Write(abAnswer, 0, abAnswer.Length);
+                    HttpExchange.Answer(stream, "HTTP/1.1 " + nStatus + (nStatus == 200 ? " OK" : nStatus == 401 ? " Unauthorized\r\nWWW-Authenticate: Basic realm=\"127.0.0.1\"" : " Internal Server Error") +
+                        "\r\nContent-Type: text/xml; charset=utf-8\r\n", abAnswer);
                 }
                 catch (Exception ex)
                 {
                     Console.Error.WriteLine(ex);
                 }
             }
-        }
-
-        static string ReadLine(Stream stream)
-        {
-            var sb = new StringBuilder();
-            int c;
-            while ((c = stream.ReadByte()) >= 0 && c != '\n')
-                if (c != '\r') sb.Append((char)c);
-            return sb.ToString();
         }
 
         static bool Authenticated(Dictionary<string, string> headers)

@@ -17,6 +17,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Xml.Linq;
+using StandIns;
 
 namespace ReportServer
 {
@@ -61,22 +62,7 @@ namespace ReportServer
             {
                 try
                 {
-                    ReadLine(stream);
-                    var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                    string strLine;
-                    while ((strLine = ReadLine(stream)).Length > 0)
-                    {
-                        int n = strLine.IndexOf(':');
-                        headers[strLine.Substring(0, n).Trim()] = strLine.Substring(n + 1).Trim();
-                    }
-                    if (headers.ContainsKey("Expect"))
-                    {
-                        var abContinue = Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n");
-                        stream.Write(abContinue, 0, abContinue.Length);
-                    }
-                    var body = new byte[headers.ContainsKey("Content-Length") ? int.Parse(headers["Content-Length"]) : 0];
-                    for (int nRead = 0; nRead < body.Length; )
-                        nRead += stream.Read(body, nRead, body.Length - nRead);
+                    var body = HttpExchange.Read(stream).Body;
 
                     int nStatus = 200;
                     XElement header = null, answer;
@@ -92,24 +78,13 @@ namespace ReportServer
                     }
                     var abAnswer = Encoding.UTF8.GetBytes(new XDocument(new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "soap", Soap.NamespaceName),
                         header == null ? null : new XElement(Soap + "Header", header), new XElement(Soap + "Body", answer))).ToString(SaveOptions.DisableFormatting));
-                    var abHead = Encoding.ASCII.GetBytes("HTTP/1.1 " + nStatus + (nStatus == 200 ? " OK" : " Internal Server Error") +
-                        "\r\nContent-Type: text/xml; charset=utf-8\r\nContent-Length: " + abAnswer.Length + "\r\nConnection: close\r\n\r\n");
-                    stream.Write(abHead, 0, abHead.Length);
-                    stream.Write(abAnswer, 0, abAnswer.Length);
+                    HttpExchange.Answer(stream, "HTTP/1.1 " + nStatus + (nStatus == 200 ? " OK" : " Internal Server Error") +
+                        "\r\nContent-Type: text/xml; charset=utf-8\r\n", abAnswer);
                 }
                 catch (IOException)
                 {
                 }
             }
-        }
-
-        static string ReadLine(Stream stream)
-        {
-            var sb = new StringBuilder();
-            int c;
-            while ((c = stream.ReadByte()) >= 0 && c != '\n')
-                if (c != '\r') sb.Append((char)c);
-            return sb.ToString();
         }
 
         static XElement Call(XElement call, XElement soapHeader, ref XElement header)

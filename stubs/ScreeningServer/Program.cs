@@ -17,6 +17,7 @@ using System.Text;
 using System.Threading;
 using System.Web;
 using System.Xml.Linq;
+using StandIns;
 
 namespace ScreeningServer
 {
@@ -80,16 +81,10 @@ namespace ScreeningServer
                         ssl.AuthenticateAsServer(s_cert, false, SslProtocols.Tls12, false);
                         stream = ssl;
                     }
-                    var parts = ReadLine(stream).Split(' ');
-                    var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                    string strLine;
-                    while ((strLine = ReadLine(stream)).Length > 0)
-                        headers[strLine.Substring(0, strLine.IndexOf(':')).Trim()] = strLine.Substring(strLine.IndexOf(':') + 1).Trim();
-                    if (headers.ContainsKey("Expect"))
-                        stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n"), 0, 25);
-                    var body = new byte[headers.ContainsKey("Content-Length") ? int.Parse(headers["Content-Length"]) : 0];
-                    for (int nRead = 0; nRead < body.Length; )
-                        nRead += stream.Read(body, nRead, body.Length - nRead);
+                    var httpRequest = HttpExchange.Read(stream);
+                    var parts = httpRequest.Parts;
+                    var headers = httpRequest.Headers;
+                    var body = httpRequest.Body;
 
                     string strHead, strAnswer;
                     if (bTls && !Authorized(headers))
@@ -136,26 +131,13 @@ namespace ScreeningServer
                             (env == Soap12 ? "application/soap+xml" : "text/xml") + "; charset=utf-8\r\n";
                         strAnswer = envelope.ToString(SaveOptions.DisableFormatting);
                     }
-                    var abAnswer = Encoding.UTF8.GetBytes(strAnswer);
-                    var abHead = Encoding.ASCII.GetBytes(strHead + "Content-Length: " + abAnswer.Length + "\r\nConnection: close\r\n\r\n");
-                    stream.Write(abHead, 0, abHead.Length);
-                    stream.Write(abAnswer, 0, abAnswer.Length);
-                    stream.Flush();
+                    HttpExchange.Answer(stream, strHead, Encoding.UTF8.GetBytes(strAnswer));
                 }
                 catch (Exception ex)
                 {
                     Console.Error.WriteLine(ex);
                 }
             }
-        }
-
-        static string ReadLine(Stream stream)
-        {
-            var sb = new StringBuilder();
-            int c;
-            while ((c = stream.ReadByte()) >= 0 && c != '\n')
-                if (c != '\r') sb.Append((char)c);
-            return sb.ToString();
         }
 
         static bool Authorized(Dictionary<string, string> headers)

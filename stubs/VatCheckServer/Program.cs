@@ -13,6 +13,7 @@ using System.Text;
 using System.Threading;
 using System.Web;
 using System.Xml.Linq;
+using StandIns;
 
 namespace VatCheckServer
 {
@@ -48,21 +49,9 @@ namespace VatCheckServer
             {
                 try
                 {
-                    string strRequestLine = ReadLine(stream);
-                    var headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                    string strLine;
-                    while ((strLine = ReadLine(stream)).Length > 0)
-                    {
-                        int n = strLine.IndexOf(':');
-                        headers[strLine.Substring(0, n).Trim()] = strLine.Substring(n + 1).Trim();
-                    }
-                    if (headers.ContainsKey("Expect"))
-                        stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 100 Continue\r\n\r\n"), 0, 25);
-                    var body = new byte[headers.ContainsKey("Content-Length") ? int.Parse(headers["Content-Length"]) : 0];
-                    for (int nRead = 0; nRead < body.Length; )
-                        nRead += stream.Read(body, nRead, body.Length - nRead);
-
-                    var parts = strRequestLine.Split(' ');
+                    var request = HttpExchange.Read(stream);
+                    var body = request.Body;
+                    var parts = request.Parts;
                     int nStatus = 200;
                     string strAnswer;
                     if (parts[0] == "GET")
@@ -71,25 +60,14 @@ namespace VatCheckServer
                         strAnswer = Vies(XDocument.Parse(Encoding.UTF8.GetString(body)), ref nStatus);
 
                     var abAnswer = Encoding.UTF8.GetBytes(strAnswer);
-                    var abHead = Encoding.ASCII.GetBytes("HTTP/1.1 " + nStatus + (nStatus == 200 ? " OK" : " Internal Server Error") +
-                        "\r\nContent-Type: text/xml; charset=utf-8\r\nContent-Length: " + abAnswer.Length + "\r\nConnection: close\r\n\r\n");
-                    stream.Write(abHead, 0, abHead.Length);
-                    stream.Write(abAnswer, 0, abAnswer.Length);
+                    HttpExchange.Answer(stream, "HTTP/1.1 " + nStatus + (nStatus == 200 ? " OK" : " Internal Server Error") +
+                        "\r\nContent-Type: text/xml; charset=utf-8\r\n", abAnswer);
                 }
                 catch (Exception ex)
                 {
                     Console.Error.WriteLine(ex);
                 }
             }
-        }
-
-        static string ReadLine(Stream stream)
-        {
-            var sb = new StringBuilder();
-            int c;
-            while ((c = stream.ReadByte()) >= 0 && c != '\n')
-                if (c != '\r') sb.Append((char)c);
-            return sb.ToString();
         }
 
         static string[] Find(string strId)
