@@ -352,6 +352,7 @@ namespace draderex.DMS.ProFx.Next
             {
                 throw new ArgumentOutOfRangeException("foreignId");
             }
+            InitSession();
             IDocument doc = null;
             Guid profileGuid = foreignId.ProfileGuid;
             // Blank text, LinkStateFrozen (the empty string) and the literal "F" all select the

@@ -1921,7 +1921,7 @@ namespace DalreRel.Win.MenuApp
                 {
                     // read config from registry
                     bool roamingSettings = false;
-                    string keyName = @"Software\ExampleVendor\draderex.Menu";
+                    string keyName = @"Software\draderex.velnevel+quanoto GmbH\draderex.Menu";
                     Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(keyName, false);
                     if (key != null)
                     {
@@ -1954,7 +1954,7 @@ namespace DalreRel.Win.MenuApp
                     }
 
                     // The path is computed once and cached for the lifetime of the form.
-                    _settingsStoragePath = Path.Combine(Environment.GetFolderPath(roamingSettings ? Environment.SpecialFolder.ApplicationData : Environment.SpecialFolder.LocalApplicationData), "ExampleVendor");
+                    _settingsStoragePath = Path.Combine(Environment.GetFolderPath(roamingSettings ? Environment.SpecialFolder.ApplicationData : Environment.SpecialFolder.LocalApplicationData), "draderex.velnevel+quanoto GmbH");
                 }
                 return _settingsStoragePath;
             }
@@ -2018,7 +2018,7 @@ namespace DalreRel.Win.MenuApp
                     // protocol schemes, and the list is cached after the first read.
                     result.Add("draderex");
 
-                    Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ExampleVendor\draderex.Menu\Protocols", false);
+                    Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\draderex.velnevel+quanoto GmbH\draderex.Menu\Protocols", false);
                     if (key != null)
                     {
                         var subKeys = key.GetSubKeyNames();
@@ -3394,6 +3394,8 @@ namespace DalreRel.Win.MenuApp
                         ((IPlugInShutdown)PlugInManager.Current).Shutdown();
                     if (disposing && components != null)
                     {   // Must be disposed manually
+                        // The tray icon by name as well: Mono's NotifyIcon(IContainer) does not add it to the container.
+                        notifyIconTray.Dispose();
                         components.Dispose();
                         components = null;
                     }

@@ -270,6 +270,7 @@ namespace draderex.DMS.ProFx
             {
                 throw new ArgumentOutOfRangeException("foreignId");
             }
+            InitSession();
             IDocument doc = null;
 
             var profileGuid = foreignId.ProfileGuid;

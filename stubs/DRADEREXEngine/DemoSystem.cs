@@ -235,6 +235,23 @@ namespace DRADEREX.Win32
         }
 
         /// <summary>
+        /// The loaded window tells the shell what it allows, as the engine's "contexteditable" event does, with
+        /// this window's handle: a service with a table edits and filters, with records it steps through them.
+        /// </summary>
+        internal void OnLoaded()
+        {
+            if (IsDisposed || DemoSystem.Current == null)
+                return;
+            var table = (Table != null).ToString();
+            var records = (Records.Items.Count > 0).ToString();
+            _Callback("ProcessExternalEvent", "contexteditable", string.Format("<event><parameter name=\"handle\">0x{0}</parameter>" +
+                "<parameter name=\"insertable\">{1}</parameter><parameter name=\"copyable\">{1}</parameter><parameter name=\"updatable\">{1}</parameter>" +
+                "<parameter name=\"deletable\">{1}</parameter><parameter name=\"filterable\">{1}</parameter><parameter name=\"printable\">True</parameter>" +
+                "<parameter name=\"cannavigatefirst\">{2}</parameter><parameter name=\"cannavigateprevious\">{2}</parameter>" +
+                "<parameter name=\"cannavigatenext\">{2}</parameter><parameter name=\"cannavigatelast\">{2}</parameter></event>", Handle.ToString("X"), table, records));
+        }
+
+        /// <summary>
         /// Calls the shell's IAMSSessionCallback (or IAMSSessionCallback2); null without a callback.
         /// </summary>
         internal static object _Callback(string method, params object[] args)

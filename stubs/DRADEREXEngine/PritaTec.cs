@@ -102,9 +102,13 @@ namespace DRADEREX.Win32
             return Demo.UserFlag("admin");
         }
 
+        /// <summary>
+        /// Development is enabled for the system (the session asks before anyone logs on): system.xml's
+        /// development attribute.
+        /// </summary>
         public static bool PRITATEC_IsDevelopmentEnabled()
         {
-            return Demo.UserFlag("development");
+            return (bool?)Demo.Root.Attribute("development") == true;
         }
 
         public static bool PRITATEC_IsPresentationBuild()
@@ -118,7 +122,8 @@ namespace DRADEREX.Win32
 
         /// <summary>
         /// Opens the service of the link in a plain window titled with the service name that lists the
-        /// link's parameters; a service the user may not start opens nothing (zero handle).
+        /// link's parameters; a service the user may not start opens nothing (zero handle). Once loaded (after
+        /// the caller has taken the window in) it sends the shell its "contexteditable" event.
         /// </summary>
         public static IntPtr PRITATEC_OpenLink(string link, IntPtr hwndParent)
         {
@@ -132,6 +137,7 @@ namespace DRADEREX.Win32
             if (parent != null && !parent.IsMdiContainer)
                 form.Owner = parent;
             form.Show();
+            form.BeginInvoke(new Action(form.OnLoaded));
             return form.Handle;
         }
 
@@ -152,14 +158,14 @@ namespace DRADEREX.Win32
 
         /// <summary>
         /// Fills the menu of that name as a flat list in tree order (nLevel = depth) and returns the number of
-        /// entries; count gets the number written, at most the buffer's length. Menus marked admin or
-        /// development are empty for users without that role.
+        /// entries; count gets the number written, at most the buffer's length. Menus marked admin are empty
+        /// for users without that role, menus marked development on a system without development.
         /// </summary>
         public static int PRITATEC_GetMenus<TMenuEntry>(string menuName, TMenuEntry[] entries, ref int count) where TMenuEntry : struct
         {
             var menu = Demo.Root.Elements("menu").FirstOrDefault(m => string.Equals((string)m.Attribute("name"), menuName, StringComparison.OrdinalIgnoreCase));
             if (menu == null || ((bool?)menu.Attribute("admin") == true && !Demo.UserFlag("admin"))
-                || ((bool?)menu.Attribute("development") == true && !Demo.UserFlag("development")))
+                || ((bool?)menu.Attribute("development") == true && !PRITATEC_IsDevelopmentEnabled()))
             {
                 count = 0;
                 return 0;

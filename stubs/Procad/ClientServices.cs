@@ -59,11 +59,11 @@ namespace Procad.Profile.ClientServices
             IClassSchema schema = context.Model.EntitySchema.ClassSchemata(type).FirstOrDefault();
             if (schema == null)
             {
-                throw new DmsException(DmsExceptionCode.NoConnection, "GetDocumentCreationTemplate", "Unknown document type '" + title + "'.");
+                throw new DmsException(DmsExceptionCode.UnknownDocumentType, "GetDocumentCreationTemplate", "Unknown document type '" + title + "'.");
             }
-            return new XElement(Fields + "Fields", schema.FieldSchemata().Where(f => f.IsSubClassField || !(f.IsReadOnly || f.IsSystemField)).Select(f =>
+            return Text(new XElement(Fields + "Fields", schema.FieldSchemata().Where(f => f.IsSubClassField || !(f.IsReadOnly || f.IsSystemField)).Select(f =>
                 new XElement(Fields + "Field", new XElement(Fields + "ID", f.FieldName.LocalFieldName), new XElement(Fields + "Descriptor", f.FieldName.LocalFieldName),
-                    new XElement(Fields + "Value", f.IsSubClassField ? title : "")))).ToString();
+                    new XElement(Fields + "Value", f.IsSubClassField ? title : "")))), json);
         }
 
         /// <summary>The PRO.FILE database the client is connected to: the store's folder.</summary>
@@ -236,7 +236,7 @@ namespace Procad.Profile.ClientServices
             return doc.Guid.ToString();
         }
 
-        /// <summary>The latest versions whose fields match every field of the query that has a value ("*" matches any text).</summary>
+        /// <summary>The latest versions whose fields match every field of the query that has a value ("*" matches any text; DocumentType names the class as SaveNewDocument does).</summary>
         public string[] SearchDocumentIDsByXmlQuery(string query)
         {
             return Search(query, false, "SearchDocumentIDsByXmlQuery");
@@ -252,7 +252,7 @@ namespace Procad.Profile.ClientServices
             IQueryTreeBuilder builder = Open(functionName).CreateUIQueryTreeBuilder(System.Globalization.CultureInfo.InvariantCulture, PreferredVersionType.LatestVersion);
             foreach (var field in Values(query, json).Where(f => !string.IsNullOrEmpty(f.Value)))
             {
-                builder.AddFilterCondition(field.Key, System.Linq.Expressions.ExpressionType.Equal, field.Value);
+                builder.AddFilterCondition(field.Key, System.Linq.Expressions.ExpressionType.Equal, field.Key == "DocumentType" && !field.Value.StartsWith("/") ? "/Document/" + field.Value.Replace("/", "//") + "/" : field.Value);
             }
             return builder.BuildQueryTree<IDocument>().WithPreferredVersion(PreferredVersionType.LatestVersion).Select(d => d.Guid.ToString()).ToArray();
         }
@@ -350,13 +350,15 @@ namespace Procad.Profile.ClientServices
             var fields = XElement.Parse(fieldsXml).Elements(DmsBatchClient.Fields + "Field")
                 .ToDictionary(f => (string)f.Element(DmsBatchClient.Fields + "ID"), f => (string)f.Element(DmsBatchClient.Fields + "Value"));
             var grid = FieldGrid(fields, false);
-            if (ShowDialog("PRO.FILE - " + System.IO.Path.GetFileName(fileName), grid) != DialogResult.OK)
+            if (ShowDialog("PRO.FILE - " + System.IO.Path.GetFileName(fileName), grid, () =>
+            {
+                foreach (DataGridViewRow row in grid.Rows)
+                {
+                    fields[(string)row.Cells[0].Value] = (string)row.Cells[1].Value;
+                }
+            }) != DialogResult.OK)
             {
                 throw new DmsException(DmsExceptionCode.ExceptionCanceled, "SaveDocumentInteractively", "The user cancelled.");
-            }
-            foreach (DataGridViewRow row in grid.Rows)
-            {
-                fields[(string)row.Cells[0].Value] = (string)row.Cells[1].Value;
             }
             string type;
             fields.TryGetValue("DocumentType", out type);
@@ -380,7 +382,7 @@ namespace Procad.Profile.ClientServices
             IDocument doc = context.Documents().FirstOrDefault(d => isGuid ? d.Guid == guid : d.FieldSchemata().Any(f => d.Get<string>(f.FieldName) == id));
             if (doc == null)
             {
-                throw new DmsException(DmsExceptionCode.NoConnection, "ShowProfileWithDocument", "Document '" + id + "' not found.");
+                throw new DmsException(DmsExceptionCode.UnknownDocument, "ShowProfileWithDocument", "Document '" + id + "' not found.");
             }
             var fields = new Dictionary<string, string>();
             foreach (IFieldSchema field in doc.FieldSchemata())
@@ -412,13 +414,15 @@ namespace Procad.Profile.ClientServices
             IDocument doc = DmsBatchClient.Find(context, id, "AlterDocumentMetaDataInteractively");
             var fields = doc.FieldSchemata().Where(f => !(f.IsReadOnly || f.IsSystemField || f.IsSubClassField)).ToDictionary(f => f.FieldName.LocalFieldName, f => DmsBatchClient.Value(doc, f));
             var grid = FieldGrid(fields, false);
-            if (ShowDialog("PRO.FILE - " + doc.OrgFileName, grid) != DialogResult.OK)
+            if (ShowDialog("PRO.FILE - " + doc.OrgFileName, grid, () =>
+            {
+                foreach (DataGridViewRow row in grid.Rows.Cast<DataGridViewRow>().Where(r => (string)r.Cells[1].Value != fields[(string)r.Cells[0].Value]))
+                {
+                    doc.Set<object>((string)row.Cells[0].Value, (string)row.Cells[1].Value ?? "");
+                }
+            }) != DialogResult.OK)
             {
                 throw new DmsException(DmsExceptionCode.ExceptionCanceled, "AlterDocumentMetaDataInteractively", "The user cancelled.");
-            }
-            foreach (DataGridViewRow row in grid.Rows.Cast<DataGridViewRow>().Where(r => (string)r.Cells[1].Value != fields[(string)r.Cells[0].Value]))
-            {
-                doc.Set<object>((string)row.Cells[0].Value, (string)row.Cells[1].Value ?? "");
             }
         }
 
@@ -452,7 +456,8 @@ namespace Procad.Profile.ClientServices
             return grid;
         }
 
-        private static DialogResult ShowDialog(string caption, Control content)
+        /// <summary>Shows the content in a modal form; on OK, accepted reads the content before the form (and, under Mono, the grid's rows) is disposed.</summary>
+        private static DialogResult ShowDialog(string caption, Control content, Action accepted = null)
         {
             using (var form = new Form { Text = caption, Width = 480, Height = 360, StartPosition = FormStartPosition.CenterScreen })
             {
@@ -465,7 +470,12 @@ namespace Procad.Profile.ClientServices
                 form.Controls.Add(buttons);
                 form.AcceptButton = ok;
                 form.CancelButton = cancel;
-                return form.ShowDialog();
+                DialogResult result = form.ShowDialog();
+                if (result == DialogResult.OK && accepted != null)
+                {
+                    accepted();
+                }
+                return result;
             }
         }
     }

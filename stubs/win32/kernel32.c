@@ -1,6 +1,6 @@
 /* Stand-in for kernel32.dll under Mono on Linux (native, built into bin/ as libkernel32.so).
  * Holds only the functions the project calls: INI files are really read and written, paths are
- * taken as they are (Linux has no short names); messages Windows would look up are absent. */
+ * taken as they are (Linux has no short names); system messages only for the errors met here. */
 #include <ctype.h>
 #include <errno.h>
 #include <stdio.h>
@@ -237,10 +237,45 @@ unsigned int GetLongPathNameA(const char *shortPath, char *longPath, unsigned in
 	return len;
 }
 
-/* No system message table here: the answer Windows gives for a message it does not have. */
+/* FormatMessage with FORMAT_MESSAGE_FROM_SYSTEM (044 GetLastErrorMessage): Windows's English text, line end
+ * included, for the errors the stand-ins and the project set or meet; none of them has inserts, so
+ * FORMAT_MESSAGE_IGNORE_INSERTS changes nothing. A buffer of size characters too small for it gives
+ * ERROR_INSUFFICIENT_BUFFER; other errors and other sources give Windows's answer for a missing message. */
+#define FORMAT_MESSAGE_FROM_SYSTEM 0x1000
+#define ERROR_INSUFFICIENT_BUFFER 122
+
+static const struct { unsigned int id; const char *text; } system_messages[] = {
+	{ 2, "The system cannot find the file specified.\r\n" },
+	{ 3, "The system cannot find the path specified.\r\n" },
+	{ 5, "Access is denied.\r\n" },
+	{ 8, "Not enough memory resources are available to process this command.\r\n" },
+	{ 50, "The request is not supported.\r\n" },
+	{ 122, "The data area passed to a system call is too small.\r\n" },
+	{ 234, "More data is available.\r\n" },
+	{ 259, "No more data is available.\r\n" },
+	{ 1168, "Element not found.\r\n" },
+	{ 1326, "The user name or password is incorrect.\r\n" },
+	{ 1605, "This action is only valid for products that are currently installed.\r\n" },
+	{ 1607, "Component not registered.\r\n" },
+	{ 1608, "Unknown property.\r\n" },
+	{ 2250, "This network connection does not exist.\r\n" },
+};
+
 unsigned int FormatMessageA(unsigned int flags, const void *source, unsigned int id, unsigned int lang,
 	char *buffer, unsigned int size, void *args)
 {
+	size_t i, len;
+	for (i = 0; flags & FORMAT_MESSAGE_FROM_SYSTEM && i < sizeof system_messages / sizeof system_messages[0]; i++) {
+		if (system_messages[i].id != id)
+			continue;
+		len = strlen(system_messages[i].text);
+		if (len + 1 > size) {
+			errno = ERROR_INSUFFICIENT_BUFFER;
+			return 0;
+		}
+		memcpy(buffer, system_messages[i].text, len + 1);
+		return len;
+	}
 	errno = ERROR_MR_MID_NOT_FOUND;
 	return 0;
 }

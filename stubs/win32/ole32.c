@@ -1,8 +1,8 @@
 /* Stand-in for ole32.dll under Mono on Linux (native, built into bin/ as libole32.so).
  * Holds only the functions the project calls: the running object table (register, revoke, enumerate),
- * file monikers (their path is their display name), bind contexts and binding a display name. Linux
- * has no system-wide table, so it is kept per process: objects registered by another program are
- * absent, as if none ran. */
+ * file monikers (their path is their display name), bind contexts and binding a display name, and
+ * CoCreateInstance for the shell's link object (below). Linux has no system-wide table, so it is kept per
+ * process: objects registered by another program are absent, as if none ran. */
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
@@ -372,4 +372,379 @@ HRESULT CLSIDFromProgID(const WCHAR *lpszProgID, GUID *lpclsid)
 	for (i = 0; i < 8; i++)
 		lpclsid->d4[i] = (uint8_t)d[3 + i];
 	return S_OK;
+}
+
+/* CoCreateInstance: of the shell's classes only the link object (CLSID_ShellLink), with which 047 and 003 write
+ * shortcuts (IShellLinkA SetPath, SetDescription, SetIconLocation; IPersistFile Save) and 026 reads them
+ * (IPersistFile Load, IShellLinkW GetPath); other classes are not registered. Mono creates a [ComImport] class
+ * through this function, which its own corlib imports: so it looks for this library on the library path, not
+ * beside the calling assembly (LD_LIBRARY_PATH names bin/). The .lnk file is in the Shell Link Binary File
+ * Format (MS-SHLLINK): the header, a LinkInfo holding the target as local base path (ANSI and Unicode), and
+ * description and icon as StringData. */
+#include <errno.h>
+#include <stddef.h>
+#include "utf8.h"
+#define REGDB_E_CLASSNOTREG ((HRESULT)0x80040154)
+#define E_FAIL ((HRESULT)0x80004005)
+#define HRESULT_WIN32(e) ((HRESULT)(0x80070000 | (e)))
+#define HAS_LINK_TARGET_ID_LIST 0x1
+#define HAS_LINK_INFO 0x2
+#define HAS_NAME 0x4
+#define HAS_ICON_LOCATION 0x40
+#define IS_UNICODE 0x80
+#define FILETIME_OF(t) (((uint64_t)(t) + 11644473600ULL) * 10000000)
+
+static const GUID CLSID_ShellLink = { 0x00021401, 0, 0, { 0xC0, 0, 0, 0, 0, 0, 0, 0x46 } };
+
+/* One object, three interface pointers; each method finds the object from its interface's place. */
+typedef struct Link {
+	Fn *a, *w, *pf; /* IShellLinkA, IShellLinkW, IPersistFile */
+	int refs, icon_index;
+	uint32_t attributes;
+	char *path, *name, *icon; /* UTF-8, as Mono hands LPStr strings over */
+} Link;
+
+#define LINK(p, itf) ((Link *)((char *)(p) - offsetof(Link, itf)))
+
+static char *utf8_dup(const WCHAR *w)
+{
+	char *out = malloc(wlen(w) * 3 + 1);
+	if (out)
+		utf8_of(w, out);
+	return out;
+}
+
+/* UTF-8 into UTF-16 (out has room for strlen(s) + 1 units); returns the units before the closing 0. */
+static size_t utf16_of(const char *s, WCHAR *out)
+{
+	const unsigned char *p = (const unsigned char *)s;
+	size_t n = 0;
+	uint32_t c;
+	while (*p) {
+		if (*p < 0x80)
+			c = *p++;
+		else if (*p < 0xE0 && p[1])
+			c = (p[0] & 0x1F) << 6 | (p[1] & 0x3F), p += 2;
+		else if (*p < 0xF0 && p[1] && p[2])
+			c = (p[0] & 0x0F) << 12 | (p[1] & 0x3F) << 6 | (p[2] & 0x3F), p += 3;
+		else if (p[1] && p[2] && p[3])
+			c = (p[0] & 0x07) << 18 | (p[1] & 0x3F) << 12 | (p[2] & 0x3F) << 6 | (p[3] & 0x3F), p += 4;
+		else
+			break;
+		if (c >= 0x10000)
+			out[n++] = 0xD800 + ((c - 0x10000) >> 10), c = 0xDC00 + (c & 0x3FF);
+		out[n++] = c;
+	}
+	out[n] = 0;
+	return n;
+}
+
+/* Little-endian fields of the file. */
+static void put32(unsigned char *b, uint32_t v)
+{
+	b[0] = v, b[1] = v >> 8, b[2] = v >> 16, b[3] = v >> 24;
+}
+
+static uint32_t get32(const unsigned char *b)
+{
+	return b[0] | b[1] << 8 | b[2] << 16 | (uint32_t)b[3] << 24;
+}
+
+/* Writes s as UTF-16LE units at b (no 0 after them); returns their count. */
+static size_t put_utf16(unsigned char *b, const char *s)
+{
+	WCHAR *w = malloc((strlen(s) + 1) * sizeof(WCHAR));
+	size_t i, n = w ? utf16_of(s, w) : 0;
+	for (i = 0; i < n; i++)
+		b[2 * i] = w[i], b[2 * i + 1] = w[i] >> 8;
+	free(w);
+	return n;
+}
+
+/* A StringData entry: the count of characters, then the characters. */
+static size_t put_string_data(unsigned char *b, const char *s)
+{
+	size_t n = put_utf16(b + 2, s);
+	b[0] = n, b[1] = n >> 8;
+	return 2 + 2 * n;
+}
+
+/* Reads a 0-ended string at off (UTF-16LE or ANSI) as UTF-8, or "" past the end. */
+static char *string_at(const unsigned char *b, size_t len, size_t off, int unicode)
+{
+	size_t n = 0, size = unicode ? 2 : 1;
+	WCHAR *w;
+	char *s;
+	while (off + size * (n + 1) <= len && (b[off + size * n] || (unicode && b[off + size * n + 1])))
+		n++;
+	if (!(w = calloc(n + 1, sizeof(WCHAR))))
+		return 0;
+	for (size = 0; size < n; size++)
+		w[size] = unicode ? b[off + 2 * size] | b[off + 2 * size + 1] << 8 : b[off + size];
+	s = utf8_dup(w);
+	free(w);
+	return s;
+}
+
+/* Reads a StringData entry at *pos into *field; 0 when it runs past the end. */
+static int read_string_data(const unsigned char *b, size_t len, size_t *pos, int unicode, char **field)
+{
+	size_t n = *pos + 2 <= len ? (size_t)(b[*pos] | b[*pos + 1] << 8) : len;
+	size_t end = *pos + 2 + (unicode ? 2 * n : n), i;
+	WCHAR *w;
+	if (end > len || !(w = calloc(n + 1, sizeof(WCHAR))))
+		return 0;
+	for (i = 0; i < n; i++)
+		w[i] = unicode ? b[*pos + 2 + 2 * i] | b[*pos + 3 + 2 * i] << 8 : b[*pos + 2 + i];
+	free(*field);
+	*field = utf8_dup(w);
+	free(w);
+	*pos = end;
+	return *field != 0;
+}
+
+static char *unix_path_of(const WCHAR *w)
+{
+	char *p = utf8_dup(w), *c;
+	for (c = p; c && *c; c++)
+		if (*c == '\\')
+			*c = '/';
+	return p;
+}
+
+static HRESULT set_string(char **field, const char *value)
+{
+	char *copy = strdup(value ? value : "");
+	if (!copy)
+		return E_OUTOFMEMORY;
+	free(*field);
+	*field = copy;
+	return S_OK;
+}
+
+static HRESULT Link_QueryInterface(Link *self, const GUID *iid, void **ppv)
+{
+	static const uint8_t tail[8] = { 0xC0, 0, 0, 0, 0, 0, 0, 0x46 };
+	*ppv = 0;
+	if (iid->d2 || iid->d3 || memcmp(iid->d4, tail, 8))
+		return E_NOINTERFACE;
+	if (iid->d1 == 0 || iid->d1 == 0x214EE)
+		*ppv = &self->a;
+	else if (iid->d1 == 0x214F9)
+		*ppv = &self->w;
+	else if (iid->d1 == 0x10B || iid->d1 == 0x10C)
+		*ppv = &self->pf;
+	else
+		return E_NOINTERFACE;
+	self->refs++;
+	return S_OK;
+}
+
+static int Link_Release(Link *self)
+{
+	int refs = --self->refs;
+	if (refs == 0) {
+		free(self->path);
+		free(self->name);
+		free(self->icon);
+		free(self);
+	}
+	return refs;
+}
+
+/* IShellLinkA */
+static HRESULT A_QueryInterface(void *p, const GUID *iid, void **ppv) { return Link_QueryInterface(LINK(p, a), iid, ppv); }
+static int A_AddRef(void *p) { return ++LINK(p, a)->refs; }
+static int A_Release(void *p) { return Link_Release(LINK(p, a)); }
+static HRESULT A_SetDescription(void *p, const char *name) { return set_string(&LINK(p, a)->name, name); }
+static HRESULT A_SetPath(void *p, const char *path) { return set_string(&LINK(p, a)->path, path); }
+
+static HRESULT A_SetIconLocation(void *p, const char *path, int index)
+{
+	LINK(p, a)->icon_index = index;
+	return set_string(&LINK(p, a)->icon, path);
+}
+
+/* IShellLinkW; the find data (WIN32_FIND_DATAW, 592 bytes) gets the target's attributes only. */
+static HRESULT W_QueryInterface(void *p, const GUID *iid, void **ppv) { return Link_QueryInterface(LINK(p, w), iid, ppv); }
+static int W_AddRef(void *p) { return ++LINK(p, w)->refs; }
+static int W_Release(void *p) { return Link_Release(LINK(p, w)); }
+
+static HRESULT W_GetPath(void *p, WCHAR *pszFile, int cch, void *pfd, uint32_t fFlags)
+{
+	Link *self = LINK(p, w);
+	const char *path = self->path ? self->path : "";
+	WCHAR *all = malloc((strlen(path) + 1) * sizeof(WCHAR));
+	size_t n;
+	if (!all)
+		return E_OUTOFMEMORY;
+	n = utf16_of(path, all);
+	if (cch > 0) {
+		if (n >= (size_t)cch)
+			n = cch - 1;
+		memcpy(pszFile, all, n * sizeof(WCHAR));
+		pszFile[n] = 0;
+	}
+	free(all);
+	if (pfd) {
+		memset(pfd, 0, 592);
+		memcpy(pfd, &self->attributes, 4);
+	}
+	return *path ? S_OK : S_FALSE;
+}
+
+/* IPersistFile */
+static HRESULT PF_QueryInterface(void *p, const GUID *iid, void **ppv) { return Link_QueryInterface(LINK(p, pf), iid, ppv); }
+static int PF_AddRef(void *p) { return ++LINK(p, pf)->refs; }
+static int PF_Release(void *p) { return Link_Release(LINK(p, pf)); }
+
+static HRESULT PF_Save(void *p, const WCHAR *pszFileName, int fRemember)
+{
+	Link *self = LINK(p, pf);
+	const char *path = self->path ? self->path : "";
+	char *file = unix_path_of(pszFileName), *target = strdup(path), *c;
+	size_t plen = strlen(path), pos, i;
+	unsigned char *b = 0;
+	uint32_t attributes = 0, file_size = 0;
+	uint64_t times[3] = { 0, 0, 0 };
+	struct stat st;
+	FILE *f;
+	HRESULT hr = S_OK;
+	if (!file || !target || !(b = calloc(1, 76 + 36 + 17 + 3 * (plen + 2) + 2 * (self->name ? strlen(self->name) + 1 : 0)
+			+ 2 * (self->icon ? strlen(self->icon) + 1 : 0) + 4))) {
+		free(file);
+		free(target);
+		return E_OUTOFMEMORY;
+	}
+	for (c = target; *c; c++)
+		if (*c == '\\')
+			*c = '/';
+	if (*target && stat(target, &st) == 0) {
+		attributes = S_ISDIR(st.st_mode) ? 0x10 : 0x80;
+		file_size = S_ISDIR(st.st_mode) ? 0 : (uint32_t)st.st_size;
+		times[0] = times[2] = FILETIME_OF(st.st_mtime);
+		times[1] = FILETIME_OF(st.st_atime);
+	}
+	free(target);
+	/* ShellLinkHeader: size, CLSID, flags, the target's attributes, times and size, icon index, SW_SHOWNORMAL */
+	put32(b, 76);
+	put32(b + 4, CLSID_ShellLink.d1);
+	memcpy(b + 12, CLSID_ShellLink.d4, 8);
+	put32(b + 20, HAS_LINK_INFO | IS_UNICODE | (self->name ? HAS_NAME : 0) | (self->icon ? HAS_ICON_LOCATION : 0));
+	put32(b + 24, attributes);
+	for (i = 0; i < 3; i++)
+		put32(b + 28 + 8 * i, (uint32_t)times[i]), put32(b + 32 + 8 * i, (uint32_t)(times[i] >> 32));
+	put32(b + 52, file_size);
+	put32(b + 56, self->icon_index);
+	put32(b + 60, 1);
+	/* LinkInfo at 76: a header of 0x24 bytes (VolumeIDAndLocalBasePath), the VolumeID of a fixed drive without
+	 * label, LocalBasePath and an empty CommonPathSuffix, then both again in Unicode */
+	put32(b + 76 + 4, 36);
+	put32(b + 76 + 8, 1);
+	put32(b + 76 + 12, 36);
+	put32(b + 76 + 36, 17);
+	put32(b + 76 + 40, 3);
+	put32(b + 76 + 48, 16);
+	pos = 76 + 36 + 17;
+	put32(b + 76 + 16, pos - 76);
+	memcpy(b + pos, path, plen + 1);
+	pos += plen + 1;
+	put32(b + 76 + 24, pos - 76);
+	pos += 1;
+	put32(b + 76 + 28, pos - 76);
+	pos += 2 * put_utf16(b + pos, path) + 2;
+	put32(b + 76 + 32, pos - 76);
+	pos += 2;
+	put32(b + 76, pos - 76);
+	/* StringData (NAME_STRING, ICON_LOCATION), then ExtraData's TerminalBlock */
+	if (self->name)
+		pos += put_string_data(b + pos, self->name);
+	if (self->icon)
+		pos += put_string_data(b + pos, self->icon);
+	pos += 4;
+	if (!(f = fopen(file, "wb")))
+		hr = HRESULT_WIN32(errno == ENOENT ? 3 : 5);
+	else if ((fwrite(b, 1, pos, f) != pos) | (fclose(f) != 0))
+		hr = E_FAIL;
+	free(b);
+	free(file);
+	return hr;
+}
+
+/* Load reads what Save writes and a Windows link with a LinkInfo: the IDList is skipped, the path is
+ * LocalBasePath + CommonPathSuffix (the Unicode ones when given), then the strings in their order. */
+static HRESULT PF_Load(void *p, const WCHAR *pszFileName, uint32_t dwMode)
+{
+	Link *self = LINK(p, pf);
+	char *file = unix_path_of(pszFileName), *base, *suffix, *skip = 0;
+	unsigned char b[65536];
+	size_t len, pos = 76, info;
+	uint32_t flags, bit;
+	int wide;
+	FILE *f = file ? fopen(file, "rb") : 0;
+	free(file);
+	if (!f)
+		return HRESULT_WIN32(errno == ENOENT ? 2 : 5);
+	len = fread(b, 1, sizeof(b), f);
+	fclose(f);
+	if (len < 76 || get32(b) != 76 || get32(b + 4) != CLSID_ShellLink.d1 || memcmp(b + 12, CLSID_ShellLink.d4, 8))
+		return E_FAIL;
+	flags = get32(b + 20);
+	self->attributes = get32(b + 24);
+	self->icon_index = (int)get32(b + 56);
+	if ((flags & HAS_LINK_TARGET_ID_LIST) && pos + 2 <= len)
+		pos += 2 + (b[pos] | b[pos + 1] << 8);
+	free(self->path);
+	self->path = 0;
+	if ((flags & HAS_LINK_INFO) && pos + 28 <= len) {
+		info = pos;
+		wide = get32(b + info + 4) >= 36 && pos + 36 <= len;
+		if (get32(b + info + 8) & 1) {
+			base = string_at(b, len, info + get32(b + info + (wide ? 28 : 16)), wide);
+			suffix = string_at(b, len, info + get32(b + info + (wide ? 32 : 24)), wide);
+			if (base && suffix && (self->path = malloc(strlen(base) + strlen(suffix) + 1)))
+				strcat(strcpy(self->path, base), suffix);
+			free(base);
+			free(suffix);
+		}
+		pos = info + get32(b + info);
+	}
+	for (bit = HAS_NAME; bit <= HAS_ICON_LOCATION; bit <<= 1)
+		if ((flags & bit) && !read_string_data(b, len, &pos, flags & IS_UNICODE,
+				bit == HAS_NAME ? &self->name : bit == HAS_ICON_LOCATION ? &self->icon : &skip))
+			return E_FAIL;
+	free(skip);
+	return S_OK;
+}
+
+static Fn link_a_vtbl[21], link_w_vtbl[21], link_pf_vtbl[9];
+
+HRESULT CoCreateInstance(const GUID *rclsid, void *pUnkOuter, uint32_t dwClsContext, const GUID *riid, void **ppv)
+{
+	Link *link;
+	HRESULT hr;
+	int i;
+	*ppv = 0;
+	if (memcmp(rclsid, &CLSID_ShellLink, sizeof(GUID)))
+		return REGDB_E_CLASSNOTREG;
+	if (!link_pf_vtbl[0]) {
+		for (i = 3; i < 21; i++)
+			link_a_vtbl[i] = link_w_vtbl[i] = notimpl;
+		for (i = 3; i < 9; i++)
+			link_pf_vtbl[i] = notimpl;
+		link_a_vtbl[0] = (Fn)A_QueryInterface, link_a_vtbl[1] = (Fn)A_AddRef, link_a_vtbl[2] = (Fn)A_Release;
+		link_a_vtbl[7] = (Fn)A_SetDescription, link_a_vtbl[17] = (Fn)A_SetIconLocation, link_a_vtbl[20] = (Fn)A_SetPath;
+		link_w_vtbl[0] = (Fn)W_QueryInterface, link_w_vtbl[1] = (Fn)W_AddRef, link_w_vtbl[2] = (Fn)W_Release;
+		link_w_vtbl[3] = (Fn)W_GetPath;
+		link_pf_vtbl[1] = (Fn)PF_AddRef, link_pf_vtbl[2] = (Fn)PF_Release;
+		link_pf_vtbl[5] = (Fn)PF_Load, link_pf_vtbl[6] = (Fn)PF_Save;
+		link_pf_vtbl[0] = (Fn)PF_QueryInterface;
+	}
+	if (!(link = calloc(1, sizeof(Link))))
+		return E_OUTOFMEMORY;
+	link->a = link_a_vtbl, link->w = link_w_vtbl, link->pf = link_pf_vtbl;
+	link->refs = 1;
+	hr = Link_QueryInterface(link, riid, ppv);
+	Link_Release(link);
+	return hr;
 }

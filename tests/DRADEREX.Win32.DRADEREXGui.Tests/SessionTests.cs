@@ -111,8 +111,23 @@ namespace DRADEREX.Win32.DRADEREXGui.Tests
 
 				Assert.True(_session.Logon(client, user, false));
 				Assert.False(_session.IsLoggedIn);
+				// the engine's ERROR_LOGON_FAILURE, in Windows's words (kernel32 FormatMessage)
+				Assert.Equal("The user name or password is incorrect.\r\n", _session.GetLastErrorMessage());
 				Assert.False(_session.OpenLink("ADRESSEN", IntPtr.Zero, out IntPtr hwnd));
 				Assert.Contains("Function sequence error", _session.GetLastErrorMessage());
+				return 0;
+			});
+		}
+
+		[Fact]
+		public void Open_DemoSystemWithDevelopment_EnablesDevelopmentBeforeAnyLogon()
+		{
+			Run(() =>
+			{
+				_session = new DRADEREXSession();
+
+				Assert.True(_session.Open(_demo, ""));
+				Assert.True(_session.IsDevelopmentEnabled());
 				return 0;
 			});
 		}

@@ -71,6 +71,17 @@ namespace DalreRel.Tools.ProFile.Tests
         }
 
         [Fact]
+        public void QueryTemplateFindsItsType_CreationTemplateInTheNotationAsked_UnknownTypeIsReported()
+        {
+            string id = Save("q.txt", new byte[1]);
+            string query = Ok(client.GetDocumentQueryTemplate("<DocumentType><Descriptor><Title>Letter</Title></Descriptor></DocumentType>", false))[0];
+            Assert.Contains(id, Ok(client.SearchDocumentIDsByXmlQuery(query)));
+
+            Assert.StartsWith("{\"Fields\"", Ok(client.GetDocumentCreationTemplate("<DocumentType><Descriptor><Title>Letter</Title></Descriptor></DocumentType>", true))[0]);
+            Assert.Equal("3", client.GetDocumentCreationTemplate("<DocumentType><Descriptor><Title>Memo</Title></Descriptor></DocumentType>", false)[2]);
+        }
+
+        [Fact]
         public void CheckOutAndIn_MakesANewVersion_ThatTheLinkStatesResolve()
         {
             string id = Save("v1.txt", new byte[] { 1 });

@@ -250,6 +250,18 @@ namespace DalreRel.Win.MenuApp.PlugIns.Tests
 			// no shell preview handler is registered for the file's type
 			var failure = Assert.Throws<draderex.PreviewHandlers.PreviewHandlerFailedException>(() => events.ProcessEvent(formEvent("documentform.loadpreview", "0x4D2", Path.Combine(_dir, "offer.pdf"))));
 			Assert.Contains(".pdf", failure.Message);
+			// a handler is registered for the type, as the shell registers one: creating it through its CLSID fails here
+			using (var key = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(@".amsprevtest\ShellEx\{8895b1c6-b41f-4c1c-a562-0d564250836f}"))
+				key.SetValue(null, "{5b0e7a8c-3d41-4f6e-9c2a-7e1d0f4b6a35}");
+			try
+			{
+				failure = Assert.Throws<draderex.PreviewHandlers.PreviewHandlerFailedException>(() => events.ProcessEvent(formEvent("documentform.loadpreview", "0x4D2", Path.Combine(_dir, "offer.amsprevtest"))));
+				Assert.Contains("{5b0e7a8c-3d41-4f6e-9c2a-7e1d0f4b6a35} for '.amsprevtest' could not be created: ", failure.Message);
+			}
+			finally
+			{
+				Microsoft.Win32.Registry.ClassesRoot.DeleteSubKeyTree(".amsprevtest");
+			}
 			// a form without a preview host loads nothing
 			Assert.False(events.ProcessEvent(formEvent("documentform.loadpreview", "0x4D3", Path.Combine(_dir, "offer.pdf"))));
 		}

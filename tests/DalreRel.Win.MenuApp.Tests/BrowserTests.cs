@@ -356,6 +356,25 @@ namespace DalreRel.Win.MenuApp.Tests
 		}
 
 		[Fact]
+		public void AddressBar_FullPathOfALocalPage_OpensThePageInABrowserWindow()
+		{
+			string page = Path.Combine(_userData, "x", "p.htm"), opened = null;
+			Directory.CreateDirectory(Path.GetDirectoryName(page));
+			File.WriteAllText(page, "<html><head><title>Local page</title></head><body>text</body></html>");
+			Environment.SetEnvironmentVariable("draderexClientPluginPath", Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "bin")));
+			Run(Started, () =>
+			{
+				// a local path has no scheme, yet it is no draderex link to backend "tmp", client "menuapp-…"
+				Type(page);
+				opened = Active.Address + " " + Active.GetCurrentDocument<mshtml.IHTMLDocument2>().title;
+				return true;
+			});
+
+			Assert.Equal(page + " Local page", opened);
+			Assert.Empty(_errors);
+		}
+
+		[Fact]
 		public void BrowserCommands_OnTheActiveWindow_ChangeItsViewAndWalkItsHistory()
 		{
 			var steps = new List<string>();

@@ -232,6 +232,8 @@ namespace DalreRel.Win.MenuApp.Tests
 				() => { autosave = SettingsFolder; return Exit(); });
 			var file = Directory.GetFiles(autosave, "Autosave.*.amsws").Single();
 			Assert.Equal("Autosave.15.0.amsws", Path.GetFileName(file));
+			// the settings folder is the vendor's folder that the link helper (003) and the profile cleaner use
+			Assert.Equal(Path.GetFileName(DalreRel.Tools.LinkHelper.TelraTix.SettingsStoragePath), Path.GetFileName(autosave));
 			Assert.Contains("StartPage.xml?tab=detail", File.ReadAllText(file));
 			Assert.Empty(_errors);
 
@@ -247,6 +249,50 @@ namespace DalreRel.Win.MenuApp.Tests
 				});
 			Assert.Equal("Autosave.15.0", workspace);
 			Assert.EndsWith("StartPage.xml?tab=detail", Assert.Single(restored));
+			Assert.Empty(_errors);
+		}
+
+		[Fact]
+		public void FileExit_AfterTheNewMailBalloon_DisposesTheTrayIcon()
+		{
+			bool shown = false, disposed = false;
+			Run(new string[0],
+				Started,
+				() =>
+				{
+					// the demo user has unread mail: the tray icon shows the balloon from the start
+					var tray = (NotifyIcon)typeof(MainForm).GetField("notifyIconTray", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Main);
+					shown = tray.Visible;
+					tray.Disposed += (s, e) => disposed = true;
+					return Exit();
+				});
+
+			Assert.True(shown);
+			Assert.True(disposed);
+			Assert.Empty(_errors);
+		}
+
+		[Fact]
+		public void InfoPane_ShownWhileAServiceWindowOpens_ListsTheServicesInfoEntries()
+		{
+			string[] entries = null;
+			TreeView tree = null;
+			Run(new string[0],
+				Started,
+				() =>
+				{
+					typeof(MainForm).GetMethod("_AddDynamicMenusRecursive", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Main, new object[] { PlugIn.MenuProvider.ToolbarsManager, PlugIn.MenuProvider.ToolbarsManager.Tools["Window"] });
+					Click("WindowToolWindows_InfoPaneWindow");
+					var pane = PlugIn.GetPlugIns<IToolWindow>().Single(w => w.GetType().Name == "InfoPaneWindow");
+					tree = (TreeView)pane.GetType().GetField("mainMenuTree", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pane);
+					PlugIn.MdiParentForm.BrowserNavigate("draderex:ADRESSEN", BrowserNavigateFlag.OpenNewWindow);
+					return true;
+				},
+				// the engine tells the shell of the loaded service window (contexteditable)
+				() => tree.Nodes.Count > 0,
+				() => { entries = tree.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray(); return Exit(); });
+
+			Assert.Equal(new[] { "Info über DRADEREX" }, entries);
 			Assert.Empty(_errors);
 		}
 

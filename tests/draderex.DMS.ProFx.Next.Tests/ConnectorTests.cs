@@ -66,6 +66,13 @@ namespace draderex.DMS.ProFx.Next.Tests
         }
 
         [Fact]
+        public void GetDocumentAfterStoreOpensItsSession()
+        {
+            ForeignId id = Store("g.txt", "g");
+            Assert.Equal(id.ProfileGuid, connector.GetDocument(id).Guid);
+        }
+
+        [Fact]
         public void LinkStatesStatusAndVersions()
         {
             ForeignId v1 = Store("v.txt", "v");

@@ -145,6 +145,16 @@ namespace draderex.DMS.ProFx.Tests
         }
 
         [Fact]
+        public void GetDocumentAfterStoreOpensItsSession()
+        {
+            int id = Create();
+            string guid = Store(id, "g.txt", "o:0::");
+            string[] found = vo.GetDocument(id, guid, "");
+            Assert.True(found[0] == "1", found[1]);
+            Assert.Equal(new Guid(guid).ToString(), SimpleSerializer.Deserialize(found[3]));
+        }
+
+        [Fact]
         public void SetDocumentMetadataChangesFieldsTypeAndStatus()
         {
             int id = Create();

@@ -22,6 +22,7 @@ namespace draderex.UserProfileCleaner.Tests
         const string Company = "draderex.velnevel+quanoto GmbH";
         const string DraderexKey = @"Software\Velnevel&Velrevia\DRADEREX";
         const string FileExtsKey = @"Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts";
+        const string ManifestDeploymentKey = @"SOFTWARE\draderex.erp\ManifestDeployment";
         const string Succeeded = "Deleting selected user configuration data succeeded.";
 
         readonly string root, roaming, local, previousDirectory;
@@ -41,6 +42,7 @@ namespace draderex.UserProfileCleaner.Tests
             Environment.CurrentDirectory = previousDirectory;
             Registry.CurrentUser.DeleteSubKeyTree(@"Software\Velnevel&Velrevia", false);
             Registry.CurrentUser.DeleteSubKeyTree(FileExtsKey, false);
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\draderex.erp", false);
             Directory.Delete(root, true);
         }
 
@@ -102,6 +104,19 @@ namespace draderex.UserProfileCleaner.Tests
             Assert.False(Directory.Exists(Path.GetDirectoryName(help)));
             Assert.False(Directory.Exists(Path.Combine(local, "draderex.erp/draderex.Menu/WebView2Cache")));
             Assert.True(Directory.Exists(Path.Combine(local, "draderex.erp/draderex.Menu")));
+        }
+
+        [Fact]
+        public void LocalBinCopies_CleansTheOnlineCacheAndRemovesTheCacheFolder()
+        {
+            // Manifest deployment is set up (its key exists) without a CachePath: the default folder is used.
+            using (RegistryKey k = Registry.LocalMachine.CreateSubKey(ManifestDeploymentKey)) { k.SetValue("Enabled", 1); }
+            string system = Seed(local, "draderex.erp/system", "amsgui.dll");
+
+            var shown = Clean(Tick("cbxLocalBinCopies"), Reply(DialogResult.Yes), Reply(DialogResult.OK));
+
+            Assert.Equal(Succeeded, shown.Last());
+            Assert.False(Directory.Exists(Path.GetDirectoryName(system)));
         }
 
         [Fact]
@@ -197,15 +212,13 @@ namespace draderex.UserProfileCleaner.Tests
         [Fact]
         public void FailedAction_IsListedInTheSummary_AndTheOthersStillRun()
         {
-            // rundll32 does not exist here: the bin copies action fails before it deletes its folder.
-            string system = Seed(local, "draderex.erp/system", "amsgui.dll");
+            // No local help copies: deleting their folder fails.
             string start = Seed(roaming, Company, "amsstart.xml");
 
-            var shown = Clean(Tick("cbxLocalBinCopies", "cbxSelectSystem"), Reply(DialogResult.Yes), Reply(DialogResult.OK));
+            var shown = Clean(Tick("cbxLocalHelpCopies", "cbxSelectSystem"), Reply(DialogResult.Yes), Reply(DialogResult.OK));
 
             Assert.Equal("Deleting selected user configuration data finished with the following messages: "
-                + Environment.NewLine + "The execution of action 'Remove local bin copies' failed.", shown.Last());
-            Assert.True(File.Exists(system));
+                + Environment.NewLine + "The execution of action 'Remove local help copies' failed.", shown.Last());
             Assert.False(File.Exists(start));
         }
 
@@ -233,7 +246,7 @@ namespace draderex.UserProfileCleaner.Tests
                 Find<CheckBox>(d, "cbxRemoveAll").Checked = true;
             }, Reply(DialogResult.Yes), Reply(DialogResult.OK));
 
-            Assert.EndsWith(Environment.NewLine + "The execution of action 'Remove local bin copies' failed.", shown.Last());
+            Assert.Equal(Succeeded, shown.Last());
             Assert.False(File.Exists(start) || File.Exists(autosave) || Directory.Exists(Path.Combine(local, "draderex.erp/help")));
             Assert.Equal(new[] { "other" }, DraderexSubKeys());
         }

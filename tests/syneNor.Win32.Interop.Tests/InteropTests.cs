@@ -107,6 +107,17 @@ namespace syneNor.Win32.Interop.Tests
 		}
 
 		[Fact]
+		public void CreateShortcut_WritesALinkThatIsAShortcut()
+		{
+			string link = Path.Combine(_dir, "doc.lnk");
+
+			Shell32.Helper.CreateShortcut(MakeFile("doc.txt", "x"), link, "Document");
+
+			Assert.Equal(0x4C, File.ReadAllBytes(link)[0]);
+			Assert.True(Shell32.Helper.FileIsShortcut(link));
+		}
+
+		[Fact]
 		public void DeletePermanently_RemovesFileAndFolder()
 		{
 			string file = MakeFile("old.txt", "x");

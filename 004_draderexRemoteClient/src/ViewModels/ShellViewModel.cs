@@ -594,6 +594,21 @@ namespace draderex.RemoteClient.ViewModels
                 return new RelayCommand(param => Application.Current.Shutdown());
             }
         }
+        /// <summary>
+        /// Shows the window and navigates its ContentFrame to the address given as parameter (a
+        /// <see cref="ViewAddress" />); the frame is only found once the window has been shown.
+        /// </summary>
+        public ICommand NavigateCommand
+        {
+            get
+            {
+                return new RelayCommand(param =>
+                {
+                    ShowWindowCommand.Execute(null);
+                    NavigationService.Navigate((Uri)param);
+                });
+            }
+        }
 
         #endregion //Tray-Icon Commands
 

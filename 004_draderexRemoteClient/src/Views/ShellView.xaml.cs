@@ -48,6 +48,7 @@ namespace draderex.RemoteClient.Views
             // of the taskbar.
             _SetWindowPositionAndOpacity();
             this.SetRenderDefaults();
+            _AssignEventHandlers();
 
             ThemeManager.Current.PropertyChanged += _ThemeManager_PropertyChanged;
         }
@@ -108,6 +109,10 @@ namespace draderex.RemoteClient.Views
         }
         private void _AssignEventHandlers()
         {
+            // The menu is a window resource and inherits no DataContext; it follows the window's,
+            // which the Bootstrapper sets after construction.
+            _draderexContextMenu.SetBinding(DataContextProperty, new System.Windows.Data.Binding("DataContext") { Source = this });
+            NotifyIcon.MouseClick += _ShowContextMenuTray;
         }
 
         private void _FadeOutCompleted(object sender, EventArgs e)

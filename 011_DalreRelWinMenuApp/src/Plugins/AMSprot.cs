@@ -18,7 +18,9 @@ namespace DalreRel.Win.MenuApp.Plugins
 
         public bool CanHandleProtocol(string url)
         {
-            if (string.IsNullOrWhiteSpace(url) || url.StartsWith("draderex://./", StringComparison.OrdinalIgnoreCase))
+            // An existing local file or folder is no link, though DraderexUrl reads a colon-less "/a/b/c" as backend a, client b.
+            if (string.IsNullOrWhiteSpace(url) || url.StartsWith("draderex://./", StringComparison.OrdinalIgnoreCase)
+                || System.IO.File.Exists(url) || System.IO.Directory.Exists(url))
                 return false;
             var uri = DraderexUrl.Create(url);
             if (uri.IsSystemQualified)

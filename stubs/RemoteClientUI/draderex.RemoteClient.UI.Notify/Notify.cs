@@ -9,6 +9,9 @@ namespace draderex.RemoteClient.UI.Notify
     {
         public UIElement CustomToolTip { get; set; }
 
+        /// <summary>Raised by the real tray icon when it is clicked; the stand-in shows no icon and never raises it.</summary>
+        public event System.Windows.Forms.MouseEventHandler MouseClick;
+
         public void Invalidate()
         {
             InvalidateVisual();
