@@ -313,6 +313,12 @@ namespace DalreRel.Win.MenuApp
 				Navigate(this.Address, true);
 				return;
 			}
+			// the service window's tools (Menu_BrowserForm.xml, toolbar Service) are commands of its document
+			if (_serviceDocument != null && this.ToolbarsManager["Service"].Tools.ContainsKey(tool.Key))
+			{
+				_serviceDocument.InvokeCommand(MenuClass.Command, tool.Key, 0, null, false);
+				return;
+			}
 			base.ToolbarsManager_ToolClick(toolbarsManager, tool);
 		}
 		#endregion Store, menu

@@ -129,10 +129,10 @@ namespace DalreRel.Win.MenuApp.Tests
 			return Main != null && PlugIn.MdiManager.AllChildForms.Length > 0;
 		}
 
-		/// <summary>Clicks a tool of the main window's menus as its menu item does.</summary>
-		private static void Click(string key)
+		/// <summary>Clicks a tool of the main window's menus (or of <paramref name="wrapper"/>'s) as its menu item does.</summary>
+		private static void Click(string key, IToolbarsManager wrapper = null)
 		{
-			var wrapper = PlugIn.MenuProvider.ToolbarsManager;
+			wrapper = wrapper ?? PlugIn.MenuProvider.ToolbarsManager;
 			var ultra = (UltraToolbarsManager)wrapper.GetType().GetField("_toolbarsManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wrapper);
 			ultra.GetType().GetMethod("OnToolClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ultra, new object[] { ultra.Tools[key] });
 		}
@@ -293,6 +293,42 @@ namespace DalreRel.Win.MenuApp.Tests
 				() => { entries = tree.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray(); return Exit(); });
 
 			Assert.Equal(new[] { "Info über DRADEREX" }, entries);
+			Assert.Empty(_errors);
+		}
+
+		[Fact]
+		public void ServiceWindowTools_FollowWhatTheWindowAllows_AndAClickReachesTheServiceWindow()
+		{
+			var keys = new[] { "StandardNewDocument", "StandardCopyDocument", "StandardModifyDocument", "StandardDeleteDocument", "ViewNavigateFirst",
+				"ViewNavigatePrevious", "ViewNavigateNext", "ViewNavigateLast", "StandardPrint", "StandardFindDocument" };
+			BrowserForm form = null;
+			string[] disabledOnLoad = null, disabledAfterEvent = null, lines = null;
+			Run(new string[0],
+				Started,
+				() => { PlugIn.MdiParentForm.BrowserNavigate("draderex:ADRESSEN", BrowserNavigateFlag.OpenNewWindow); return true; },
+				// the engine's contexteditable has arrived once one of the two previous tools is hidden
+				() =>
+				{
+					form = PlugIn.MdiManager.AllChildForms.OfType<BrowserForm>().FirstOrDefault(f => f.CurrentDRADEREXDocument != null);
+					return form != null && !(form.ToolbarsManager.Tools["ViewNavigatePrevious"].Visible && form.ToolbarsManager.Tools["ViewNavigatePreviousPage"].Visible);
+				},
+				() =>
+				{
+					disabledOnLoad = keys.Where(k => !form.ToolbarsManager.Tools[k].Enabled).ToArray();
+					var handle = "0x" + form.CurrentDRADEREXDocument.GetWindowHandle().ToString("X");
+					((DRADEREX.Win32.IAMSSessionCallback)PlugIn.MdiParentForm).ProcessExternalEvent("contexteditable", "<event><parameter name=\"handle\">" + handle + "</parameter>" +
+						"<parameter name=\"insertable\">false</parameter><parameter name=\"copyable\">true</parameter><parameter name=\"updatable\">true</parameter><parameter name=\"deletable\">true</parameter>" +
+						"<parameter name=\"cannavigatenext\">true</parameter><parameter name=\"printable\">true</parameter><parameter name=\"filterable\">true</parameter></event>");
+					disabledAfterEvent = keys.Where(k => !form.ToolbarsManager.Tools[k].Enabled).ToArray();
+					Click("ViewNavigateNext", form.ToolbarsManager);
+					lines = Control.FromHandle(form.CurrentDRADEREXDocument.GetWindowHandle()).Controls.OfType<ListBox>().SelectMany(l => l.Items.Cast<object>()).Select(i => i.ToString()).ToArray();
+					return Exit();
+				});
+
+			Assert.Empty(disabledOnLoad);
+			// the navigation keys left out disable their tools
+			Assert.Equal(new[] { "StandardNewDocument", "ViewNavigateFirst", "ViewNavigatePrevious", "ViewNavigateLast" }, disabledAfterEvent);
+			Assert.Contains("ViewNavigateNext", lines);
 			Assert.Empty(_errors);
 		}
 
