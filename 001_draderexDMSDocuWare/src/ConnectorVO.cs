@@ -454,6 +454,7 @@ namespace draderex.DMS.DocuWare {
          * @return The debug info string (including response content)
          */
         [SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic")]
+        [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
         protected string GetDebugInfoFromException(Exception ex) {
             // A null exception yields an empty string rather than throwing.
             string debugInfo = "";
@@ -465,24 +466,28 @@ namespace draderex.DMS.DocuWare {
             if (webEx != null) {
                 HttpWebResponse httpWebResponse = webEx.Response as HttpWebResponse;
                 if (httpWebResponse != null) {
-                    // This parses the response Content-Type header to choose the decoding for the
-                    // error body. It assumes the header is present.
-                    ContentType respContentType = new ContentType(httpWebResponse.Headers["Content-Type"]);
+                    try {
+                        // This parses the response Content-Type header to choose the decoding for the
+                        // error body. If the header is missing or unusable, the body is left out.
+                        ContentType respContentType = new ContentType(httpWebResponse.Headers["Content-Type"]);
 
-                    // If no charset is declared, the system default ANSI code page is used.
-                    Encoding respEncoding = Encoding.Default;
-                    if (respContentType.CharSet != null) {
-                        respEncoding = Encoding.GetEncoding(respContentType.CharSet);
-                    }
+                        // If no charset is declared, the system default ANSI code page is used.
+                        Encoding respEncoding = Encoding.Default;
+                        if (respContentType.CharSet != null) {
+                            respEncoding = Encoding.GetEncoding(respContentType.CharSet);
+                        }
 
-                    // ReSharper disable AssignNullToNotNullAttribute
-                    using (Stream stream = httpWebResponse.GetResponseStream()) {
-                        string body = new StreamReader(stream, respEncoding).ReadToEnd();
-                        // The server's response body is appended after the exception text,
-                        // separated by CRLF, so server error details reach the host.
-                        debugInfo += "\r\n" + body;
+                        // ReSharper disable AssignNullToNotNullAttribute
+                        using (Stream stream = httpWebResponse.GetResponseStream()) {
+                            string body = new StreamReader(stream, respEncoding).ReadToEnd();
+                            // The server's response body is appended after the exception text,
+                            // separated by CRLF, so server error details reach the host.
+                            debugInfo += "\r\n" + body;
+                        }
+                        // ReSharper restore AssignNullToNotNullAttribute
+                    } catch (Exception) {
+                        // The exception text alone is returned.
                     }
-                    // ReSharper restore AssignNullToNotNullAttribute
                 }
             }
 
