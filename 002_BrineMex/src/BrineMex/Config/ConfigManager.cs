@@ -139,8 +139,10 @@ namespace BrineMex.Config
 		{
 			// The file is written as ASCII; characters outside that range are escaped as character
 			// references by the writer.
-			XmlTextWriter writer = new XmlTextWriter(this._configFile, System.Text.Encoding.ASCII);
-			writer.Formatting = Formatting.Indented;
+			XmlWriterSettings settings = new XmlWriterSettings();
+			settings.Encoding = System.Text.Encoding.ASCII;
+			settings.Indent = true;
+			XmlWriter writer = XmlWriter.Create(this._configFile, settings);
 			_document.WriteTo(writer);
 			writer.Close();
 		}		
