@@ -97,7 +97,7 @@ namespace BrineMex
 
 			foreach (string id in IdFields)
 			{
-				if (id.ToUpper().Equals(_idFieldName)) return true; // break if valid
+				if (id.ToUpper().Equals(_idFieldName.ToUpper())) return true; // break if valid
 			}
 
 			return ret;
