@@ -510,14 +510,10 @@ namespace DalreRel.Tools.LinkHelper
 
         public override int GetHashCode()
         {
-            int hashCode = base.GetHashCode();
-            if (_name != null)
-            {
-                hashCode = hashCode ^ _name.ToLowerInvariant().GetHashCode();
-            }
+            int hashCode = 0;
             if (_path != null)
             {
-                hashCode = hashCode ^ _path.ToLowerInvariant().GetHashCode();
+                hashCode = StringComparer.InvariantCultureIgnoreCase.GetHashCode(_path);
             }
             return hashCode;
         }
