@@ -166,12 +166,10 @@ namespace DalreRel.Tools.LinkHelper
 
         public override int GetHashCode()
         {
-            // base.GetHashCode is the per-instance hash, so two clients that are equal under
-            // Equals usually hash differently, and hash-based collections will treat them as
-            // distinct.
-            var hashCode = base.GetHashCode();
+            // Built only from the fields Equals compares, the backend and the id, so clients
+            // that are equal under Equals hash alike.
+            var hashCode = 0;
             hashCode ^= _id;
-            if (_name != null) hashCode ^= _name.ToLowerInvariant().GetHashCode();
             if (_backend != null) hashCode ^= _backend.GetHashCode();
             return hashCode;
         }
