@@ -412,8 +412,10 @@ namespace DalreRel.Tools.LinkHelper
         public void Import(string path)
         {
             this._configPath = path;
-            // Import replaces the whole list; defaults from an earlier load are not cleared here.
+            // Import replaces the whole list; defaults from an earlier load are cleared here.
             this._backends = new List<Backend>();
+            this._defaultBackend = null;
+            this._defaultClient = null;
             XmlDocument doc = SelectSystemHelper.LoadStore(path);
             if (doc != null)
             {
