@@ -141,7 +141,10 @@ namespace DalreRel.Tools.LinkHelper
 									var arr = p.Split(new string[] { "=" }, 2, StringSplitOptions.RemoveEmptyEntries);
 									// A repeated key keeps the last value, matching
 									// case-insensitively; a key without "=" maps to null.
-									au.Parameters[arr[0]] = arr.Length > 1 ? arr[1] : null;
+									if (arr.Length > 0)
+									{
+										au.Parameters[arr[0]] = arr.Length > 1 ? arr[1] : null;
+									}
 								}
 							}
 						}
@@ -184,7 +187,7 @@ namespace DalreRel.Tools.LinkHelper
 				{
 					// A client alias wins over the id; id 0 means no client and is omitted for
 					// draderex.
-					str += !string.IsNullOrEmpty(ClientAlias) ? ClientAlias + "/" : Protocol == "draderex" ? ClientId != 0 ? ClientId.ToString() + "/" : string.Empty : "%clientAlias%/";
+					str += !string.IsNullOrEmpty(ClientAlias) ? ClientAlias + "/" : ClientId != 0 ? ClientId.ToString() + "/" : Protocol == "draderex" ? string.Empty : "%clientAlias%/";
 				}
 			}
 			if (((int)urlFormat & 8) > 0)
