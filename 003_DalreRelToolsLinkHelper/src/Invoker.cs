@@ -472,7 +472,7 @@ namespace DalreRel.Tools.LinkHelper
 
         public void StartDRADEREX(string address, string appPath, int clientId, IntPtr hwndParent, out int processIdCreated, out IntPtr hwnd)
         {
-            StartDRADEREX(new[] { address }, appPath, clientId, hwndParent, out processIdCreated, out hwnd);
+            StartDRADEREX(new List<string> { address }, appPath, clientId, hwndParent, out processIdCreated, out hwnd);
         }
 
 
