@@ -412,7 +412,7 @@ namespace DalreRel.Tools.LinkHelper
             {
                 // Reads the default value of the App Paths key. If the value is absent, the menu
                 // executable name given here is used.
-                var appPath = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\DRADEREXMenu.exe", null, "DalreRel.Win.MenuApp.exe") as string;
+                var appPath = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\DRADEREXMenu.exe", null, "DalreRel.Win.MenuApp.exe") as string ?? "DalreRel.Win.MenuApp.exe";
 
                 Process.Start(new ProcessStartInfo
                 {
@@ -637,7 +637,7 @@ namespace DalreRel.Tools.LinkHelper
             {
                 // The default of 5 is used only when the value is missing. A stored value is cast
                 // to int, so it must be a DWORD.
-                int applicationCacheMax = (int)(Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\draderex.erp\ManifestDeployment", "ApplicationCacheMax", 5));
+                int applicationCacheMax = (int)(Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\draderex.erp\ManifestDeployment", "ApplicationCacheMax", 5) ?? 5);
                 var targetDeploymentManifestAbsoluteDirectoryInfos = new Dictionary<string, DateTime>();
                 // Walks every system's cache next to this one, so the cap on cached versions
                 // applies across all systems together, not per system.
