@@ -171,12 +171,12 @@ namespace DalreRel.Tools.LinkHelper
         internal static List<string> GetPrivateProfileSectionNames(string mandantIni)
         {
             List<string> result = new List<string>();
-            // 32767 bytes is the buffer size; with the Auto charset the API may write wide
-            // characters, so the name list holds fewer characters than this.
+            // 32767 characters is the buffer size; with the Auto charset the API may write wide
+            // characters, so the allocation is scaled by the system character size.
             uint bufferSize = 32767;
             // Unmanaged buffer must be released with FreeCoTaskMem below; nothing between here and
             // there catches exceptions, so a throw would leave it allocated.
-            IntPtr returnBuffer = Marshal.AllocCoTaskMem((int)bufferSize);
+            IntPtr returnBuffer = Marshal.AllocCoTaskMem((int)bufferSize * Marshal.SystemDefaultCharSize);
             uint length = GetPrivateProfileSectionNames(returnBuffer, bufferSize, mandantIni);
             if (length > 0)
             {
