@@ -67,7 +67,9 @@ namespace DalreRel.Tools.LinkHelper
                     {
                         // Takes the quoted-value path when the first ':' or '=' comes before the
                         // first space and at least two characters follow it.
-                        if ((cmdLine.IndexOf(' ', 1) >= cmdLine.IndexOf(':', 1)) && (cmdLine.IndexOf(' ', 1) >= cmdLine.IndexOf('=', 1)) && ((cmdLine.Length - cmdLine.IndexOfAny(new char[] { ':', '=' },1)) > 2))
+                        int iSpace = cmdLine.IndexOf(' ', 1);
+                        if (0 > iSpace) iSpace = cmdLine.Length;
+                        if ((iSpace >= cmdLine.IndexOf(':', 1)) && (iSpace >= cmdLine.IndexOf('=', 1)) && ((cmdLine.Length - cmdLine.IndexOfAny(new char[] { ':', '=' },1)) > 2))
                         {
                             if ((cmdLine[cmdLine.IndexOfAny(new char[] { ':', '=' }, 1) + 1] == '\'') || (cmdLine[cmdLine.IndexOfAny(new char[] { ':', '=' }, 1) + 1] == '"'))
                             {
@@ -176,7 +178,9 @@ namespace DalreRel.Tools.LinkHelper
         {
             // Writes only when the source is registered. Otherwise the entry goes to trace output
             // instead.
-            if (EventLog.SourceExists("draderex.Menu"))
+            bool sourceExists = false;
+            try { sourceExists = EventLog.SourceExists("draderex.Menu"); } catch (System.Security.SecurityException) { }
+            if (sourceExists)
             {
                 EventLog.WriteEntry("draderex.Menu", message, entryType);
             }
