@@ -48,9 +48,9 @@ namespace draderex.RemoteClient.Helpers
 
                     foreach (var data in dataElements)
                     {
-                        // Dictionary.Add throws when two leaves share a local name, so that name
-                        // may appear only once.
-                        draderexAttributes.Add(data.Name.LocalName, data.Value);
+                        // When two leaves share a local name, only the first one is kept.
+                        if (!draderexAttributes.ContainsKey(data.Name.LocalName))
+                            draderexAttributes.Add(data.Name.LocalName, data.Value);
                     }
                 }
             }
@@ -63,12 +63,14 @@ namespace draderex.RemoteClient.Helpers
         {
             var draderexDocTypeNames = new List<string>();
 
-            foreach (var item in attributes)
+            // The names are read from the leaves of the first "rule" element, so every
+            // document type name is collected.
+            var rule = Document == null ? null : Document.Descendants("rule").FirstOrDefault();
+            if (rule != null)
             {
-                if (item.Key == DOCUMENT_TYPE_NAME)
+                foreach (var leaf in rule.Descendants().Where(x => !x.HasElements && x.Name.LocalName == DOCUMENT_TYPE_NAME))
                 {
-                    // The keys are unique, so this list holds at most one name.
-                    draderexDocTypeNames.Add(string.IsNullOrEmpty(item.Value.ToString()) ? string.Empty : item.Value.ToString());
+                    draderexDocTypeNames.Add(string.IsNullOrEmpty(leaf.Value) ? string.Empty : leaf.Value);
                 }
             }
 
