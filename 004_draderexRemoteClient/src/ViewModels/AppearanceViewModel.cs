@@ -99,10 +99,13 @@ namespace draderex.RemoteClient.ViewModels
                     selectedTheme = value;
                     OnPropertyChanged("SelectedTheme");
 
-                    // The setter reads value.Source, so value must not be null.
-                    ThemeManager.Current.ThemeSource = value.Source;
-                    _settings.ThemeSource = value.Source;
-                    _settings.Save();
+                    // A null value only clears the selection; the theme and settings stay as they are.
+                    if (value != null)
+                    {
+                        ThemeManager.Current.ThemeSource = value.Source;
+                        _settings.ThemeSource = value.Source;
+                        _settings.Save();
+                    }
                 }
             }
         }
