@@ -42,6 +42,7 @@ namespace draderex.RemoteClient.ViewModels
                 if (value != _selectedCulture)
                 {
                     _selectedCulture = value;
+                    OnPropertyChanged("SelectedCulture");
                     SettingsChanged = true;
                 }
             }
