@@ -415,6 +415,7 @@ namespace draderex.RemoteClient.ViewModels
                             else
                             {
                                 statusBuilder.AppendLine(string.Format(Resources.CommitLinkError, item.FileName));
+                                successAll = false;
                                 ProtocolService.WriteEntry(DateTime.Now, CurrentDraderexInformation.Text, item.FileName, item.ProfileType, "Error committing link", false);
                             }
                             
@@ -427,6 +428,11 @@ namespace draderex.RemoteClient.ViewModels
                     // The continuation may run on another pool thread, so the culture has to be
                     // set again.
                     System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo(settings.Language);
+
+                    if (t.Exception != null)
+                    {
+                        successAll = false;
+                    }
 
                     if (successAll)
                     {
