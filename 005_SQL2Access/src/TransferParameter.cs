@@ -324,8 +324,8 @@ namespace SQL2Access
 			{
 				if (column["COLUMN_NAME"].ToString().ToUpper() == "SYSTEMMASK")
 				{
-					// Seeds the IN list with NULL, so rows without a mask are always kept once the
-					// column exists.
+					// Seeds the IN list with NULL and the filter also tests IS NULL, so rows
+					// without a mask are always kept once the column exists.
 					filter.Append(", NULL");
 					existsSystemMaskField = true;
 					break;
@@ -389,21 +389,32 @@ namespace SQL2Access
 					// AND.
 					query2.Insert(wherePos + 7, "(");
 					// Inserting at index 1 puts the text after that leading space. For example,
-					// "SELECT * FROM T WHERE a=1 OR b=2" becomes "... WHERE (a=1 OR b=2) AND
-					// SystemMask in ( NULL, '1')".
-					filter.Insert(1, ") AND SystemMask in (");
+					// "SELECT * FROM T WHERE a=1 OR b=2" becomes "... WHERE (a=1 OR b=2 ) AND
+					// (SystemMask IS NULL OR SystemMask in (NULL, '1'))".
+					filter.Insert(1, ") AND (SystemMask IS NULL OR SystemMask in (");
 				}
 				else
 				{
-					filter.Insert(1, " WHERE SystemMask in (");
+					filter.Insert(1, " WHERE (SystemMask IS NULL OR SystemMask in (");
 				}
-				filter.Append(")");
+				filter.Append("))");
+				string upperQuery = query2.ToString().ToUpper();
+				int tailPos = query2.Length;
+				foreach (string clause in new string[] { " GROUP BY ", " HAVING ", " ORDER BY " })
+				{
+					int clausePos = upperQuery.IndexOf(clause, wherePos >= 0 ? wherePos : 0);
+					if (clausePos >= 0 && clausePos < tailPos)
+					{
+						tailPos = clausePos;
+					}
+				}
+				query2.Insert(tailPos, filter.ToString());
 				if (this.verboseOutput)
 				{
 					WriteOutput("Additional filter on SystemMask set to query!");
 				}
 			}
-			return query2.ToString() + filter.ToString();
+			return query2.ToString();
 		}
 
 		private void WriteOutput(string text)
