@@ -601,10 +601,10 @@ namespace draderex.DMS.ProFx.Next
             if (searchConditions != null && searchConditions.TryGetValue(DocTypeFieldName, out scDocType))
             {
                 docType = scDocType.Value;
-                // A value whose second character is "/" is taken as already qualified. Any other
+                // A value whose first character is "/" is taken as already qualified. Any other
                 // value longer than one character is qualified here, so a one-character type stays
                 // as given.
-                if (docType.Length > 1 && docType.Substring(1, 1) != "/")
+                if (docType.Length > 1 && docType.Substring(0, 1) != "/")
                 {
                     docType = GetFullQualifiedDocumentType(docType);
                     scDocType.Value = docType;
@@ -703,7 +703,7 @@ namespace draderex.DMS.ProFx.Next
             if (searchConditions != null && searchConditions.TryGetValue(DocTypeFieldName, out scDocType))
             {
                 docType = scDocType.Value;
-                if (docType.Length > 1 && docType.Substring(1, 1) != "/")
+                if (docType.Length > 1 && docType.Substring(0, 1) != "/")
                 {
                     docType = GetFullQualifiedDocumentType(docType);
                     scDocType.Value = docType;
@@ -977,13 +977,13 @@ namespace draderex.DMS.ProFx.Next
 
             InitSession();
 
-            IDocument document = GetDocument(foreignId);
+            IDocument document = GetDocument(foreignId, linkstate);
             // The status is parsed before the allowed choices are checked, so a non-numeric status
             // throws FormatException instead of returning false.
             int id = int.Parse(status);
 
-            // Choices are checked for the given link state, but the change is applied to the
-            // primary document, which can be a different version.
+            // Choices are checked for the given link state, and the change is applied to the
+            // same version of the document.
             if (GetStatusChanges(foreignId, linkstate).ContainsKey(status))
             {
                 document.ChangeStatus(id);
