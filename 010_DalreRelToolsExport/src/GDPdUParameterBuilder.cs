@@ -85,8 +85,8 @@ namespace DalreRel.Tools.Export
             }
             // Read subdirectories - They contain media: if not subdirs contain virtual media
             DirectoryInfo destdir = new DirectoryInfo(_destinationpath);
-            // Each top-level subfolder is one media; with no destination folder a single "Virtual"
-            // media takes all tables.
+            // Each top-level subfolder is one media; with no destination folder or no subfolders a
+            // single "Virtual" media takes all tables.
             if (destdir.Exists)
             {
                 foreach (DirectoryInfo subdir in destdir.GetDirectories("*", SearchOption.TopDirectoryOnly))
@@ -94,7 +94,7 @@ namespace DalreRel.Tools.Export
                     _mediadirs.Add(subdir.Name);
                 }
             }
-            else
+            if (_mediadirs.Count == 0)
             {
                 // A "Virtual" media only lists tables and is never searched for files.
                 _mediadirs.Add("Virtual");
@@ -328,7 +328,8 @@ namespace DalreRel.Tools.Export
                 if(numerictype.Exists(delegate(string value) { return (amsdatatyp.StartsWith(value, StringComparison.InvariantCultureIgnoreCase)); }))
                 {
                     // For "decimal(10, 2)" the space is removed, then the text after the comma
-                    // gives accuracy 2; "int" without brackets keeps the AlphaNumeric default.
+                    // gives accuracy 2; "int" without brackets is Numeric with accuracy 0.
+                    simpletypevalue = SimpleTypeEnum.Numeric;
                     amsdatatyp = amsdatatyp.Replace(", ", ",");
                     amsdatatyp = amsdatatyp.Split(" ".ToCharArray())[0];
                     int begin = amsdatatyp.IndexOf("(");
