@@ -31,12 +31,15 @@ namespace DalreRel.Tools.Export
         {
             // Each character is written on its own so that listed characters become numeric
             // character references.
-            foreach (char c in text)
+            for (int i = 0; i < text.Length; i++)
             {
+                char c = text[i];
                 // List.Contains is a linear search, so the cost grows with text length times the
                 // number of escape characters.
                 if (_escapeChars.Contains(c))
                     WriteCharEntity(c);
+                else if (char.IsHighSurrogate(c) && i + 1 < text.Length && char.IsLowSurrogate(text[i + 1]))
+                    base.WriteString(text.Substring(i++, 2));
                 else
                     base.WriteString(c.ToString());
             }
