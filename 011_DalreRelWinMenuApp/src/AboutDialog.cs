@@ -101,11 +101,12 @@ namespace DalreRel.Win.MenuApp
             {
                 // The tool is started by file name only, so it must be found through the normal
                 // process search path; any start failure is logged and shown as "not installed".
+                string backendBinPath = DRADEREXSessionProxy.Backend.BinPath;
                 Process process = Process.Start(
                         "dalvafen.exe",
                         string.Format(
                             "check \"{0}\" -mand:{1}",
-                            DRADEREXSessionProxy.Backend.BinPath,
+                            backendBinPath + new string('\\', backendBinPath.Length - backendBinPath.TrimEnd('\\').Length),
                             DRADEREXSessionProxy.Client.Id)
                     );
             }
