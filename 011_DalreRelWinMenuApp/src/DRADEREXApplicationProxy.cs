@@ -202,6 +202,13 @@ namespace DalreRel.Win.MenuApp
                     rot.Revoke(_rotRegisterId1);
                     _rotRegisterId1 = 0;
                 }
+
+                if (_rotRegisterId3 != 0)
+                {
+                    //Releasing local marker
+                    rot.Revoke(_rotRegisterId3);
+                    _rotRegisterId3 = 0;
+                }
             }
             finally
             {
