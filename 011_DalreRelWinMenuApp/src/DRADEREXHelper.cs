@@ -363,11 +363,14 @@ namespace DalreRel.Win.MenuApp
                 else
                 {
                     this._ParseServiceIdentNaked(serviceIdent.Substring(0, ix));
-                    // With nothing after "?", the parameters set before stay as they were instead
-                    // of being cleared.
+                    // With nothing after "?", the parameters are cleared.
                     if (serviceIdent.Length > ix + 1)
                     {
                         this._ParseServiceIdentParams(serviceIdent.Substring(ix + 1));
+                    }
+                    else
+                    {
+                        this.SetServiceParams(null);
                     }
                 }
             }
