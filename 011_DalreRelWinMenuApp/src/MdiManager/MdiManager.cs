@@ -171,8 +171,8 @@ namespace DalreRel.Win.MenuApp.MdiManager
 		}
 
 		/// <summary>
-		/// Walks the group and all nested groups. Running it twice on the same control adds the
-		/// click handlers twice.
+		/// Walks the group and all nested groups. Running it twice on the same control leaves the
+		/// click handlers attached once.
 		/// </summary>
 		private void _RegisterTabGroupDoubleClickEventHandler(MdiTabGroup group)
 		{
@@ -182,6 +182,8 @@ namespace DalreRel.Win.MenuApp.MdiManager
 
 			if (tabGroupControl != null)
 			{
+				tabGroupControl.MouseDoubleClick -= this.MdiManagerTabGroup_DoubleClick;
+				tabGroupControl.MouseClick -= this.MdiManagerTabGroup_Click;
 				tabGroupControl.MouseDoubleClick += this.MdiManagerTabGroup_DoubleClick;
 				tabGroupControl.MouseClick += this.MdiManagerTabGroup_Click;
 			}
@@ -197,7 +199,7 @@ namespace DalreRel.Win.MenuApp.MdiManager
 
 		private void MdiManagerTabGroup_Click(object sender, MouseEventArgs e)
 		{
-			var tab = this._mdiManager.TabFromPoint(e.Location);
+			var tab = this._mdiManager.TabFromPoint(Control.MousePosition);
 
 			if (tab == null) { return; }
 
