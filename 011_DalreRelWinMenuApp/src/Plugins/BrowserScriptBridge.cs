@@ -180,6 +180,10 @@ namespace DalreRel.Win.MenuApp.Plugins
 		{
 			if (string.IsNullOrEmpty(command))
 				return;
+			Uri uri;
+			if (!Uri.TryCreate(command, UriKind.Absolute, out uri) ||
+				(uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps && uri.Scheme != Uri.UriSchemeFtp))
+				return;
 			var info = new System.Diagnostics.ProcessStartInfo();
 			info.FileName = command;
 			info.UseShellExecute = true;
