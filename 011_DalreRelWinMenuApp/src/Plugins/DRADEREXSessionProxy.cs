@@ -248,7 +248,7 @@ namespace DalreRel.Win.MenuApp.Plugins
                         settings.Schemas.Add(schema);
 
                         XmlReader reader;
-                        reader = XmlReader.Create(filename);
+                        reader = XmlReader.Create(filename, settings);
                         // Reading to the end forces validation of the whole file; any schema error
                         // surfaces here as an exception before the document is loaded.
                         while (reader.Read())
