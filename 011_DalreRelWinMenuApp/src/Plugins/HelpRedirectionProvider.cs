@@ -155,9 +155,9 @@ namespace DalreRel.Win.MenuApp.Plugins
 					string binDirectory =
 						Path.Combine(HelpRedirectionDirectory, "bin");
 
-					// With auto copy on, the directory is set even if the background copy has not
-					// produced any files yet.
-					if (helpRedirectionAutoCopy
+					// With the auto copy started, the directory is set even if the background copy
+					// has not produced any files yet.
+					if ((helpRedirectionAutoCopy && HelpRedirectionEnabled)
 						|| (Directory.Exists(binDirectory)
 							&& Directory.GetFiles(binDirectory, "*.chm", SearchOption.TopDirectoryOnly).Any()))
 						SetRedirectionDirectory(binDirectory);
