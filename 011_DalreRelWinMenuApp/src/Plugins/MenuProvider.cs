@@ -109,6 +109,10 @@ namespace DalreRel.Win.MenuApp.Plugins
 					{
 						entryCount = _draderexSession.GetMenus(menuName, entries, ref maxEntryCount);
 					}
+					else
+					{
+						maxEntryCount = 0;
+					}
 
 					// The first call reports the real count when the buffer of 800 is too small;
 					// the buffer is then reallocated to that size and fetched again. maxEntryCount
