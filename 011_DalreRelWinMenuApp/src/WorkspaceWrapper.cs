@@ -35,12 +35,10 @@ namespace DalreRel.Win.MenuApp
 
 		public override int GetHashCode()
 		{
-			int hcode = base.GetHashCode();
+			int hcode = 0;
 
-			if (_caption != null)
-				hcode ^= _caption.GetHashCode();
 			if (_path != null)
-				hcode ^= _path.GetHashCode();
+				hcode ^= StringComparer.InvariantCultureIgnoreCase.GetHashCode(_path);
 
 			return hcode;
 		}
