@@ -675,7 +675,7 @@ namespace DalreRel.Tools.Notes.Connector
             try
             {
                 // The input must be in the sortable "s" pattern, for example 2000-01-31T09:00:00.
-                // Any other shape throws, the message is shown, and null is returned.
+                // Any other shape throws, and the exception is passed on to the caller.
                 System.DateTime formattedDate = System.DateTime.ParseExact(dateVal, "s", System.Globalization.CultureInfo.InvariantCulture);
 
                 // The separators are quoted so the current culture cannot replace '/' or ':'. The
@@ -685,12 +685,11 @@ namespace DalreRel.Tools.Notes.Connector
 
                 notesDateTime = m_domSession.CreateDateTime(formattedDateTimeString);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                Interaction.MsgBox(ex.Message + "\r\n\r\nSource: " + ex.Source);
-
-                // Callers do not check for null; they append this value as the item content.
-                notesDateTime = null;
+                // Callers do not check for null, so the error is rethrown and the caller's
+                // catch shows it before the document is saved.
+                throw;
             }
 
             return notesDateTime;
