@@ -200,7 +200,7 @@ namespace draderex.DMS.MFiles
                 typedValue.SetValue(propertyDef.DataType, d);
                 retValue = true;
             }
-            else if (((propertyDef.DataType == MFilesAPI.MFDataType.MFDatatypeTimestamp && value.Length >= 12)
+            else if (((propertyDef.DataType == MFilesAPI.MFDataType.MFDatatypeTimestamp && value.Length >= 8)
                 || (propertyDef.DataType == MFilesAPI.MFDataType.MFDatatypeDate && value.Length >= 8)
                 || (propertyDef.DataType == MFilesAPI.MFDataType.MFDatatypeTime && value.Length >= 12)))
             {
