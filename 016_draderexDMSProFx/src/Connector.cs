@@ -489,10 +489,10 @@ namespace draderex.DMS.ProFx
             if (searchConditions != null && searchConditions.TryGetValue(DocTypeFieldName, out searchCondition))
             {
                 documentType = searchCondition.Value;
-                // A value whose second character is not "/" is taken as a short type name and
+                // A value whose first character is not "/" is taken as a short type name and
                 // qualified. For example, "Drawing" becomes "/Document/Drawing/". A value of one
                 // character or less is passed on as it is.
-                if (documentType.Length > 1 && documentType.Substring(1, 1) != "/")
+                if (documentType.Length > 1 && documentType.Substring(0, 1) != "/")
                 {
                     documentType = GetFullQualifiedDocumentType(documentType);
                     searchCondition.Value = documentType;
@@ -536,7 +536,7 @@ namespace draderex.DMS.ProFx
             if (searchConditions != null && searchConditions.TryGetValue(DocTypeFieldName, out searchCondition))
             {
                 documentType = searchCondition.Value;
-                if (documentType.Length > 1 && documentType.Substring(1, 1) != "/")
+                if (documentType.Length > 1 && documentType.Substring(0, 1) != "/")
                 {
                     documentType = GetFullQualifiedDocumentType(documentType);
                     searchCondition.Value = documentType;
@@ -811,12 +811,12 @@ namespace draderex.DMS.ProFx
         {
             PrintDebugInformation("draderex.DMS.ProFx.changeStatus(foreignId: " + (string)foreignId + ", linkstate: " + linkstate + ", status: " + status + ") Start");
             InitSession();
-            var doc = GetDocument(foreignId, "");
+            var doc = GetDocument(foreignId, linkstate);
             // int.Parse throws on a non-numeric status before the allowed choices are checked.
             var newStatusID = int.Parse(status);
 
             // The status change is applied only if the status is among the allowed choices for the
-            // linkstate version. The change itself is applied to the exact version the guid names.
+            // linkstate version. The change itself is applied to that same version.
             if (GetStatusChanges(foreignId, linkstate).ContainsKey(status))
             {
                 doc.ChangeStatus(newStatusID);
