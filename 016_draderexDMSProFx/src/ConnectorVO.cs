@@ -762,6 +762,8 @@ namespace draderex.DMS.ProFx
                 var response     = webException.Response as HttpWebResponse;
                 if (response != null)
                 {
+                    try
+                    {
                     var contentType        = new ContentType(response.Headers["Content-Type"]);
                     // Encoding.Default on .NET Framework is the system ANSI code page. It applies
                     // only when the response declares no charset.
@@ -775,6 +777,11 @@ namespace draderex.DMS.ProFx
                     {
                         var responseDetails   = new StreamReader(stream, encoding).ReadToEnd();
                         debugInfo            += "\r\n" + responseDetails;
+                    }
+                    }
+                    catch (Exception)
+                    {
+                        // The response body is optional detail; keep the debug info gathered so far.
                     }
                 }
             }
