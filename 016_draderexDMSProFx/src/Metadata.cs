@@ -63,7 +63,7 @@ namespace draderex.DMS.ProFx
         /// </summary>
         /// <param name="dictionary">The dictionary<see cref="Dictionary{string, object}"/></param>
         public Metadata(Dictionary<string, object> dictionary)
-            : base(dictionary.ToDictionary(i => i.Key, i => i.Value.ToString()))
+            : base(dictionary.ToDictionary(i => i.Key, i => i.Value?.ToString()))
         {
         }
 
@@ -333,7 +333,7 @@ namespace draderex.DMS.ProFx
                             if (fs.ValueType.Name == "DateTime")
                             {
                                 //Try to get date
-                                if (!String.IsNullOrEmpty(this[name].Trim()))
+                                if (!String.IsNullOrWhiteSpace(this[name]))
                                 {
                                     if (DateTime.TryParseExact(this[name], inputFormats, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d))
                                     {
