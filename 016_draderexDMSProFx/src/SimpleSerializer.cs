@@ -157,13 +157,20 @@ namespace draderex.DMS.ProFx
         try
         {
           dynamicObject = value;
-          // Same fallback approach for object[]; anything that fails both casts ends up serialized
-          // through ToString.
+          // Same fallback approach for object[]; anything that fails both casts and is not a list
+          // ends up serialized through ToString.
           dynamicObject = (object[])(dynamic)dynamicObject;
           return SerializeTypeArray;
         }
         catch
         {
+          // lists and typed arrays are copied into an object array
+          System.Collections.IList list = value as System.Collections.IList;
+          if (list != null)
+          {
+            dynamicObject = list.Cast<object>().ToArray();
+            return SerializeTypeArray;
+          }
           // if it can't be converted as an object or array, convert it as a string
           dynamicObject = value;
           return SerializeTypeString;
