@@ -333,11 +333,9 @@ namespace syneNor.CmdLineParser
                         }
                     }
 
-                    // The duplicate check uses the name as typed, but the option is stored under
-                    // its long name. A repeat typed under another name gets past this check and
-                    // then fails in Dictionary.Add with an ArgumentException that is not a
-                    // CmdLineParserException.
-                    if (parsedOptions.ContainsKey(optionName))
+                    // The duplicate check uses the long name, under which the option is stored,
+                    // so a repeat typed under any of its names is caught here.
+                    if (parsedOptions.ContainsKey(matchOption.LongName))
                     {
                         if (mode == ParserMode.Strict)
                         {
