@@ -79,7 +79,15 @@ namespace draderex.Menu.Core.Foundation
                {
                   // The post-decrement passes the current value and then lowers it for the next
                   // directory. An explicit LoadPriority in a file overrides this value.
-                  _plugInInfos.AddRange(_GetPlugInsByDirectory(searchDirectory, loadPriority--));
+                  try
+                  {
+                     _plugInInfos.AddRange(_GetPlugInsByDirectory(searchDirectory, loadPriority--));
+                  }
+                  catch (Exception ex)
+                  {
+                     PlugIn.DiagnosticsManager.LogWarning(string.Format(
+                        "Error loading FileSystemPlugInCatalog: Reading directory '{0}' failed.\r\n{1}", searchDirectory, ex));
+                  }
                }
             }
             catch (Exception ex)
@@ -148,9 +156,9 @@ namespace draderex.Menu.Core.Foundation
                         continue;
                      // With no Name given, the name falls back to the text before the first comma.
                      // For "My.Type, MyAssembly" that is "My.Type". If there is no comma,
-                     // Substring throws, and the element is logged and skipped.
+                     // the full type name is used.
                      plugInCE.Name = XmlHelper.GetStringValue(plugInNode, new[] { "Name" }) ??
-                        plugInCE.TypeName.Substring(0, plugInCE.TypeName.IndexOf(','));
+                        plugInCE.TypeName.Split(',')[0];
                      plugInCE.AssemblyFile = XmlHelper.GetStringValue(plugInNode,
                         new[] { "Assembly", "AssemblyFile" });
                      // A relative assembly path is resolved against the folder of the declaring
