@@ -87,7 +87,7 @@ namespace draderex.Menu.Core.Foundation
                         // created with enabled false.
                         if ((!disabled) || (showDisabled))
                         {
-                            _CreateNode(nodes, nodeCaption, url, shellEx, false, !disabled, menuEntry);
+                            _CreateNode(nodes, nodeCaption, url, false, shellEx, !disabled, menuEntry);
                         }
                     }
                 }
@@ -179,7 +179,7 @@ namespace draderex.Menu.Core.Foundation
 
                         // HasChildNodes also counts text and comment nodes. If no tree node
                         // results, the node is removed, even when it has a link.
-                        if (hasChilds)
+                        if (hasChilds && (curNode != null))
                         {
                             _CreateMenuTree(node.ChildNodes, curNode.Nodes);
                             if (curNode.Nodes.Count == 0)
