@@ -171,6 +171,7 @@ namespace draderex.Menu.Core.Foundation
         public ITool CreateTool(string key, String caption, int mergeOrder = 0, bool showInCustomizer = false)
         {
             ITool tool = null;
+            bool isNew = false;
 
             // Create a new button
             try
@@ -189,6 +190,7 @@ namespace draderex.Menu.Core.Foundation
                 else
                 {
                     tool = Tool.Create( new ButtonTool(key) );
+                    isNew = true;
                     tool.ShowInCustomizer = showInCustomizer;
 
                     this.ToolbarsManager.Tools.Add(tool);
@@ -206,10 +208,10 @@ namespace draderex.Menu.Core.Foundation
             catch
             {
                 // dispose and keep throwing
-                if ( tool != null )
+                if ( tool != null && isNew )
                 {
-                    // Disposes whatever tool was obtained before the failure, including one that
-                    // already existed under this key, and then rethrows.
+                    // Disposes a tool newly created by this call, never one that already existed
+                    // under this key, and then rethrows.
                     tool.Dispose();
                 }
 
@@ -224,6 +226,7 @@ namespace draderex.Menu.Core.Foundation
         public ITool CreateToolLabel(string key, String caption, int mergeOrder = 0, bool showInCustomizer = false)
         {
             ITool tool = null;
+            bool isNew = false;
 
             try
             {
@@ -241,6 +244,7 @@ namespace draderex.Menu.Core.Foundation
                 {
                     // Create the tool                   
                     tool = Tool.Create( new LabelTool( key ));
+                    isNew = true;
                     tool.ShowInCustomizer = showInCustomizer;
 
                     // Hook into toolbarsmanger.Tools
@@ -261,7 +265,7 @@ namespace draderex.Menu.Core.Foundation
             catch
             {
                 // Dispose and keep throwing
-                if ( tool != null)
+                if ( tool != null && isNew )
                 {
                     tool.Dispose();
                 }
