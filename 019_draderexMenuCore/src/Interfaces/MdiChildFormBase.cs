@@ -791,6 +791,8 @@ namespace draderex.Menu.Core.Interfaces
 
         private void _Restore()
         {
+            // Dependents are only brought back when this window is leaving the minimized state.
+            if (_windowState != FormWindowState.Minimized) { return; }
             foreach (IMdiChildForm dependingForm in this.DependingForms)
             {
                 Form form = dependingForm as Form;
