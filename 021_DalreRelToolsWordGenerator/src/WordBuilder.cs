@@ -824,7 +824,7 @@ namespace DalreRel.Tools.Word.Generator
                 // The start and ending token text sections are different so replace direct and then remove other text
                 // sections.
                 bool fRemove = false;
-                foreach (var objText in token.Paragraph.Descendants<DFON.Text>())
+                foreach (var objText in token.Paragraph.Descendants<DFON.Text>().ToList())
                 {
                     if (objText.Equals(token.StartNode))
                     {
@@ -894,11 +894,13 @@ namespace DalreRel.Tools.Word.Generator
             }
             else if ((token.Paragraph.InnerText.ToLower().IndexOf(token.Id) + token.Id.Length) == token.Paragraph.InnerText.ToLower().Length)
             {
-                // When the token is at the end of a paragraph then insert the new elements before the paragraph.
+                // When the token is at the end of a paragraph then insert the new elements after the paragraph.
+                DF.OpenXmlElement oAfter = token.Paragraph;
                 foreach (var o in altChunks)
                 {
-                    token.Paragraph.InsertBeforeSelf(o);
+                    oAfter = oAfter.InsertAfterSelf(o);
                 }
+                ReplaceTextToken(xmlPart, token, "");
             }
             else
             {
@@ -972,7 +974,7 @@ namespace DalreRel.Tools.Word.Generator
         private void ReplaceTextToken(Token token, string newValue)
         {
             // Since Word counts carriage returns in the format "\r\n" parse them out and do a search and replace.
-            var arrDataRows = newValue.Split(System.Environment.NewLine.ToCharArray());
+            var arrDataRows = newValue.Split(new[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
             if (arrDataRows.Length == 1)
             {
                 // Single row of text.
