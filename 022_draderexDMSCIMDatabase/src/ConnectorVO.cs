@@ -318,14 +318,23 @@ namespace draderex.DMS.CIMDatabase
                 HttpWebResponse webRes = webEx.Response as HttpWebResponse;
                 if (webRes != null)
                 {
-                    // Throws if the response has no Content-Type header. That exception would
-                    // escape from inside a catch block.
-                    ContentType contentType = new ContentType(webRes.Headers["Content-Type"]);
-                    // Used when the server names no charset.
+                    // A missing or unreadable Content-Type header, or an unknown charset, keeps
+                    // the default encoding so nothing escapes from inside a catch block.
+                    // Used when the server names no usable charset.
                     Encoding encoding = Encoding.Default;
-                    if (contentType.CharSet != null)
+                    try
                     {
-                        encoding = Encoding.GetEncoding(contentType.CharSet);
+                        ContentType contentType = new ContentType(webRes.Headers["Content-Type"]);
+                        if (contentType.CharSet != null)
+                        {
+                            encoding = Encoding.GetEncoding(contentType.CharSet);
+                        }
+                    }
+                    catch (ArgumentException)
+                    {
+                    }
+                    catch (FormatException)
+                    {
                     }
 
                     using (Stream responseStream = webRes.GetResponseStream())
