@@ -40,6 +40,21 @@ namespace DalreRel.Tools.David.Connector
             {
             }
 
+            if (remind)
+            {
+                try
+                {
+                    DateTime reminderTime = DateTime.ParseExact(remindTime, "s", CultureInfo.CurrentCulture);
+                    MessageOptions myOptions = oNew.Options;
+                    myOptions.ReminderTime = reminderTime;
+                    oNew.Reminder = 1;
+                    myOptions.ReminderTime = reminderTime;
+                }
+                catch (Exception)
+                {
+                }
+            }
+
             // A null attachmentFile throws here before Save; an empty one attaches nothing.
             if (attachmentFile.Length > 0)
             {
