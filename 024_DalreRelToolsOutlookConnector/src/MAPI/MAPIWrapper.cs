@@ -26,6 +26,7 @@ namespace  DalreRel.Tools.Outlook.Connector.MAPI {
 
 		IntPtr _session;
 		NativeMethods.IMalloc _malloc;
+		bool _initialized;
 
 		#endregion
 
@@ -35,10 +36,11 @@ namespace  DalreRel.Tools.Outlook.Connector.MAPI {
 		/// Initializes a new <see cref="MAPIWrapper"/> instance.
 		/// </summary>
 		protected MAPIWrapper() {
-			// Any failure here calls Dispose, which calls Uninitialize, so the count is balanced
-			// even when the constructor throws.
+			// Any failure here calls Dispose, which calls Uninitialize only if Initialize succeeded,
+			// so the count is balanced even when the constructor throws.
 			try {
 				Initialize();
+				_initialized = true;
 				
 				// Initialize the MAPI environment
 				_malloc = NativeMethods.MAPIGetDefaultMalloc();
@@ -111,8 +113,10 @@ namespace  DalreRel.Tools.Outlook.Connector.MAPI {
 					// does not depend on a message loop on the calling thread.
 					NativeMethods.MAPIINIT_0	pMapiInit = new NativeMethods.MAPIINIT_0(NativeMethods.MAPI_INIT_VERSION.VERSION_0, NativeMethods.MAPI_INIT_FLAGS.MAPI_MULTITHREAD_NOTIFICATIONS | NativeMethods.MAPI_INIT_FLAGS.MAPI_NT_SERVICE);
 					int hr = NativeMethods.MAPIInitialize(ref pMapiInit);
-					if(hr < 0)
+					if(hr < 0) {
+						--_mapiInitialized;
 						Marshal.ThrowExceptionForHR(hr);
+					}
 				}
 			} finally {
 				// Restore current working directory again (if changed).
@@ -154,8 +158,8 @@ namespace  DalreRel.Tools.Outlook.Connector.MAPI {
 		/// <param name="disposing">If true, also releases the managed resources.</param>
 		protected virtual void Dispose(bool disposing) {
 			// Each field is cleared after release so a second Dispose, or the finalizer after a
-			// failed constructor, releases nothing twice; Uninitialize, however, runs on every
-			// call.
+			// failed constructor, releases nothing twice; Uninitialize runs once, and only if this
+			// instance initialized.
 			if(_session != IntPtr.Zero) {
 				NativeMethods.CloseIMsgSession(_session);
 				_session = IntPtr.Zero;
@@ -164,7 +168,10 @@ namespace  DalreRel.Tools.Outlook.Connector.MAPI {
 				NativeMethods.ReleaseComObject(_malloc);
 				_malloc = null;
 			}
-			Uninitialize();
+			if(_initialized) {
+				_initialized = false;
+				Uninitialize();
+			}
 		}
 
 		/// <summary>
