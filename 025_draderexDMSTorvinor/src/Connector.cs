@@ -85,6 +85,7 @@ namespace draderex.DMS.Torvinor {
             // Caps responses at 100,000,000 bytes. A thumbnail, item or search result above that
             // fails on receive.
             binding.MaxReceivedMessageSize = 100000000; // 100 MBytes
+            binding.ReaderQuotas.MaxArrayLength = (int)binding.MaxReceivedMessageSize;
 
             this.sessionWebServiceUrl = sessionWebServiceUrl;
             this.ohneDokumente = ohneDokumente;
@@ -141,6 +142,8 @@ namespace draderex.DMS.Torvinor {
                 // pass this same field.
                 bool bLoginOk = client.Login(ref loginData);
                 if (!bLoginOk) {
+                    client.Abort();
+                    client = null;
                     throw new Exception("Login failed");
                 }
             }
@@ -264,8 +267,8 @@ namespace draderex.DMS.Torvinor {
             if (foreignId == null) {
                 throw new ArgumentOutOfRangeException("foreignId");
             }
-            // This method does not call InitSession. It relies on the caller having opened the
-            // session first.
+            // Opens the session if none is open yet.
+            InitSession();
             ResponseDocument responseDoc = client.GetDocument(ref loginData, foreignId, true, false, false, false);
 
             PrintDebugInformation("draderex.DMS.Torvinor.GetDocument() End");
