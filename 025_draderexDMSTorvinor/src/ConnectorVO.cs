@@ -75,6 +75,7 @@ namespace draderex.DMS.Torvinor
 			// debug text, [3] result. Callers rely on these positions.
 			String[] retContent = new String[4]; // entspricht dem array.length aus 'renneza.DMS.Torvinor.ConnectorVO'
 			Connector connectorCurr = null;
+			int newId = -1;
 
 			try
 			{
@@ -82,8 +83,12 @@ namespace draderex.DMS.Torvinor
 				// consumes no id.
 				connectorCurr = new Connector(url, username, password, docTypeFieldName, approvalStateDefinition, docTypesHide, docTypesHideUser, sessionWebServiceUrl, ohneDokumente, debug);
 				// Pre-increment: the new id is stored here and returned in slot 3 below.
-				// Concurrent calls are not synchronized around the counter or the dictionary.
-				connectors.Add(++connectorId, connectorCurr);
+				// Counter and dictionary are updated together under the registry lock.
+				lock (connectors)
+				{
+					newId = ++connectorId;
+					connectors.Add(newId, connectorCurr);
+				}
 			}
 			catch (Exception ex)
 			{
@@ -98,9 +103,8 @@ namespace draderex.DMS.Torvinor
 			retContent[0] = "1";
 			retContent[1] = "";
 			retContent[2] = "";
-			// Read from the static counter after the add; this equals the key just inserted only
-			// if no other call increments it in between.
-			retContent[3] = connectorId.ToString();
+			// The key just inserted by this call.
+			retContent[3] = newId.ToString();
 
 			return retContent;
 		}
@@ -157,7 +161,10 @@ namespace draderex.DMS.Torvinor
 				Connector connector = GetConnector(connectorId);
 				// Removed before the session is closed, so the id is gone even if CloseSession
 				// throws; the caller then sees "0" for a connector that is already unregistered.
-				connectors.Remove(connectorId);
+				lock (connectors)
+				{
+					connectors.Remove(connectorId);
+				}
 				connector.CloseSession();
 			}
 			catch (Exception ex)
@@ -389,8 +396,13 @@ namespace draderex.DMS.Torvinor
 		protected Connector GetConnector(int connectorId)
 		{
 			Connector result;
+			bool found;
+			lock (connectors)
+			{
+				found = connectors.TryGetValue(connectorId, out result);
+			}
 			// A key stored with a null value is treated the same as an unknown id.
-			if (!connectors.TryGetValue(connectorId, out result) || result == null)
+			if (!found || result == null)
 			{
 #pragma warning disable CA1303 // Do not pass literals as localized parameters
 				// All public methods catch this exception and turn it into a "0" result carrying
@@ -423,14 +435,21 @@ namespace draderex.DMS.Torvinor
 				System.Net.HttpWebResponse response = webException.Response as System.Net.HttpWebResponse;
 				if (response != null)
 				{
-					// If the Content-Type header is missing or malformed, ContentType throws, and
-					// this exception escapes out of the catch block that called this method.
-					System.Net.Mime.ContentType contentType = new System.Net.Mime.ContentType(response.Headers["Content-Type"]);
-					// Used when the header names no charset.
+					// Used when the header names no charset or is missing or malformed.
 					System.Text.Encoding encoding = System.Text.Encoding.Default;
-					if (contentType.CharSet != null)
+					try
 					{
-						encoding = System.Text.Encoding.GetEncoding(contentType.CharSet);
+						System.Net.Mime.ContentType contentType = new System.Net.Mime.ContentType(response.Headers["Content-Type"]);
+						if (contentType.CharSet != null)
+						{
+							encoding = System.Text.Encoding.GetEncoding(contentType.CharSet);
+						}
+					}
+					catch (FormatException)
+					{
+					}
+					catch (ArgumentException)
+					{
 					}
 					using (System.IO.Stream stream = response.GetResponseStream())
 					{
