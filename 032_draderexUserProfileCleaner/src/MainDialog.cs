@@ -642,7 +642,15 @@ namespace draderex.UserProfileCleaner
                 }
             }
 
+            draderexFormModuleEntry selectedEntry = cmbUserForms.SelectedItem as draderexFormModuleEntry;
+            string selectedPath = selectedEntry != null ? selectedEntry.FileInfo.FullName : null;
+
             FillFormCombo();
+
+            if (selectedPath != null)
+            {
+                cmbUserForms.SelectedItem = cmbUserForms.Items.Cast<draderexFormModuleEntry>().FirstOrDefault(f => f.FileInfo.FullName == selectedPath);
+            }
 
             // Starts disabled and is enabled by the first selected box. Any box counts, whether
             // ticked by the user or marked by "remove all".
