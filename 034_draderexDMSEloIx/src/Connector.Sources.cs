@@ -76,7 +76,13 @@ namespace draderex.DMS.EloIx
         /// </summary>
         ~Connector()
         {
-            this.CloseSession();
+            try
+            {
+                this.CloseSession();
+            }
+            catch (Exception)
+            {
+            }
         }
 
         protected void InitSession()
@@ -367,6 +373,7 @@ namespace draderex.DMS.EloIx
             }
             else if (duplicateAction == DuplicateAction.Update)
             {
+                ed = this.connection.Ix.checkoutSord(ed.sord.id.ToString(), EditInfoC.mbAll, LockC.NO);
                 this.SetDocumentMetadata(ref ed, metadata);
             }
 
@@ -415,12 +422,21 @@ namespace draderex.DMS.EloIx
             SearchConditions sc = new SearchConditions();
             if (matchKeys!=null && matchKeys.Length > 0)
             {
+                bool hasCondition = false;
                 foreach (var key in matchKeys)
                 {
                     if (metadata.ContainsKey(key))
                     {
                         sc[key] = metadata[key];
+                        if (!string.IsNullOrEmpty(metadata[key]))
+                        {
+                            hasCondition = true;
+                        }
                     }
+                }
+                if (!hasCondition)
+                {
+                    return ed;
                 }
                 FindByIndex fbi = (FindByIndex)sc;
                 FindInfo fi = new FindInfo() { findByIndex = fbi };
