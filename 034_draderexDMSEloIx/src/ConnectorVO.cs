@@ -303,14 +303,22 @@ namespace draderex.DMS.EloIx {
       if (webex != null) {
         HttpWebResponse httpWebResponse = webex.Response as HttpWebResponse;
         if (httpWebResponse != null) {
-          // A missing Content-Type header makes the ContentType constructor throw, and that
-          // exception escapes this helper.
-          ContentType contentType = new ContentType(httpWebResponse.Headers["Content-Type"]);
-          // Falls back to the system default encoding when the response declares no charset.
+          // The ContentType is parsed only when the response carries a Content-Type header.
+          string contentTypeHeader = httpWebResponse.Headers["Content-Type"];
+          // Falls back to the system default encoding when the response declares no charset or an
+          // unknown one.
           Encoding encoding = Encoding.Default;
 
-          if (contentType.CharSet != null)
-            encoding = Encoding.GetEncoding(contentType.CharSet);
+          if (!string.IsNullOrEmpty(contentTypeHeader)) {
+            ContentType contentType = new ContentType(contentTypeHeader);
+            if (contentType.CharSet != null) {
+              try {
+                encoding = Encoding.GetEncoding(contentType.CharSet);
+              } catch (ArgumentException) {
+                encoding = Encoding.Default;
+              }
+            }
+          }
 
           using (Stream stream = httpWebResponse.GetResponseStream()) {
             StreamReader streamReader = new StreamReader(stream, encoding);
