@@ -123,7 +123,7 @@ namespace DalvaFen {
         bool bAbort,
         [MarshalAs(UnmanagedType.Bool)]
         bool security,
-        ref Int32 context);
+        ref IntPtr context);
 
         [DllImport("kernel32.dll")]
         private static extern bool BackupRead(
@@ -133,7 +133,7 @@ namespace DalvaFen {
         bool bAbort,
         [MarshalAs(UnmanagedType.Bool)]
         bool security,
-        ref Int32 context);
+        ref IntPtr context);
 
         [DllImport("kernel32.dll")]
         private static extern bool BackupSeek(
@@ -142,7 +142,7 @@ namespace DalvaFen {
         Int32 dwHighBytesToSeek,
         ref Int32 dwLow,
         ref Int32 dwHigh,
-        ref Int32 context);
+        ref IntPtr context);
         #endregion
 
         public AlternateFileStreams() {
@@ -173,7 +173,7 @@ namespace DalvaFen {
 
             try {
                 IntPtr hFile = CreateFile((fileName + ":" + streamName), FILE_ACCESS_RIGHTS.GENERIC_READ, FileShare.Read, 0, FileMode.Open, 0, (IntPtr)0);
-                StreamReader srTemp = new StreamReader(new FileStream(new SafeFileHandle(hFile, true), FileAccess.Read));
+                StreamReader srTemp = new StreamReader(new FileStream(new SafeFileHandle(hFile, false), FileAccess.Read));
 
                 strRetMsg = srTemp.ReadToEnd();
                 srTemp.Close();
@@ -201,7 +201,7 @@ namespace DalvaFen {
                         Int32 StreamSize = Marshal.SizeOf(sidTemp);
                         // BackupRead and BackupSeek share this context across calls, so the same
                         // variable must be passed to every call.
-                        Int32 dwContext = 0;
+                        IntPtr dwContext = IntPtr.Zero;
 
                         bool bBRet = true;
                         while(bBRet) {
@@ -219,12 +219,10 @@ namespace DalvaFen {
                                 IntPtr ip = Marshal.AllocHGlobal(sidTemp.streamNameSize);
                                 try {
                                     BackupRead(fsCurrent.SafeFileHandle, ip, sidTemp.streamNameSize, ref dwRead, false, false, ref dwContext);
-                                    // streamNameSize is a count of bytes, but it is used here as a
-                                    // count of chars. The array therefore holds twice as many
-                                    // chars as the name has, and only its first half is filled by
-                                    // the copy.
-                                    char[] Buff = new char[sidTemp.streamNameSize];
-                                    Marshal.Copy(ip, Buff, 0, sidTemp.streamNameSize);
+                                    // streamNameSize is a count of bytes, so the name holds half
+                                    // as many chars.
+                                    char[] Buff = new char[sidTemp.streamNameSize / 2];
+                                    Marshal.Copy(ip, Buff, 0, sidTemp.streamNameSize / 2);
 
                                     string strName = new string(Buff);
                                     // Names come back as ":name:$DATA". The text between the
