@@ -493,24 +493,16 @@ namespace DalvaFen
                 // systeminfo output is read with code page 850. Output in another OEM code page
                 // would have its non-ASCII characters decoded wrongly.
                 System.IO.StreamReader sro = new System.IO.StreamReader(infoProc.StandardOutput.BaseStream, Encoding.GetEncoding(850));
-                while (!sro.EndOfStream)
-                {
-                    // The output is read one character at a time, and there is a short pause
-                    // whenever the stream looks finished, so that a slow writer is not cut off
-                    // early.
-                    res += (char)sro.Read();
-                    if (sro.EndOfStream)
-                    {
-                        System.Threading.Thread.Sleep(50);
-                    }	
-                }
+                // The output is read in the background, so the wait below can still time out
+                // while the process keeps its output open.
+                var readTask = sro.ReadToEndAsync();
 
                 // The process gets at most 15 seconds to exit. On a timeout it is killed, the
                 // partly read output is thrown away, and success stays false.
                 bool exited = infoProc.WaitForExit(15000);
-                while (!sro.EndOfStream)
+                if (exited)
                 {
-                    res += (char)sro.Read();
+                    res += readTask.Result;
                 }
 
                 if (!exited)
@@ -576,11 +568,18 @@ namespace DalvaFen
         public static string languageIdToLanguageString(int lcid)
         {
             // Zero and negative values give an empty string. An id that CultureInfo does not
-            // accept throws CultureNotFoundException.
+            // accept gives only its hex value.
             if (lcid > 0)
             {
-                CultureInfo cui = new CultureInfo(lcid);
-                return string.Format("[0x{0}] - {1} - {2}", lcid.ToString("X4"), cui.EnglishName, cui.NativeName);
+                try
+                {
+                    CultureInfo cui = new CultureInfo(lcid);
+                    return string.Format("[0x{0}] - {1} - {2}", lcid.ToString("X4"), cui.EnglishName, cui.NativeName);
+                }
+                catch (CultureNotFoundException)
+                {
+                    return string.Format("[0x{0}]", lcid.ToString("X4"));
+                }
             }
             else
             {
