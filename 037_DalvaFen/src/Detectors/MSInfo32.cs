@@ -76,20 +76,35 @@ namespace DalvaFen.Detectors
 				// Standard output is drained while the process runs so a full pipe cannot block
 				// it; code page 850 decodes the console bytes.
 				var reader650 = new StreamReader(msInfo32Proc.StandardOutput.BaseStream, Encoding.GetEncoding(850));
-				while (!reader650.EndOfStream)
+				var outputDrain = new Thread(() =>
 				{
-					result += ((char)reader650.Read());
-					// we wait until all data is read from stream
-					if (reader650.EndOfStream)
+					try
 					{
-						Thread.Sleep(50);
+						while (!reader650.EndOfStream)
+						{
+							result += ((char)reader650.Read());
+							// we wait until all data is read from stream
+							if (reader650.EndOfStream)
+							{
+								Thread.Sleep(50);
+							}
+						}
 					}
-				}
+					catch
+					{
+					}
+				});
+				outputDrain.IsBackground = true;
+				outputDrain.Start();
 
 				// Waits up to 300000 ms, i.e. five minutes, for the report.
 				var normalExit = msInfo32Proc.WaitForExit(300000);
+				if (normalExit)
+				{
+					outputDrain.Join();
+				}
 
-				while (!reader650.EndOfStream)
+				while (normalExit && !reader650.EndOfStream)
 				{
 					result += ((char)reader650.Read());
 				}
