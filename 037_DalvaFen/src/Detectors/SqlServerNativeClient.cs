@@ -127,7 +127,7 @@ namespace DalvaFen.Detectors
 
 			listViewItems.Add(new ListViewItem(new string[] { Properties.Strings.Name, Name }));
 			listViewItems.Add(new ListViewItem(new string[] { Properties.Strings.Detection_state, rm.GetString("DetectionState_" + DetectionState.ToString()) }));
-			if (DetectionState == DetectionState.Installed)
+			if (DetectionState == DetectionState.Installed && SqlNCliVersion != null)
 			{
 				listViewItems.Add(new ListViewItem(new string[] { Properties.Strings.Latest_SqlNCli_Version, SqlNCliVersion.ToString() }));
 			}
