@@ -145,14 +145,17 @@ namespace DalvaFen
         }
 
         /// <summary>
-        /// Throws when DriverName or DriverFilePath is null; a driver key without a "Driver" value
-        /// leaves DriverFilePath null.
+        /// Throws when DriverName is null; DriverFilePath may be null, as a driver key without a
+        /// "Driver" value leaves it null.
         /// </summary>
         public override int GetHashCode()
         {
             int hash = 0;
             hash ^= DriverName.GetHashCode();
-            hash ^= DriverFilePath.GetHashCode();
+            if (DriverFilePath != null)
+            {
+                hash ^= DriverFilePath.GetHashCode();
+            }
             if (DriverVersion != null)
             {
                 hash ^= DriverVersion.GetHashCode();
