@@ -6,12 +6,12 @@ using Microsoft.Win32;
 namespace DalvaFen {
     public class RegistrySettings {
         /// <summary>
-        /// The order of the members fixes their numbers: NotPresent is 0, LocalMachine is 1, and so
-        /// on up to RestrictedSites at 5. MaxAllowedZone values are parsed against these.
+        /// NotPresent is -1, LocalMachine is 0, and so on up to RestrictedSites at 4, matching the
+        /// standard zone numbers. MaxAllowedZone values are parsed against these.
         /// </summary>
         public enum AllowedZones : int {
-            NotPresent,
-            LocalMachine,
+            NotPresent = -1,
+            LocalMachine = 0,
             LocalIntranet,
             TrustedSites,
             Internet,
@@ -44,9 +44,9 @@ namespace DalvaFen {
                         using (RegistryKey rkTemp = baseKey.OpenSubKey(@"SOFTWARE\" + (rcRootKey == RegistryView.Registry32 ? @"Wow6432Node\" : "") + @"Microsoft\HTMLHelp\1.x\" + strParts + "Restrictions")) {
                             if (rkTemp != null) {
                                 // Enum.TryParse also accepts numbers that are not defined members,
-                                // so a value such as 9 is kept as is. ToListViewItems would then
-                                // look up a resource key that may not exist.
-                                if (rkTemp.GetValue("MaxAllowedZone") == null || !Enum.TryParse(rkTemp.GetValue("MaxAllowedZone").ToString(), out azTemp)) {
+                                // so values that are not defined members are mapped to NotPresent
+                                // here as well.
+                                if (rkTemp.GetValue("MaxAllowedZone") == null || !Enum.TryParse(rkTemp.GetValue("MaxAllowedZone").ToString(), out azTemp) || !Enum.IsDefined(typeof(AllowedZones), azTemp)) {
                                     azTemp = AllowedZones.NotPresent;
                                 }
 
@@ -130,8 +130,8 @@ namespace DalvaFen {
                 foreach (string strParts in new[] { "Itss", "HH" }) {
                     REG_VALUES += "[" + (iTemp == 32 ? @"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\Microsoft\HTMLHelp\1.x" : @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\HTMLHelp\1.x") + @"\" + strParts + "Restrictions]" + "\r\n";
                     REG_VALUES += @"""MaxAllowedZone""=dword:00000002" + "\r\n";
-                    // Each backslash is replaced by four backslashes in the .reg text.
-                    REG_VALUES += @"""UrlAllowList""=""" + backendPath.Replace(@"\", @"\\\\") + @"""" + "\r\n\r\n";
+                    // Each backslash is replaced by two backslashes in the .reg text.
+                    REG_VALUES += @"""UrlAllowList""=""" + backendPath.Replace(@"\", @"\\") + @"""" + "\r\n\r\n";
                 }
             }
 
