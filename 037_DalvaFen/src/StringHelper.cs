@@ -48,7 +48,10 @@ namespace DalvaFen {
                         retString += "„";
                         break;
 
-                    //x85 - Next Line (NEL) Unused character
+                    //x85 - Next Line (NEL)
+                    case 0x85:
+                        retString += "…";
+                        break;
 
                     //x86 - Start of Selected Area (SSA)
                     case 0x86:
