@@ -114,17 +114,13 @@ namespace draderex.ReportingServices
         }
 
         /// <summary>
-        /// The hash starts from the object's identity hash and also mixes in LocalizedName, so two
-        /// formats that are Equal usually hash differently, and this type does not work as a
-        /// dictionary or hash-set key.
+        /// The hash uses Name only, ignoring case, so formats that are Equal hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            int result = base.GetHashCode();
+            int result = 0;
             if (Name != null)
-                result ^= Name.GetHashCode();
-            if (LocalizedName != null)
-                result ^= LocalizedName.GetHashCode();
+                result ^= StringComparer.OrdinalIgnoreCase.GetHashCode(Name);
             return result;
         }
     }
