@@ -229,7 +229,8 @@ namespace draderex.ReportingServices
                 if (catalogItems != null && catalogItems.Length > 0)
                 {
                     foreach (ReportService.CatalogItem catalogItem in catalogItems)
-                        reportList.Add((Report)catalogItem);
+                        if (catalogItem.Type == ReportService.ItemTypeEnum.Report || catalogItem.Type == ReportService.ItemTypeEnum.LinkedReport)
+                            reportList.Add((Report)catalogItem);
                 }
 
                 result.Success = true;

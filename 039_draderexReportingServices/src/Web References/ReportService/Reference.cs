@@ -63,7 +63,19 @@ namespace draderex.ReportingServices.ReportService {
     public partial class CatalogItem {
         public string Name { get; set; }
         public string Path { get; set; }
+        public ItemTypeEnum Type { get; set; }
         public string Description { get; set; }
+    }
+    
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/sqlserver/2005/06/30/reporting/reportingservices")]
+    public enum ItemTypeEnum {
+        Unknown,
+        Folder,
+        Report,
+        Resource,
+        LinkedReport,
+        DataSource,
+        Model,
     }
     
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/sqlserver/2005/06/30/reporting/reportingservices")]
