@@ -113,7 +113,7 @@ namespace draderex.ReportingServices
         {
           i = str.IndexOf('/', i + 1);
           ++j;
-          if (j == 4)
+          if (j == 4 && i >= 0)
             return str.Substring(0, i + 1);
         } while (i >= 0);
         return str;
