@@ -734,7 +734,7 @@ namespace DalreRel.Win.MenuApp.InfoPane {
             this.mainMenuTree.TabIndex = 0;
             this.mainMenuTree.UseFlatMode = Infragistics.Win.DefaultableBoolean.True;
             this.mainMenuTree.ShowRootLines = true;
-            this.AutoScaleDimensions = new System.Drawing.SizeF(60F, 130F);
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.mainMenuTree);
             this.Name = "InfoPaneToolWindow";
