@@ -39,7 +39,7 @@ namespace DalreRel.Win.MenuApp.PlugIns
                 foreach (string alias in eventReceived.Keys.Where(k => k != "event" && k != "eventid"))
                 {
                     // Trailing slashes are removed before normalizing so prefix matching can add
-                    // its own "/" separator; Uri throws for relative values.
+                    // its own "/" separator; relative values are kept as given.
                     this._aliases[alias] = this._NormalizeAddress(((string)eventReceived[alias]).TrimEnd(new char[] { '/' }));
                 }
             }
@@ -160,9 +160,9 @@ namespace DalreRel.Win.MenuApp.PlugIns
         private string _NormalizeAddress(string address)
         {
             address = Uri.UnescapeDataString(address);
-            // Throws UriFormatException for relative or malformed input.
-            var uri = new Uri(address);
-            if (uri.Scheme == "file")
+            // Relative or malformed input is returned unescaped, without conversion.
+            Uri uri;
+            if (Uri.TryCreate(address, UriKind.Absolute, out uri) && uri.Scheme == "file")
             {
                 // file path with query
                 address = uri.LocalPath + uri.Query;
