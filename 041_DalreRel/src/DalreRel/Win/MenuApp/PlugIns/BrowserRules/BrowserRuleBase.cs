@@ -172,6 +172,7 @@ namespace DalreRel.Win.MenuApp.PlugIns.BrowserRules
 			pattern = pattern.Replace("[", "(\\[|%5B|%5b)");
 			pattern = pattern.Replace("]", "(\\]|%5D|%5d)");
 			pattern = pattern.Replace("+", "\\+");
+			pattern = pattern.Replace("?", "\\?");
 
 			pattern = pattern.Replace(" ", "(\\s|%20)");
 			// wildcards are alllowed in our T
