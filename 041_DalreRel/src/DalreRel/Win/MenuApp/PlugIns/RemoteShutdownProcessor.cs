@@ -237,10 +237,12 @@ namespace DalreRel.Win.MenuApp.PlugIns
                             // the logoff forward, still keeping at least the grace interval from
                             // now.
                             if (_shutdownTime > now.AddMinutes(_logoffGraceInterval))
+                            {
                                 _shutdownTime = new DateTime(
                                     Math.Max(maintenanceMode.LogoffBySchedule.Value.Ticks, now.AddMinutes(_logoffGraceInterval).Ticks)
                                     );
-                            showScheduleMessage = true;
+                                showScheduleMessage = true;
+                            }
                         }
                     }
                 }
