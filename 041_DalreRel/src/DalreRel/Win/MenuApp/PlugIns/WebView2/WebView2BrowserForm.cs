@@ -25,6 +25,7 @@ namespace DalreRel.Win.MenuApp.PlugIns.WebView2
         private bool _initializeCalled;
         private string _newWindowFrameName;
         private Microsoft.Web.WebView2.WinForms.WebView2 _webView2;
+        private Task _initializeTask;
 
         public WebView2BrowserForm(IntPtr parentWindow, bool floating)
             : base(parentWindow, floating)
@@ -65,8 +66,19 @@ namespace DalreRel.Win.MenuApp.PlugIns.WebView2
             if (!PlugIn.DRADEREXSessionProxy.IsExiting)
             {
                 _webView2.CoreWebView2InitializationCompleted += WebView_CoreWebView2InitializationCompleted;
-                await InitializeAsync().ConfigureAwait(true);
+                await _EnsureInitializedAsync().ConfigureAwait(true);
             }
+        }
+
+        private Task _EnsureInitializedAsync()
+        {
+            return _initializeTask ?? (_initializeTask = InitializeAsync());
+        }
+
+        private async Task _NavigateAfterInitializeAsync(string url)
+        {
+            await _EnsureInitializedAsync().ConfigureAwait(true);
+            _webView2.Source = _CreateUri(url);
         }
 
         private void RegisterEvents()
@@ -135,8 +147,10 @@ namespace DalreRel.Win.MenuApp.PlugIns.WebView2
                     }
                 }
             }
-            catch (Exception)
-            { }
+            catch (Exception exception)
+            {
+                PlugIn.DiagnosticsManager.LogError(exception);
+            }
         }
 
         private void WebView_CoreWebView2InitializationCompleted(object sender, CoreWebView2InitializationCompletedEventArgs e)
@@ -296,7 +310,8 @@ namespace DalreRel.Win.MenuApp.PlugIns.WebView2
                     {
                         if (_webView2?.CoreWebView2 == null)
                         {
-                            InitializeAsync().ConfigureAwait(true);
+                            _ = _NavigateAfterInitializeAsync(url);
+                            return;
                         }
                     }
                     _webView2.Source = _CreateUri(url);
