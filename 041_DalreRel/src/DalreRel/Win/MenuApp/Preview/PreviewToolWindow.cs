@@ -648,7 +648,9 @@ namespace DalreRel.Win.MenuApp.Preview
                 // The extension is first taken from the link and may be replaced after the
                 // download.
                 var localFileName = Path.Combine(Path.GetTempPath(), $@"{Guid.NewGuid():N}");
-                var extension = Path.GetExtension(_currentPreviewData.CurrentLink.Link);
+                var extension = Path.GetExtension(new Uri(_currentPreviewData.CurrentLink.Link).AbsolutePath);
+                var requestPreviewData = _currentPreviewData;
+                var requestLinkIndex = _currentPreviewData.CurrentLinkIndex;
                 localFileName = Path.ChangeExtension(localFileName, extension);
                 var client = new WebClient();
                 client.UseDefaultCredentials = true;
@@ -701,14 +703,14 @@ namespace DalreRel.Win.MenuApp.Preview
                                 {
                                     if (previewHostControl.InvokeRequired)
                                     {
-                                        // The current data and index are captured here.
+                                        // The current data and index are captured when the download starts.
                                         // _PrepareShowImage drops the result if the user has paged
                                         // on in the meantime.
-                                        BeginInvoke(new ShowImageFromFileDelegate(this._PrepareShowImage), _currentPreviewData, localFileName, _currentPreviewData.CurrentLinkIndex);
+                                        BeginInvoke(new ShowImageFromFileDelegate(this._PrepareShowImage), requestPreviewData, localFileName, requestLinkIndex);
                                     }
                                     else
                                     {
-                                        _PrepareShowImage(_currentPreviewData, localFileName, _currentPreviewData.CurrentLinkIndex);
+                                        _PrepareShowImage(requestPreviewData, localFileName, requestLinkIndex);
                                     }
                                 }
                             }
