@@ -246,10 +246,11 @@ namespace DalreRel.Tools.Network
       bool htmlFormatted, string attachments, Uri serverAddress, bool enableSsl, NetworkCredential credentials)
     {
       string workingDir = Environment.CurrentDirectory;
+      MailMessage message = null;
       try
       {
         var encoding = Encoding.UTF8;
-        var message = new MailMessage();
+        message = new MailMessage();
         // A display name is encoded as UTF-8 so non-ASCII names survive in the From header.
         message.From = displayName != null
                       ? new MailAddress(from, displayName, encoding)
@@ -303,13 +304,20 @@ namespace DalreRel.Tools.Network
         SmtpClient smtp = null;
         // We can do Send(message), SendAsync(message, message), SendAsync(message, userState), BeginSend or Task SendMailAsync, we're going synchronous
         smtp = new SmtpClient(serverAddress.Host, serverAddress.Port);
-        // Null credentials, from Anonymous, send without logging in.
-        smtp.Credentials = credentials;
-        smtp.EnableSsl = enableSsl;
-        smtp.Send(message);
+        using (smtp)
+        {
+          // Null credentials, from Anonymous, send without logging in.
+          smtp.Credentials = credentials;
+          smtp.EnableSsl = enableSsl;
+          smtp.Send(message);
+        }
       }
       finally
       {
+        if (message != null)
+        {
+          message.Dispose();
+        }
         // restore original working dir if it has been changed
         if (!string.Equals(workingDir, Environment.CurrentDirectory, StringComparison.InvariantCultureIgnoreCase))
         {
@@ -329,7 +337,7 @@ namespace DalreRel.Tools.Network
       // The mailbox of the login account is used as sender and folder owner; the caller's from
       // address survives only as Reply-To. credentials must not be null, so Anonymous fails here.
       string replyToSender = from;
-      from = credentials.UserName; 
+      from = string.IsNullOrEmpty(credentials.UserName) ? from : credentials.UserName; 
       try
       {
         using (var exchangeService = new ExchangeServiceBinding())
