@@ -76,7 +76,7 @@ namespace DRADEREX.Win32
         [SuppressMessage("Style", "IDE0060:Remove unused parameter", Justification = "Dispose pattern")]
         private void Dispose(bool disposing)
         {
-            if (this.IsOpened)
+            if (disposing && this.IsOpened)
             {
                 this.Close();
             }
