@@ -1104,8 +1104,8 @@ namespace DRADEREX.Win32.Forms.Internal
 						var str = nativeVal as string;
 						var s = str ?? Convert.ToString(nativeVal);
 						// A value that is only whitespace becomes an empty string. Any other value
-						// is returned untrimmed.
-						return !string.IsNullOrWhiteSpace(s) ? s : string.Empty;
+						// is returned without its trailing padding.
+						return !string.IsNullOrWhiteSpace(s) ? s.TrimEnd() : string.Empty;
 
 					case DataFieldType.Int32:
 						return Convert.ToInt32(nativeVal);
