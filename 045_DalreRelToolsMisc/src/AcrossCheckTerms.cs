@@ -333,7 +333,7 @@ namespace DalreRel.Tools.Misc
         HttpWebResponse webResponse = (HttpWebResponse)webRequest.GetResponse();
         WebHeaderCollection headers = webResponse.Headers;
 
-        Encoding encoding = Encoding.GetEncoding(webResponse.CharacterSet);
+        Encoding encoding = string.IsNullOrEmpty(webResponse.CharacterSet) ? Encoding.UTF8 : Encoding.GetEncoding(webResponse.CharacterSet);
         using (System.IO.StreamReader sr = new System.IO.StreamReader(webResponse.GetResponseStream(), encoding))
         {
           var strResult = sr.ReadToEnd();
@@ -384,7 +384,7 @@ namespace DalreRel.Tools.Misc
             /* start und end, d.h. die Position des Suchbegriffs innerhalb der Ausgangssprache (potentiell auch mehrmals möglich, finden wir aber hier selbst raus) */
             List<Position> positions = new List<Position>();
             int i = 0;
-            while ((i = in_strTerm.ToLower().IndexOf(strTerm.ToLower(), i)) >= 0)
+            while (!string.IsNullOrEmpty(strTerm) && (i = in_strTerm.ToLower().IndexOf(strTerm.ToLower(), i)) >= 0)
             {
               positions.Add(new Position(i + 1, i + strTerm.Length));
               i += strTerm.Length;
