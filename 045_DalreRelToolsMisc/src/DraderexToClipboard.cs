@@ -25,7 +25,7 @@ namespace DalreRel.Tools.Misc
             dataObject.SetData((short)DataFormats.GetDataFormat(DataFormats.Text).Id, Encoding.Default.GetBytes(url + '\0'));
 
             // HTML: Build a link containing the URL
-            dataObject.SetData((short)DataFormats.GetDataFormat(DataFormats.Html).Id, Encoding.Default.GetBytes(UrlToHtml(url, caption)));
+            dataObject.SetData((short)DataFormats.GetDataFormat(DataFormats.Html).Id, Encoding.UTF8.GetBytes(UrlToHtml(url, caption)));
 
             // Create a dummy DRADEREX file to copy to the clipboard. The desktop or
             // Windows Explorer will create files with this content when dragging it
