@@ -28,7 +28,7 @@ namespace DalreRel.Tools.Misc
 			int nRc = 0;
 			int nMatch = 0;
 			
-            BasicHttpBinding objBinding = new BasicHttpBinding(BasicHttpSecurityMode.None);
+            BasicHttpBinding objBinding = new BasicHttpBinding(in_strURL.StartsWith("https://", StringComparison.OrdinalIgnoreCase) ? BasicHttpSecurityMode.Transport : BasicHttpSecurityMode.None);
 			objBinding.TransferMode = TransferMode.Buffered;
 			objBinding.MaxReceivedMessageSize = (long)in_intMaxRecMsgSize;
 
