@@ -134,16 +134,17 @@ namespace DalreRel.Tools.PDF
                         newBookmark.Action = "URI";
                         newBookmark.Uri = actionUrl.URI;
                     }
+                }
 
-                    // Checked after the actions, so an outline-level destination overrides a page
-                    // taken from a GoTo action.
-                    if (outline.Dest != null)
+                // Checked after the actions, so an outline-level destination overrides a page
+                // taken from a GoTo action.
+                if (outline.Dest != null && outline.Dest.Page != null)
+                {
+                    int page;
+                    if (Int32.TryParse(outline.Dest.Page.Label, out page))
                     {
-                        if (Int32.TryParse(outline.Dest.Page.Label, out page))
-                        {
-                            newBookmark.Action = "GoTo";
-                            newBookmark.Page = page + curentPageCount;
-                        }
+                        newBookmark.Action = "GoTo";
+                        newBookmark.Page = page + curentPageCount;
                     }
                 }
                 // Nested items are already attached through the BookMark constructor.
