@@ -110,6 +110,10 @@ namespace DalreRel.Tools.PDF
                 {
                     // Non-hex input, such as "Red", is tried as a known colour name.
                     color = Color.FromName(in_strColor);
+                    if (!color.IsKnownColor)
+                    {
+                        color = Color.Black;
+                    }
                 }
                 catch (Exception)
                 {
