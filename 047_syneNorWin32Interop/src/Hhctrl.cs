@@ -32,8 +32,11 @@ namespace syneNor.Win32.Interop
 					caller, file, UnsafeNativeMethods.HH_COMMAND.HH_GET_WIN_TYPE, ref data);
 
 				// now we can marshal it
-				wintype = (UnsafeNativeMethods.HH_WINTYPE)Marshal.PtrToStructure(
-					data, typeof(UnsafeNativeMethods.HH_WINTYPE));
+				if (data != IntPtr.Zero)
+				{
+					wintype = (UnsafeNativeMethods.HH_WINTYPE)Marshal.PtrToStructure(
+						data, typeof(UnsafeNativeMethods.HH_WINTYPE));
+				}
 
 				return retVal;
 			}
