@@ -319,9 +319,8 @@ namespace DalreRel.Tools.VOInterop
       {
         foreach (XmlNode node in assemblyNodes)
         {
-          // Unlike config bindings, these aliases keep their case, so only keys already lower-case
-          // can match the lowered lookup.
-          string key = node.Attributes["alias"].Value;
+          // Like config bindings, these aliases are lowered to match the lowered lookup in Invoke.
+          string key = node.Attributes["alias"].Value.ToLowerInvariant();
           string name = node.Attributes["assembly"].Value;
 
           if (bindings.ContainsKey(key))
