@@ -254,8 +254,8 @@ namespace DalreRel.Tools.VOInterop
 									info.Name = assemblyIdentity.Attributes["name"].Value;
 									info.Version = codeBase.Attributes["version"].Value;
 									info.Culture = assemblyIdentity.Attributes["culture"].Value;
-									info.PublicKeyToken = assemblyIdentity.Attributes["publicKeyToken"].Value;
-									info.ProcessorArchitecture = assemblyIdentity.Attributes["processorArchitecture"].Value;
+									info.PublicKeyToken = assemblyIdentity.GetAttribute("publicKeyToken");
+									info.ProcessorArchitecture = assemblyIdentity.GetAttribute("processorArchitecture");
 									string file;
 									file = codeBase.Attributes["href"].Value.Substring(7);
 									// A relative path is taken relative to the folder of the
@@ -405,9 +405,9 @@ namespace DalreRel.Tools.VOInterop
 									string subfolder;
 									subfolder = subfolders[index];
 									// A neutral culture accepts any version subfolder. Otherwise
-									// the subfolder must end with a folder named after the
-									// culture.
-									if( ! ((string.Compare(assemblyCulture, "neutral", StringComparison.InvariantCultureIgnoreCase) != 0 && !(subfolder.EndsWith("\\" + assemblyCulture, StringComparison.InvariantCultureIgnoreCase)))))
+									// the version subfolder must sit directly in a folder named
+									// after the culture.
+									if( ! ((string.Compare(assemblyCulture, "neutral", StringComparison.InvariantCultureIgnoreCase) != 0 && !(Path.GetDirectoryName(subfolder).EndsWith("\\" + assemblyCulture, StringComparison.InvariantCultureIgnoreCase)))))
 									{
 										file = Path.Combine(subfolder, assemblyName);
 										if((File.Exists(file) != false))
