@@ -807,6 +807,7 @@ namespace draderex.DMS.MFiles
     }
 
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic")]
+    [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
     protected string GetDebugInfoFromException(Exception ex)
     {
       string debugInfo = "";
@@ -821,16 +822,23 @@ namespace draderex.DMS.MFiles
         HttpWebResponse resp = webException.Response as HttpWebResponse;
         if (resp != null)
         {
-          System.Net.Mime.ContentType contentType = new ContentType(resp.Headers["Content-Type"]);
-
-          Encoding encoding = Encoding.Default;
-          if (contentType.CharSet != null)
-            encoding = Encoding.GetEncoding(contentType.CharSet);
-
-          using (Stream streamResp = resp.GetResponseStream())
+          try
           {
-            string strResponse = new StreamReader(streamResp, encoding).ReadToEnd();
-            debugInfo += "\r\n" + strResponse;
+            System.Net.Mime.ContentType contentType = new ContentType(resp.Headers["Content-Type"]);
+
+            Encoding encoding = Encoding.Default;
+            if (contentType.CharSet != null)
+              encoding = Encoding.GetEncoding(contentType.CharSet);
+
+            using (Stream streamResp = resp.GetResponseStream())
+            {
+              string strResponse = new StreamReader(streamResp, encoding).ReadToEnd();
+              debugInfo += "\r\n" + strResponse;
+            }
+          }
+          catch (Exception)
+          {
+            // Without a usable Content-Type the exception text alone is returned.
           }
         }
       }
