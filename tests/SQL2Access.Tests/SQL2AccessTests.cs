@@ -229,14 +229,17 @@ namespace SQL2Access.Tests
 			// The demo system's licence (amspjcfg.ini) has the system mask 0000000F; a missing mask reads as blank.
 			Directory.SetCurrentDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "demo-system", "bin"));
 			TransferParameter parameter = Parameter(true, "customers", null, "", OverwriteMethod.Nothing, null, true, true);
-			Assert.Equal("SELECT * FROM customers  WHERE SystemMask in (NULL, '00000001', '')", parameter.SourceQuery);
+			Assert.Equal("SELECT * FROM customers  WHERE (SystemMask IS NULL OR SystemMask in (NULL, '00000001', ''))", parameter.SourceQuery);
 			List<string> output = new List<string>();
 			Assert.True(Run(parameter, output));
-			Assert.Equal(new[] { "1|00000001" }, Access("SELECT RECORDID, SYSTEMMASK FROM customers"));
+			// A row without a mask is kept.
+			Assert.Equal(new[] { "1|00000001", "3|" }, Access("SELECT RECORDID, SYSTEMMASK FROM customers ORDER BY RECORDID"));
 
-			// A query's own condition is put in parentheses before the mask condition.
-			Assert.Equal("SELECT * FROM customers WHERE (RECORDID = 2 OR RECORDID = 1 ) AND SystemMask in (NULL, '00000001', '')",
+			// A query's own condition is put in parentheses before the mask condition, which comes before an ORDER BY.
+			Assert.Equal("SELECT * FROM customers WHERE (RECORDID = 2 OR RECORDID = 1 ) AND (SystemMask IS NULL OR SystemMask in (NULL, '00000001', ''))",
 				Parameter(true, "customers", "SELECT * FROM customers WHERE RECORDID = 2 OR RECORDID = 1", "", OverwriteMethod.Nothing, null, true, true).SourceQuery);
+			Assert.Equal("SELECT * FROM customers WHERE (RECORDID <> 2 ) AND (SystemMask IS NULL OR SystemMask in (NULL, '00000001', '')) ORDER BY RECORDID",
+				Parameter(true, "customers", "SELECT * FROM customers WHERE RECORDID <> 2 ORDER BY RECORDID", "", OverwriteMethod.Nothing, null, true, true).SourceQuery);
 		}
 
 		[Fact]
