@@ -89,9 +89,9 @@ namespace DalreRel.Tools.Export.Tests
             Assert.Equal("2", kunden.SelectSingleNode("Range/From").InnerText);
             Assert.Equal(";", kunden.SelectSingleNode("VariableLength/ColumnDelimiter").InnerText);
             Assert.Equal("\r\n", kunden.SelectSingleNode("VariableLength/RecordDelimiter").InnerText);
-            // Declared formats: int without length stays AlphaNumeric, varchar(40), decimal(12,2), datetime.
+            // Declared formats: int without length is Numeric, varchar(40), decimal(12,2), datetime.
             Assert.Equal("KDNR", kunden.SelectSingleNode("VariableLength/VariablePrimaryKey/Name").InnerText);
-            Assert.NotNull(kunden.SelectSingleNode("VariableLength/VariablePrimaryKey/AlphaNumeric"));
+            Assert.Equal("0", kunden.SelectSingleNode("VariableLength/VariablePrimaryKey/Numeric/Accuracy").InnerText);
             Assert.Equal("40", kunden.SelectSingleNode("VariableLength/VariableColumn[Name='NAME']/MaxLength").InnerText);
             Assert.Equal("2", kunden.SelectSingleNode("VariableLength/VariableColumn[Name='UMSATZ']/Numeric/Accuracy").InnerText);
             Assert.Equal("DD.MM.YYYY", kunden.SelectSingleNode("VariableLength/VariableColumn[Name='ANGELEGT']/Date/Format").InnerText);
@@ -120,6 +120,17 @@ namespace DalreRel.Tools.Export.Tests
             Assert.Equal(0, index.SelectNodes("/DataSet/Media[Name='Leer']/Table").Count);
             Assert.StartsWith("Error validating file '", results);
             Assert.Contains("Media", results);
+        }
+
+        [Fact]
+        public void ADestinationFolderWithoutSubfoldersGivesOneVirtualMedia()
+        {
+            Directory.CreateDirectory(Path.Combine(_server.Folder, "flat", "gdpdu_out"));
+
+            XmlDocument index;
+            Assert.Equal("", Export(ExportId, "flat", out index));
+            Assert.Equal("Virtual", index.SelectSingleNode("/DataSet/Media/Name").InnerText);
+            Assert.Equal(2, index.SelectNodes("/DataSet/Media/Table").Count);
         }
 
         [Fact]
