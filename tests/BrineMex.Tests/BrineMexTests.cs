@@ -206,6 +206,15 @@ namespace BrineMex.Tests
         }
 
         [Fact]
+        public void SavedSettingsKeepTheirUmlauts()
+        {
+            Configuration config = new Configuration(_configFile);
+            config.DraderexApplication = "Büro Köln";
+            config.SaveConfig();
+            Assert.Equal("Büro Köln", new Configuration(_configFile).DraderexApplication);
+        }
+
+        [Fact]
         public void OnlyConfigModeOrServerDatabaseAndViewAreValidArguments()
         {
             Assert.True(new Parameter(new[] { "-config" }).ValidParams);
