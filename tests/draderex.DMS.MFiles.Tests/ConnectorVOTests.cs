@@ -212,8 +212,8 @@ namespace draderex.DMS.MFiles.Tests
             Assert.Equal(new object[] { "Reklamation", "12.5", "20240305", "Yes", "1" },
                 new[] { metadata["1024"], metadata["1022"], metadata["1025"], metadata["1026"], metadata["mfiles.id"] });
 
-            metadata = Dict(vo.SetDocumentMetadata(id, fid, Md("1024", "Reklamation", "1026", "nein", "1021", "7.9")));
-            Assert.Equal(new object[] { "Reklamation", "No", "7" }, new[] { metadata["1024"], metadata["1026"], metadata["1021"] });
+            metadata = Dict(vo.SetDocumentMetadata(id, fid, Md("1024", "Reklamation", "1026", "nein", "1021", "7.9", "1025", "20240306")));
+            Assert.Equal(new object[] { "Reklamation", "No", "7", "20240306" }, new[] { metadata["1024"], metadata["1026"], metadata["1021"], metadata["1025"] });
             // a value that does not convert makes the search return nothing
             Assert.Empty(Found(id, false, new[] { "1021", "1", "abc" }));
             Assert.Equal(new[] { "1-2" }, Found(id, false, new[] { "1024", "1", "Reklamation" }));
