@@ -60,6 +60,16 @@ namespace DalreRel.Tools.LinkHelper.Tests
 		}
 
 		[Fact]
+		public void Create_SkipsBareEqualsSignsAndToStringKeepsClientIds()
+		{
+			var url = DraderexUrl.Create("draderex://TEST/M1/adressen?=&id=5");
+			Assert.Equal("5", Assert.Single(url.Parameters).Value);
+
+			// a client given by number stays in the link for every protocol
+			Assert.Equal("http://TEST/3/x", DraderexUrl.Create("http://TEST/3/x").ToString(DraderexUrlFormat.FullQualified));
+		}
+
+		[Fact]
 		public void LinkList_IsReadWithTheEmbeddedSchema()
 		{
 			// as Invoker reads a .draderex file for switch -l

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Deployment.Application;
 using System.Diagnostics;
 using System.IO;
@@ -130,6 +131,16 @@ namespace DalreRel.Tools.LinkHelper.Tests
 		}
 
 		[Fact]
+		public void BackendsAndClientsOfOnePath_AreOneKeyInAHashSet()
+		{
+			var backends = new HashSet<Backend> { new Backend(_system.Bin), new Backend(_system.Bin.ToUpperInvariant()) };
+			var clients = new HashSet<Client> { new Backend(_system.Bin).GetClient(1), new Backend(_system.Bin).GetClient(1) };
+
+			Assert.Single(backends);
+			Assert.Single(clients);
+		}
+
+		[Fact]
 		public void Backend_WithoutProgramFilesIsNotFound()
 		{
 			var backend = new Backend(Path.Combine(_system.Root, "sys"));
@@ -228,6 +239,22 @@ namespace DalreRel.Tools.LinkHelper.Tests
 
 			Assert.Equal(new[] { "draderex://adressen?id=1 -mand:02 -nosplash -startfromhtmlapp -forcenetworkstart", "draderex://artikel -nosplash -startfromhtmlapp -forcenetworkstart" },
 				File.ReadAllLines(_system.ArgsFile));
+		}
+
+		[Fact]
+		public void DraderexStart_OpensAFolderLinkOfALinkListAndGoesOn()
+		{
+			// an amsfile link is opened with explorer (a script in the working directory here) and leaves the list
+			string explorer = Path.Combine(_system.Root, "explorer");
+			File.WriteAllText(explorer, "#!/bin/sh\necho \"$@\" > \"$(dirname \"$0\")/explorer.txt\"\n");
+			Process.Start("chmod", "+x \"" + explorer + "\"").WaitForExit();
+			File.WriteAllText(Path.Combine(_system.Root, "folder.draderex"), "<amslinks>"
+				+ "<amslink><address>amsfile:" + _system.Bin + "</address><system>" + _system.Bin + "</system></amslink>"
+				+ "<amslink><address>draderex://artikel</address><system>" + _system.Bin + "</system></amslink></amslinks>");
+
+			Assert.Equal("draderex://artikel -nosplash -startfromhtmlapp -forcenetworkstart",
+				_system.RunDraderexStart(Path.Combine(_system.Root, "folder-settings"), "folder.draderex", _system.Root));
+			Assert.True(File.Exists(Path.Combine(_system.Root, "explorer.txt")));
 		}
 
 		[Fact]
