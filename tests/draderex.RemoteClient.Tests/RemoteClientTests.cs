@@ -49,15 +49,17 @@ namespace draderex.RemoteClient.Tests
         }
 
         [Fact]
-        public void ProfileData_InvalidGivesNothing_RepeatedLeafThrows()
+        public void ProfileData_InvalidGivesNothing_RepeatedLeafKeepsTheFirst_AllTypesAreKnown()
         {
             var parser = new DraderexDataParser("<data><rule>");
             Assert.Null(parser.Document);
             Assert.Empty(parser.Attributes);
             Assert.Empty(parser.DocumentTypeNames);
 
-            // ShellViewModel wraps this into its ErrorParsingProfileData error
-            Assert.Throws<ArgumentException>(() => new DraderexDataParser("<data><rule><a>1</a><b><a>2</a></b></rule></data>"));
+            parser = new DraderexDataParser("<data><rule><documentTypeName>Rechnung</documentTypeName><a>1</a><b><a>2</a></b>"
+                + "<documentTypeName>Gutschrift</documentTypeName></rule></data>");
+            Assert.Equal(new Dictionary<string, string> { { "documentTypeName", "Rechnung" }, { "a", "1" } }, parser.Attributes);
+            Assert.Equal(new[] { "Rechnung", "Gutschrift" }, parser.DocumentTypeNames);
         }
 
         [Fact]
