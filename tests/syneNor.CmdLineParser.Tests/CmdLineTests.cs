@@ -15,7 +15,7 @@ namespace syneNor.CmdLineParser.Tests
             "<CommandOption LongName='file' Mandatory='true'><Description>The file.</Description><Value Type='String' DisplayName='name'/></CommandOption>" +
             "<CommandOption LongName='mand'><Description>A number.</Description><Value Type='Integer' DefaultValue='7'/></CommandOption>" +
             "<CommandOption LongName='quiet'><Description>Less.</Description><ImproperOptions>verbose</ImproperOptions></CommandOption>" +
-            "<CommandOption LongName='verbose'><Description>More.</Description></CommandOption>" +
+            "<CommandOption LongName='verbose' ShortName='v'><Description>More.</Description></CommandOption>" +
             "</Command>" +
             "<Command LongName='list'><Description>Lists files.</Description></Command>" +
             "</CmdLineDefinition>";
@@ -60,6 +60,16 @@ namespace syneNor.CmdLineParser.Tests
 
             var improper = Assert.Throws<CmdLineParserException>(() => cmdLine.Parse("prog check -file:x -quiet -verbose", ParserMode.Strict));
             Assert.Equal("The option could not be validated: The option 'quiet' cannot be used together with the option 'verbose'.", improper.Message);
+        }
+
+        [Fact]
+        public void Parse_OptionRepeatedUnderItsShortName_IsAParserError_OrSkippedInLaxMode()
+        {
+            CmdLine cmdLine = CmdLine.Create(Definition);
+
+            var repeated = Assert.Throws<CmdLineParserException>(() => cmdLine.Parse("prog check -file:x -verbose -v", ParserMode.Strict));
+            Assert.Equal("The option 'v' occurs more than once.", repeated.Message);
+            Assert.Equal("x", cmdLine.Parse("prog check -file:x -v -v").GetValue<string>("file"));
         }
 
         [Fact]
