@@ -170,6 +170,22 @@ namespace draderex.UserProfileCleaner.Tests
         }
 
         [Fact]
+        public void UserForm_ChosenForm_StaysChosen_WhenAnotherBoxIsTicked()
+        {
+            string order = Seed(roaming, @"draderex.Solution AG/draderex.erp/Forms/Sales", "draderexFormModule.Order.Edit.xml");
+
+            var shown = Clean(d =>
+            {
+                Tick("cbxUserForm")(d);
+                Find<ComboBox>(d, "cmbUserForms").SelectedIndex = 0;
+                Tick("cbxWorkspacesAutosave")(d);
+            }, Reply(DialogResult.Yes), Reply(DialogResult.OK));
+
+            Assert.Equal(Succeeded, shown.Last());
+            Assert.False(File.Exists(order));
+        }
+
+        [Fact]
         public void PrinterSettings_RemovesReportKeysAndPrintIni()
         {
             SeedDraderexSubKeys("DefaultReports", "PrinterConfig", "Windows");
