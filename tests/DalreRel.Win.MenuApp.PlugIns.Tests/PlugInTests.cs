@@ -146,6 +146,20 @@ namespace DalreRel.Win.MenuApp.PlugIns.Tests
 		}
 
 		[Fact]
+		public void AddressAliases_ARelativeValue_IsKept_AndTheOthersStillRegister()
+		{
+			Services.MessageResult = "<event name=\"frontend.getaddressaliases.result\">" +
+				"<parameter name=\"Shared\" type=\"string\">files/shared</parameter>" +
+				"<parameter name=\"Docs\" type=\"string\">http://127.0.0.1/docs/</parameter></event>";
+			var directory = CreateDepending<Workspaces.WorkspacesToolWindow, AddressAliasDirectory>();
+			((IPlugInManagerRegister)directory).Register(null);
+
+			Assert.Equal("files/shared/a.txt", directory.GetAddress("%Shared%/a.txt"));
+			Assert.Equal("http://127.0.0.1/docs/a", directory.GetAddress("%Docs%/a"));
+			Assert.Equal("%Shared%/a.txt", directory.GetSystemIndependentAddress("files/shared/a.txt"));
+		}
+
+		[Fact]
 		public void MaintenanceIni_LogonDisabled_Schedule_AndMessage()
 		{
 			Directory.CreateDirectory(Path.Combine(_dir, "bin"));
