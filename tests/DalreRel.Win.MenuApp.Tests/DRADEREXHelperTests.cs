@@ -25,5 +25,14 @@ namespace DalreRel.Win.MenuApp.Tests
 		{
 			Assert.Equal(expected, DRADEREXHelper.AddDraderexProtocol(link));
 		}
+
+		[Fact]
+		public void ServiceConfig_OfALinkEndingInAQuestionMark_HasNoParameters()
+		{
+			var config = new DRADEREXHelper.ServiceConfig("draderex:ADRESSEN?");
+
+			Assert.Empty(config.ServiceParams);
+			Assert.Equal("adressen", config.ToString());
+		}
 	}
 }
