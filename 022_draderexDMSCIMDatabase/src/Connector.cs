@@ -45,11 +45,17 @@ namespace draderex.DMS.CIMDatabase
 
         /// <summary>
         /// The finalizer tries to end the server session; if it is still open this runs a network
-        /// request on the finalizer thread.
+        /// request on the finalizer thread, and a failure there is ignored.
         /// </summary>
         ~Connector()
         {
-            this.CloseSession();
+            try
+            {
+                this.CloseSession();
+            }
+            catch (Exception)
+            {
+            }
         }
 
         #endregion
