@@ -44,12 +44,17 @@ namespace draderex.DMS.ProFx
         {
             var result = new string[4];
             Connector connector = null;
+            var newId = -1;
             try
             {
                 // The Connector is built before the counter moves. If construction throws, no id
                 // is consumed and nothing is registered.
                 connector = new Connector(url, username, password, docTypeFieldName, approvalStateDefinition, debug, konfigParams);
-                connectors.Add(++connectorId, connector);
+                lock (connectors)
+                {
+                    newId = ++connectorId;
+                    connectors.Add(newId, connector);
+                }
             }
             catch (Exception ex)
             {
@@ -64,9 +69,8 @@ namespace draderex.DMS.ProFx
             result[0] = "1";
             result[1] = "";
             result[2] = "";
-            // Read after the Add, so this is the id just registered, for example 0 on the first
-            // call and 1 on the second.
-            result[3] = connectorId.ToString();
+            // The id just registered, for example 0 on the first call and 1 on the second.
+            result[3] = newId.ToString();
             return result;
         }
 
@@ -96,7 +100,10 @@ namespace draderex.DMS.ProFx
                 var connector = this.GetConnector(connectorId);
                 // The entry is removed before the session is closed. If CloseSession throws, the
                 // id is already gone, yet the call still reports failure.
-                connectors.Remove(connectorId);
+                lock (connectors)
+                {
+                    connectors.Remove(connectorId);
+                }
                 connector.CloseSession();
             }
             catch (Exception ex)
@@ -736,8 +743,13 @@ namespace draderex.DMS.ProFx
         protected Connector GetConnector(int connectorId)
         {
             Connector connector;
+            bool found;
+            lock (connectors)
+            {
+                found = connectors.TryGetValue(connectorId, out connector);
+            }
             // A registered null entry is treated the same as a missing id.
-            if (!connectors.TryGetValue(connectorId, out connector) || connector == null)
+            if (!found || connector == null)
             {
                 // This message reaches the caller in slot 1, with the stack trace in slot 2.
                 throw new ArgumentException($"Unknown connector identifier '{connectorId}'");
