@@ -53,6 +53,7 @@ namespace draderex.DMS.CIMDatabase
             // Four slots: status, message, debug and the new connector identifier.
             string[] results = new string[4];
             Connector connector = null;
+            int newId = -1;
 
             try
             {
@@ -60,7 +61,11 @@ namespace draderex.DMS.CIMDatabase
                 // identifier.
                 connector = new Connector(url, username, password);
                 // Pre-increment, so the first connector gets 0 and later ones count up from there.
-                connectors.Add(++connectorId, connector);
+                lock (connectors)
+                {
+                    newId = ++connectorId;
+                    connectors.Add(newId, connector);
+                }
 
             }
             catch (Exception ex)
@@ -78,7 +83,7 @@ namespace draderex.DMS.CIMDatabase
             results[0] = "1"; //status
             results[1] = "";
             results[2] = "";
-            results[3] = connectorId.ToString();
+            results[3] = newId.ToString();
 
             return results;
         }
@@ -96,7 +101,10 @@ namespace draderex.DMS.CIMDatabase
                 Connector connector = GetConnector(connectorId);
                 // Removed before the session is closed, so the identifier is gone even if
                 // CloseSession throws.
-                connectors.Remove(connectorId);
+                lock (connectors)
+                {
+                    connectors.Remove(connectorId);
+                }
                 connector.CloseSession();
             }
             catch (Exception ex)
@@ -288,7 +296,10 @@ namespace draderex.DMS.CIMDatabase
             Connector connector;
             // TryGetValue leaves connector null when the key is missing, so a single null check
             // covers unknown identifiers.
-            connectors.TryGetValue(connectorId, out connector);
+            lock (connectors)
+            {
+                connectors.TryGetValue(connectorId, out connector);
+            }
 
             if (connector == null)
             {
