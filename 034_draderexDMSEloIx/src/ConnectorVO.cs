@@ -58,12 +58,16 @@ namespace draderex.DMS.EloIx {
       // success.
       string[] result = new string[4];
       Connector connector = null;
+      int newId = -1;
 
       try {
         connector = new Connector(url, username, password);
         // The id is incremented only after the constructor succeeds, so a failed login does not
         // use up an id.
-        connectors.Add(++connectorId, connector);
+        lock (connectors) {
+          newId = ++connectorId;
+          connectors.Add(newId, connector);
+        }
       } catch (BException bex) {
         // Unlike the general-exception path, this path leaves the values slot null instead of
         // "-1".
@@ -82,7 +86,7 @@ namespace draderex.DMS.EloIx {
       result[ConnectorResultSuccess] = "1";
       result[ConnectorResultStatus] = "";
       result[ConnectorResultDebug] = "";
-      result[ConnectorResultValues] = connectorId.ToString();
+      result[ConnectorResultValues] = newId.ToString();
       return result;
     }
 
@@ -99,7 +103,9 @@ namespace draderex.DMS.EloIx {
         Connector connector = GetConnector(connectorId);
         // The entry is removed before the session is closed, so the id is gone even if
         // CloseSession throws.
-        connectors.Remove(connectorId);
+        lock (connectors) {
+          connectors.Remove(connectorId);
+        }
         connector.CloseSession();
       } catch (BException bex) {
         result[ConnectorResultSuccess] = "0";
@@ -284,8 +290,12 @@ namespace draderex.DMS.EloIx {
     [SuppressMessage("Microsoft.Performance", "CA1822:MarkMembersAsStatic")]
     protected Connector GetConnector(int connectorId) {
       Connector connector;
+      bool found;
+      lock (connectors) {
+        found = connectors.TryGetValue(connectorId, out connector);
+      }
 
-      if (!connectors.TryGetValue(connectorId, out connector) || connector == null)
+      if (!found || connector == null)
         throw new ArgumentException(string.Format("Unknown connector identifier '{0}'", connectorId));
 
       return connector;
