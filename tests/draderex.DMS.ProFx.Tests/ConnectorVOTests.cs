@@ -108,6 +108,7 @@ namespace draderex.DMS.ProFx.Tests
 
             Assert.Equal(new[] { "c", "b" }, titles(Filter(new[] { "Title", "2", "b" }, new[] { "draderexOrderBy", "1", "Title DESC" })));
             Assert.Equal(new[] { "b", "c" }, titles(Filter(new[] { "DocumentType", "1", "Drawing" }, new[] { "draderexOrderBy", "1", "Title" })));
+            Assert.Equal(new[] { "b", "c" }, titles(Filter(new[] { "DocumentType", "1", "/Document/Drawing/" }, new[] { "draderexOrderBy", "1", "Title" })));
             Assert.Equal(new[] { "c", "a" }, titles(Filter(new[] { "Title", "6", "b" }, new[] { "draderexOrderBy", "1", "DocumentType,  Title ASC" })));
             Assert.Equal(2, titles(Filter(new[] { "Title", "5", "z" })).Length);
 
