@@ -184,7 +184,10 @@ namespace draderex.DMS.Torvinor.Tests
         [Fact]
         public void FailuresComeBackAsStatusZero()
         {
-            Assert.Equal("Login failed", vo.GetDocumentTypes(Create("wrong"))[1]);
+            int refused = Create("wrong");
+            Assert.Equal("Login failed", vo.GetDocumentTypes(refused)[1]);
+            // a later call logs in again instead of using the refused session
+            Assert.Equal("Login failed", vo.GetDocumentTypes(refused)[1]);
 
             int id = Create();
             string[] missing = vo.GetDocumentMetadata(id, "{00000000-0000-0000-0000-000000000001}", "");
