@@ -124,6 +124,8 @@ namespace draderex.DMS.EloIx.Tests
             string third = Store(id, "x.txt", "third", Md("KDNR", "7", "_ELO_VERSIONING", "Single", "_ELO_VERSIONMATCHBY", "KDNR"));
             Assert.DoesNotContain(third, new[] { fid, second });
             Assert.Equal(third, Store(id, "y.txt", "latest", Md("KDNR", "7", "_ELO_VERSIONING", "Latest", "_ELO_VERSIONMATCHBY", "KDNR")));
+            // no match key has a value: a new document, no version of another one
+            Assert.DoesNotContain(Store(id, "z.txt", "unrelated", Md("KDNAME", "Anders", "_ELO_VERSIONING", "Latest", "_ELO_VERSIONMATCHBY", "KDNR")), new[] { fid, second, third });
         }
 
         [Fact]
