@@ -280,6 +280,7 @@ namespace draderex.Menu.Core.Foundation
         public IToolState CreateToolState(string key, String caption, bool isChecked, int mergeOrder = 0, bool showInCustomizer = false)
         {
             IToolState tool = null;
+            bool isNew = false;
 
             try
             {
@@ -297,6 +298,7 @@ namespace draderex.Menu.Core.Foundation
                 {
                     // Create a new button
                     tool = Tool.Create( new StateButtonTool(key) ) as IToolState;
+                    isNew = true;
                     tool.ShowInCustomizer = showInCustomizer;
 
                     // Hook into toolbarsmanger.Tools
@@ -319,7 +321,7 @@ namespace draderex.Menu.Core.Foundation
             catch
             {
                 // Dispose and keep throwing
-                if ( tool != null )
+                if ( tool != null && isNew )
                 {
                     tool.Dispose();
                 }
@@ -331,6 +333,7 @@ namespace draderex.Menu.Core.Foundation
         public IToolGroup CreateToolGroup(string key, String caption, int mergeOrder = 0, bool showInCustomizer = false)
         {
             IToolGroup tool = null;
+            bool isNew = false;
 
             // Create a PopupMenu button
             try
@@ -350,6 +353,7 @@ namespace draderex.Menu.Core.Foundation
                     // Creates a popup menu tool. Its children are added through the returned
                     // group.
                     tool = Tool.Create( new PopupMenuTool(key) ) as IToolGroup;
+                    isNew = true;
                     tool.ShowInCustomizer = showInCustomizer;
 
                     this.ToolbarsManager.Tools.Add(tool);
@@ -367,7 +371,7 @@ namespace draderex.Menu.Core.Foundation
             catch
             {
                 // dispose and keep throwing
-                if ( tool != null )
+                if ( tool != null && isNew )
                 {
                     tool.Dispose();
                 }
