@@ -186,8 +186,8 @@ namespace draderex.Menu.Core.Foundation
                               continue;
                            // The name is the type name up to the first comma, reduced to the part
                            // after the last dot. "A.B.MyPlugIn, Asm" gives "MyPlugIn". If there is
-                           // no comma, Substring throws, and the subkey is logged and skipped.
-                           plugInCE.Name = plugInCE.TypeName.Substring(0, plugInCE.TypeName.IndexOf(','));
+                           // no comma, the full type name is used.
+                           plugInCE.Name = plugInCE.TypeName.Split(',')[0];
                            if (plugInCE.Name.LastIndexOf('.') > 0)
                               plugInCE.Name = plugInCE.Name.Substring(plugInCE.Name.LastIndexOf('.') + 1);
 
