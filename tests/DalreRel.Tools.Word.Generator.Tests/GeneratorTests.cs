@@ -187,6 +187,19 @@ namespace DalreRel.Tools.Word.Generator.Tests
         }
 
         [Fact]
+        public void Generate_FilesTokenEndingAParagraphIsReplacedByTheDocumentAfterTheText()
+        {
+            bool fSuccess;
+            var generator = Generate(MakeTemplate("See #annex#"), MakeData("<files id=\"annex\"><file pagebreak=\"none\">" +
+                Path.Combine(m_objLetter.TestData, "annex.docx") + "</file></files>"), out fSuccess);
+
+            Assert.True(fSuccess);
+            Assert.Equal("See ", BodyText(generator.DestinationFile));
+            using (var doc = WordprocessingDocument.Open(generator.DestinationFile, false))
+                Assert.Equal("See ", doc.MainDocumentPart.Document.Body.Elements<AltChunk>().Single().PreviousSibling<Paragraph>().InnerText);
+        }
+
+        [Fact]
         public void Generate_MissingTemplateOrDataIsAnErrorAndWritesNothing()
         {
             string sData = MakeData("<text id=\"name\">World</text>");
