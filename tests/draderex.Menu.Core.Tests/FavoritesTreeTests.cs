@@ -41,5 +41,20 @@ namespace draderex.Menu.Core.Tests
 				Assert.Equal(NavigationTargetType.ExternalFile, readme.TargetType);
 			}
 		}
+
+		[Fact]
+		public void MenuExtension_LinkToMissingFileWithChildren_IsLeftOutAndTheRestBuilt()
+		{
+			var xml = new System.Xml.XmlDocument();
+			xml.LoadXml("<Menu><Folder Caption=\"Gone\" Link=\"file:///" + Path.Combine(_dir, "none.txt") + "\"><Item Caption=\"Child\"/></Folder>" +
+				"<Folder Caption=\"Tools\"><Item Caption=\"Start\"/></Folder></Menu>");
+			using (var tree = new FileSystemTree())
+			{
+				FileSystemTreeHelper.CreateMenuTree(xml, tree.Nodes);
+
+				Assert.Equal(new[] { "Tools" }, tree.Nodes.Select(n => n.Text).ToArray());
+				Assert.Equal("Start", tree.Nodes[0].Nodes[0].Text);
+			}
+		}
 	}
 }

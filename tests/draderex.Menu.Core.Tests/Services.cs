@@ -21,6 +21,7 @@ namespace draderex.Menu.Core.Tests
 			Session.Setup(s => s.Version).Returns(() => Version);
 			Session.Setup(s => s.GetClientVersion()).Returns(() => Version);
 			Session.Setup(s => s.ExpandSystemEnvironment(It.IsAny<string>())).Returns((string s) => Environment.ExpandEnvironmentVariables(s));
+			Session.Setup(s => s.IsServiceAllowed(It.IsAny<string>())).Returns(true);
 			Session.Setup(s => s.GetConfigParamBool(It.IsAny<string>(), It.IsAny<string>(), It.IsAny<bool>()))
 				.Returns((string set, string param, bool defaultValue) => ConfigParams.TryGetValue(Key(set, param), out var value) ? value == "1" : defaultValue);
 			Session.Setup(s => s.GetConfigParam(It.IsAny<string>(), It.IsAny<string>(), It.IsAny<string>()))
