@@ -69,6 +69,16 @@ namespace DalreRel.Tools.David.Connector.Tests
     }
 
     [Fact]
+    public void TaskAddEx_SetsTheRequestedReminder()
+    {
+      new TaskItem().AddEx("Call", "", "", "2024-03-06T08:00:00", true, "2024-03-06T07:30:00", false, "");
+
+      var item = Items("PersonalToDo").Single();
+      Assert.Equal("1", (string)item.Element("Reminder"));
+      Assert.Equal("2024-03-06T07:30:00", (string)item.Element("ReminderTime"));
+    }
+
+    [Fact]
     public void TaskAdd_DerivesTimesAndReminderFromDueDate()
     {
       new TaskItem().Add("Call", "x", "2024-03-06T08:00:00", false, "", false, "");
