@@ -283,6 +283,22 @@ namespace DalvaFen.Tests
         }
 
         [Fact]
+        public void Language_WithACustomLcid_ShowsItsNumber()
+        {
+            // 0x1000 is the LCID that custom and unspecified locales report
+            Assert.Equal("[0x1000]", DetectionInfo.languageIdToLanguageString(0x1000));
+            Assert.Equal("[0x0407] - German (Germany) - Deutsch (Deutschland)", DetectionInfo.languageIdToLanguageString(0x0407));
+        }
+
+        [Fact]
+        public void OdbcDriver_WithoutADriverFile_CanBeHashed()
+        {
+            ODBCDriverWrapper driver = new ODBCDriverWrapper { DriverName = "SQL Server" };
+
+            Assert.Equal("SQL Server".GetHashCode(), driver.GetHashCode());
+        }
+
+        [Fact]
         public void MsiComponent_IsLocalOnlyWhenTheInstallerKnowsItsFile()
         {
             DetectionFileInfo local = new DetectionFileInfo(FileInfoType.NetMsi, "{9BB052D0-BE79-D79C-D47D-05771CBDD1AE}", "DalvaFen.exe") { ProductCode = DemoSystem.ProductCode };
