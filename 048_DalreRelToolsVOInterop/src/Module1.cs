@@ -253,7 +253,7 @@ namespace DalreRel.Tools.VOInterop
 									info = new AssemblyReflectionInfo();
 									info.Name = assemblyIdentity.Attributes["name"].Value;
 									info.Version = codeBase.Attributes["version"].Value;
-									info.Culture = assemblyIdentity.Attributes["culture"].Value;
+									info.Culture = assemblyIdentity.GetAttribute("culture");
 									info.PublicKeyToken = assemblyIdentity.GetAttribute("publicKeyToken");
 									info.ProcessorArchitecture = assemblyIdentity.GetAttribute("processorArchitecture");
 									string file;
