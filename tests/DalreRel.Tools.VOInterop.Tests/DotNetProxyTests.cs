@@ -170,6 +170,48 @@ namespace DalreRel.Tools.VOInterop.Tests
     }
 
     [Fact]
+    public void SetLocalCatalogPath_BindsAnAliasWithUpperCaseLetters()
+    {
+      string catalog = NewFolder();
+      string tool = EmitTool(catalog, "1.0.0.0");
+      File.WriteAllText(Path.Combine(catalog, "catalog.xml"),
+        "<catalog><legacyCallTargets><legacyCallTarget alias='EchoTool' assembly='" + tool + ", Version=1.0.0.0, Culture=neutral, PublicKeyToken=null'/></legacyCallTargets></catalog>");
+      try
+      {
+        DotNetProxy.SetLocalCatalogPath(catalog);
+        Assert.Equal(Path.Combine(catalog, tool + ".dll"), Invoke("EchoTool", "Tool.Echo", "Where", null, null));
+      }
+      finally
+      {
+        DotNetProxy.SetLocalCatalogPath(null);
+      }
+    }
+
+    [Fact]
+    public void Resolve_ByBindingConfig_TakesAnIdentityWithoutProcessorArchitecture()
+    {
+      string folder = NewFolder();
+      string tool = EmitTool(folder, "1.0.0.0");
+      string config = Path.Combine(folder, "bindings.config");
+      File.WriteAllText(config,
+        "<configuration><runtime><assemblyBinding xmlns='urn:schemas-microsoft-com:asm.v1'><dependentAssembly>" +
+        "<assemblyIdentity name='" + tool + "' culture='neutral' publicKeyToken='null'/>" +
+        "<codeBase version='1.0.0.0' href='file://" + tool + ".dll'/>" +
+        "</dependentAssembly></assemblyBinding></runtime></configuration>");
+      DotNetProxy.SetLocalCatalogPath(folder);
+      AssemblyResolver.AssemblyBindingConfigList.Add(config);
+      try
+      {
+        var assembly = AssemblyResolver.Resolve(tool + ", Version=1.0.0.0, Culture=neutral, PublicKeyToken=null");
+        Assert.Equal(Path.Combine(folder, tool + ".dll"), assembly.Location);
+      }
+      finally
+      {
+        DotNetProxy.SetLocalCatalogPath(null);
+      }
+    }
+
+    [Fact]
     public void Resolve_BySearchFolders_FindsTheVersionSubfolder()
     {
       string folder = NewFolder();
