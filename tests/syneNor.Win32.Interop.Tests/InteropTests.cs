@@ -98,6 +98,13 @@ namespace syneNor.Win32.Interop.Tests
 		}
 
 		[Fact]
+		public void HtmlHelp_UndefinedWindowTypeGivesTheErrorCode()
+		{
+			var get = new Hhctrl.UnsafeNativeMethods.HH_WINTYPE();
+			Assert.Equal(-1, Hhctrl.Helper.HtmlHelp_GetWinType(0, "help.chm>undefined", ref get));
+		}
+
+		[Fact]
 		public void FileIsShortcut_ForLnkAndUrlFilesOnly()
 		{
 			Assert.True(Shell32.Helper.FileIsShortcut(MakeFile("doc.lnk", "x")));
