@@ -1,3 +1,7 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace DalreRel.Tools.Misc.Tests
@@ -39,6 +43,37 @@ namespace DalreRel.Tools.Misc.Tests
 		{
 			using (var check = new AcrossCheckTerms(m_servers.ScreeningUrl + "SearchTerms/rest?term=%TERM%", "", new[] { "DoNotUse" }))
 				Assert.Equal(3, check.SetTerm("KFZ oder kfz, Email", 1031, 1033));
+		}
+
+		[Fact]
+		public void SetTerm_Rest_SkipsAResultWithAnEmptyTerm()
+		{
+			var port = new TcpListener(IPAddress.Loopback, 0);
+			port.Start();
+			string strUrl = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
+			port.Stop();
+			using (var listener = new HttpListener())
+			{
+				listener.Prefixes.Add(strUrl);
+				listener.Start();
+				listener.BeginGetContext(ar =>
+				{
+					var context = listener.EndGetContext(ar);
+					byte[] answer = Encoding.UTF8.GetBytes("<ArrayOfSearchResult xmlns=\"http://schemas.datacontract.org/2004/07/SearchTermsServiceLib\">" +
+						"<SearchResult><DoNotUseTerm></DoNotUseTerm><StandardSynonyms/></SearchResult>" +
+						"<SearchResult><DoNotUseTerm>KFZ</DoNotUseTerm><StandardSynonyms/></SearchResult></ArrayOfSearchResult>");
+					context.Response.ContentType = "application/xml; charset=utf-8";
+					context.Response.OutputStream.Write(answer, 0, answer.Length);
+					context.Response.Close();
+				}, null);
+				var check = Task.Run(() =>
+				{
+					using (var dialog = new AcrossCheckTerms(strUrl + "rest?term=%TERM%", "", new[] { "DoNotUse" }))
+						return dialog.SetTerm("KFZ oder kfz", 1031, 1033);
+				});
+				Assert.True(check.Wait(20000));
+				Assert.Equal(2, check.Result);
+			}
 		}
 
 		[Fact]
