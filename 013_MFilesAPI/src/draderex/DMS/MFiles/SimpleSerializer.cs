@@ -136,13 +136,19 @@ namespace draderex.DMS.MFiles
 				try
 				{
 					dynamicObject = value;
-					// Only a real object[] converts here. Other collections, such as List<object>,
-					// fall through to the string fallback.
+					// Only a real object[] converts here. Other lists are copied into an object
+					// array below; anything else falls through to the string fallback.
 					dynamicObject = (object[])(dynamic)dynamicObject;
 					return SerializeTypeArray;
 				}
 				catch
 				{
+					System.Collections.IList list = value as System.Collections.IList;
+					if(list != null)
+					{
+						dynamicObject = list.Cast<object>().ToArray();
+						return SerializeTypeArray;
+					}
 					dynamicObject = value;
 					return SerializeTypeString;
 				}
