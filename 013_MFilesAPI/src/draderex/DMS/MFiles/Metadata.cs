@@ -204,23 +204,23 @@ namespace draderex.DMS.MFiles
                 || (propertyDef.DataType == MFilesAPI.MFDataType.MFDatatypeDate && value.Length >= 8)
                 || (propertyDef.DataType == MFilesAPI.MFDataType.MFDatatypeTime && value.Length >= 12)))
             {
-                uint d = 0, d2 = 0, d3 = 0, d4 = 0, d5 = 0, d6 = 0, d7 = 0;
+                uint year = 0, month = 0, day = 0, hour = 0, minute = 0, second = 0, fraction = 0;
                 MFilesAPI.Timestamp timestamp = new MFilesAPI.Timestamp();
-                if (uint.TryParse(value.Substring(0, 4), out d)
-                    && uint.TryParse(value.Substring(4, 2), out d2)
-                    && uint.TryParse(value.Substring(6, 2), out d3)
-                    && (value.Length < 10 || uint.TryParse(value.Substring(8, 2), out d4))
-                    && (value.Length < 12 || uint.TryParse(value.Substring(10, 2), out d5))
-                    && (value.Length < 14 || uint.TryParse(value.Substring(12, 2), out d6))
-                    && (value.Length < 17 || uint.TryParse(value.Substring(14, 3), out d7)))
+                if (uint.TryParse(value.Substring(0, 4), out year)
+                    && uint.TryParse(value.Substring(4, 2), out month)
+                    && uint.TryParse(value.Substring(6, 2), out day)
+                    && (value.Length < 10 || uint.TryParse(value.Substring(8, 2), out hour))
+                    && (value.Length < 12 || uint.TryParse(value.Substring(10, 2), out minute))
+                    && (value.Length < 14 || uint.TryParse(value.Substring(12, 2), out second))
+                    && (value.Length < 17 || uint.TryParse(value.Substring(14, 3), out fraction)))
                 {
-                    timestamp.Year = d;
-                    timestamp.Month = d2;
-                    timestamp.Day = d3;
-                    timestamp.Hour = d4;
-                    timestamp.Minute = d5;
-                    timestamp.Second = d6;
-                    timestamp.Fraction = d7;
+                    timestamp.Year = year;
+                    timestamp.Month = month;
+                    timestamp.Day = day;
+                    timestamp.Hour = hour;
+                    timestamp.Minute = minute;
+                    timestamp.Second = second;
+                    timestamp.Fraction = fraction;
                     // For a property value a timestamp is converted from local time to UTC;
                     // searches keep local time. Dates and times pass the plain value.
                     typedValue.SetValue(propertyDef.DataType, (propertyDef.DataType == MFilesAPI.MFDataType.MFDatatypeTimestamp) ? (ToPropertyValue ? timestamp.LocalTimeToUtc() : timestamp) : (object)timestamp.GetValue());
