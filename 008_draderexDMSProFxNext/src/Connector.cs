@@ -980,13 +980,13 @@ namespace draderex.DMS.ProFx.Next
             IDocument document = GetDocument(foreignId, linkstate);
             // The status is parsed before the allowed choices are checked, so a non-numeric status
             // throws FormatException instead of returning false.
-            int id = int.Parse(status);
+            int statusId = int.Parse(status);
 
             // Choices are checked for the given link state, and the change is applied to the
             // same version of the document.
             if (GetStatusChanges(foreignId, linkstate).ContainsKey(status))
             {
-                document.ChangeStatus(id);
+                document.ChangeStatus(statusId);
                 return true;
             }
 
@@ -1050,9 +1050,9 @@ namespace draderex.DMS.ProFx.Next
                 // an empty string is returned.
                 if (document.Status == status.Description)
                 {
-                    int DocumentType = status.StatusId;
+                    int statusId = status.StatusId;
 
-                    return DocumentType + " - " + document.Status;
+                    return statusId + " - " + document.Status;
                 }
             }
 
