@@ -314,7 +314,7 @@ namespace SQL2Access
 		private string SetSystemMaskFilter(string table, string query)
 		{
 			List<string> maskList = new List<string>();
-			StringBuilder query2 = new StringBuilder(query);
+			StringBuilder filteredQuery = new StringBuilder(query);
 			StringBuilder filter = new StringBuilder("");
 			bool existsSystemMaskField = false;
 
@@ -381,13 +381,13 @@ namespace SQL2Access
 			{
 				// Strips the leading comma, leaving " NULL, 'x'", so the list starts with a space.
 				filter.Remove(0, 1); // remove first comma colon
-				int wherePos = query2.ToString().ToUpper().IndexOf(" WHERE ");
+				int wherePos = filteredQuery.ToString().ToUpper().IndexOf(" WHERE ");
 				if (wherePos >= 0)
 				{
 					// Wraps the existing condition in parentheses: it opens after " WHERE " here
 					// and closes inside the inserted text, so an OR in it cannot escape the added
 					// AND.
-					query2.Insert(wherePos + 7, "(");
+					filteredQuery.Insert(wherePos + 7, "(");
 					// Inserting at index 1 puts the text after that leading space. For example,
 					// "SELECT * FROM T WHERE a=1 OR b=2" becomes "... WHERE (a=1 OR b=2 ) AND
 					// (SystemMask IS NULL OR SystemMask in (NULL, '1'))".
@@ -398,8 +398,8 @@ namespace SQL2Access
 					filter.Insert(1, " WHERE (SystemMask IS NULL OR SystemMask in (");
 				}
 				filter.Append("))");
-				string upperQuery = query2.ToString().ToUpper();
-				int tailPos = query2.Length;
+				string upperQuery = filteredQuery.ToString().ToUpper();
+				int tailPos = filteredQuery.Length;
 				foreach (string clause in new string[] { " GROUP BY ", " HAVING ", " ORDER BY " })
 				{
 					int clausePos = upperQuery.IndexOf(clause, wherePos >= 0 ? wherePos : 0);
@@ -408,13 +408,13 @@ namespace SQL2Access
 						tailPos = clausePos;
 					}
 				}
-				query2.Insert(tailPos, filter.ToString());
+				filteredQuery.Insert(tailPos, filter.ToString());
 				if (this.verboseOutput)
 				{
 					WriteOutput("Additional filter on SystemMask set to query!");
 				}
 			}
-			return query2.ToString();
+			return filteredQuery.ToString();
 		}
 
 		private void WriteOutput(string text)
