@@ -623,10 +623,10 @@ namespace DalreRel.Tools.LinkHelper
 
         public void UpdateJumpList()
         {
-            var p = System.Diagnostics.Process.GetCurrentProcess();
+            var currentProcess = System.Diagnostics.Process.GetCurrentProcess();
             // Jump lists require Windows 7 (6.1) or later and a main window; without a window
             // nothing is updated.
-            if (Environment.OSVersion.Version >= new Version(6, 1) && (p != null) && (p.MainWindowHandle != IntPtr.Zero))
+            if (Environment.OSVersion.Version >= new Version(6, 1) && (currentProcess != null) && (currentProcess.MainWindowHandle != IntPtr.Zero))
             {
                 try
                 {

@@ -383,16 +383,16 @@ namespace DalreRel.Tools.LinkHelper
 
                     bool wait = false;
 
-                    var commandsServiceQualified = _commands.Where(command => !DraderexUrl.CreateEx(command).IsSystemQualified);
-                    var commandsNotServiceQualified = _commands.Where(command => !commandsServiceQualified.Contains(command));
+                    var commandsNotSystemQualified = _commands.Where(command => !DraderexUrl.CreateEx(command).IsSystemQualified);
+                    var commandsSystemQualified = _commands.Where(command => !commandsNotSystemQualified.Contains(command));
 
-                    // service-qualified links or addreses without protocol
+                    // links without system or addreses without protocol
 
-                    if (commandsServiceQualified.Any())
+                    if (commandsNotSystemQualified.Any())
                     {
 
                         int processIdCreated;
-                        StartDRADEREX(commandsServiceQualified.ToList(), appPath, client, IntPtr.Zero, out processIdCreated, out hwnd);
+                        StartDRADEREX(commandsNotSystemQualified.ToList(), appPath, client, IntPtr.Zero, out processIdCreated, out hwnd);
 
                         if (processIdCreated != 0)
                         {
@@ -401,9 +401,9 @@ namespace DalreRel.Tools.LinkHelper
 
                     }
 
-                    // un-service-qualified links (e.g. entries from openLink.asc)
+                    // system-qualified links (e.g. entries from openLink.asc)
 
-                    foreach (var command in commandsNotServiceQualified)
+                    foreach (var command in commandsSystemQualified)
                     {
 
                         if (wait)

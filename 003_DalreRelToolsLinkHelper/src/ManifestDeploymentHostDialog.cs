@@ -214,8 +214,8 @@ namespace DalreRel.Tools.LinkHelper
             // Gap between the log box and the buttons. With the designer layout that is 311 - 305
             // = 6, so the normal height is the full height minus 6 minus the 180 log height, which
             // removes 186 pixels.
-            var d = (_buttonStartDraderexLauncher.Top - _richTextBoxErrorLog.Bottom);
-            _windowHeightNormal = Height - d - _richTextBoxErrorLog.Height;
+            var gap = (_buttonStartDraderexLauncher.Top - _richTextBoxErrorLog.Bottom);
+            _windowHeightNormal = Height - gap - _richTextBoxErrorLog.Height;
             _windowHeightDebug = Height;
             _windowMinSizeNormal = new Size(Width, _windowHeightNormal);
             // The debug layout keeps the full designer size as both its height and its minimum

@@ -575,15 +575,15 @@ namespace DalreRel.Tools.LinkHelper
 
                     // Only the first selected item is used. _CanOpenInExplorer enables this
                     // command only when all selected items share one backend.
-                    Client selectedClient2 = listViewConfiguration.SelectedItems[0] as ClientListViewItem;
-                    if (selectedClient2 == null)
+                    Client clientToOpen = listViewConfiguration.SelectedItems[0] as ClientListViewItem;
+                    if (clientToOpen == null)
                     {
                         break;
                     }
 
                     ProcessStartInfo psi = new ProcessStartInfo();
 
-                    psi.FileName = selectedClient2.Backend.BinPath;
+                    psi.FileName = clientToOpen.Backend.BinPath;
                     psi.Verb = "open";
                     // With ShellExecute and the "open" verb, a folder path opens in the shell's
                     // file browser instead of being run.
@@ -960,28 +960,28 @@ namespace DalreRel.Tools.LinkHelper
                         break;
                     }
 
-                    Client client3 = listViewConfiguration.SelectedItems[0] as ClientListViewItem;
-                    if (client3 == null)
+                    Client clientToValidate = listViewConfiguration.SelectedItems[0] as ClientListViewItem;
+                    if (clientToValidate == null)
                     {
                         break;
                     }
 
-                    Backend backend3 = client3.Backend;
+                    Backend backendToValidate = clientToValidate.Backend;
 
                     // A null or empty result counts as a successful validation.
-                    var manifestValidatationIssues = backend3.CheckNetworkDirectoryManifest();
+                    var manifestValidatationIssues = backendToValidate.CheckNetworkDirectoryManifest();
 
                     string manifestValidatationIssue;
                     if (manifestValidatationIssues != null && manifestValidatationIssues.Count > 0)
                     {
                         manifestValidatationIssue =
                             string.Format(Properties.Resources.An_error_occured_while_validating_the_system___0____Directory____1_____The_following_issues_were_found______2_,
-                            backend3.Name, backend3.BinPath, string.Join(Environment.NewLine, manifestValidatationIssues));
+                            backendToValidate.Name, backendToValidate.BinPath, string.Join(Environment.NewLine, manifestValidatationIssues));
                         MessageBox.Show(manifestValidatationIssue, Properties.Resources.draderex___Validate_Manifest, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
                     else
                     {
-                        manifestValidatationIssue = string.Format(Properties.Resources.The_manifest_of_system___0___was_validated_without_any_error_, backend3.Name);
+                        manifestValidatationIssue = string.Format(Properties.Resources.The_manifest_of_system___0___was_validated_without_any_error_, backendToValidate.Name);
                         MessageBox.Show(manifestValidatationIssue, Properties.Resources.draderex___Validate_Manifest, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     break;

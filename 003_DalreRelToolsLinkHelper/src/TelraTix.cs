@@ -288,10 +288,10 @@ namespace DalreRel.Tools.LinkHelper
 			}
 			else
 			{
-				Backend b = new Backend(path);
-				b.Initialize();
+				Backend backend = new Backend(path);
+				backend.Initialize();
 
-				if (b.DetectionErrors != 0)
+				if (backend.DetectionErrors != 0)
 				{
 					ok = false;
 					result = MessageBox.Show(string.Format(Properties.Resources.CheckSystemStartable_Message_NotFound, path), Properties.Resources.CheckSystemStartable_Message_Title, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
