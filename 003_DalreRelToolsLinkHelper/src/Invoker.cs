@@ -285,7 +285,7 @@ namespace DalreRel.Tools.LinkHelper
                         ResourceManager manager = new ResourceManager("DalreRel.Tools.LinkHelper.amslink.xsd", Assembly.GetExecutingAssembly());
                         string schema = manager.GetString("amslink.xsd");
 
-                        ds.ReadXmlSchema(new StringReader((string)schema));
+                        ds.ReadXmlSchema(new StringReader(schema));
                         try
                         {
                             ds.ReadXml(fileLocation.FullName, XmlReadMode.IgnoreSchema);
@@ -1186,7 +1186,7 @@ namespace DalreRel.Tools.LinkHelper
 
                 if (showSelectSystemDlg)
                 {
-                    SelectSystemDialog ssDlg = new SelectSystemDialog(dir == null ? (string)null : dir.FullName, 0);
+                    SelectSystemDialog ssDlg = new SelectSystemDialog(dir == null ? null : dir.FullName, 0);
                     ssDlg.ShowDialog();
                     if (ssDlg.DialogResult == DialogResult.Cancel)
                     {

@@ -184,7 +184,7 @@ namespace DalreRel.Tools.LinkHelper
                 // terminator, and the list ends in a double null, so the last character read is
                 // the trailing separator of the last name; dropping it keeps Split from yielding
                 // an empty entry.
-                string content = Marshal.PtrToStringAuto(returnBuffer, (int)length).ToString();
+                string content = Marshal.PtrToStringAuto(returnBuffer, (int)length);
                 result.AddRange(content.Substring(0, content.Length - 1).Split(new char[] { '\0' }));
             }
             Marshal.FreeCoTaskMem(returnBuffer);
