@@ -174,28 +174,28 @@ namespace DalreRel.Tools.LinkHelper
 
 			// The format value is used as bit flags: 1 protocol, 2 backend alias, 4 client (only
 			// with 2), 8 service, 16 parameters, 32 encoded values, 64 sorted parameters.
-			if (((int)urlFormat & 1) > 0)
+			if ((urlFormat & DraderexUrlFormat.Protocol) != 0)
 			{
 				// protocol
 				str += (Protocol ?? "draderex") + "://";
 			}
-			if (((int)urlFormat & 2) > 0)
+			if ((urlFormat & DraderexUrlFormat.BackendAlias) != 0)
 			{
 				// systemAlias / clientId or clientAlias
 				str += !string.IsNullOrEmpty(BackendAlias) ? BackendAlias + "/" : (Protocol == "draderex") ? string.Empty : "%backendAlias%/";
-				if (((int)urlFormat & 4) > 0)
+				if ((urlFormat & DraderexUrlFormat.ClientAlias) != 0)
 				{
 					// A client alias wins over the id; id 0 means no client and is omitted for
 					// draderex.
 					str += !string.IsNullOrEmpty(ClientAlias) ? ClientAlias + "/" : ClientId != 0 ? ClientId.ToString() + "/" : Protocol == "draderex" ? string.Empty : "%clientAlias%/";
 				}
 			}
-			if (((int)urlFormat & 8) > 0)
+			if ((urlFormat & DraderexUrlFormat.Service) != 0)
 			{
 				// service
 				str += Service ?? string.Empty;
 			}
-			if (((int)urlFormat & 16) > 0)
+			if ((urlFormat & DraderexUrlFormat.Parameters) != 0)
 			{
 				// parameters
 
@@ -203,7 +203,7 @@ namespace DalreRel.Tools.LinkHelper
 				bool first = true;
 				if (Parameters.Count > 0)
 				{
-					foreach (string key in ((int)urlFormat & 64) > 0 ? Parameters.Keys.OrderBy(k => k, StringComparer.OrdinalIgnoreCase) : Parameters.Keys.AsEnumerable())
+					foreach (string key in (urlFormat & DraderexUrlFormat.SortedParameters) != 0 ? Parameters.Keys.OrderBy(k => k, StringComparer.OrdinalIgnoreCase) : Parameters.Keys.AsEnumerable())
 					{
 						if (first)
 						{
@@ -219,7 +219,7 @@ namespace DalreRel.Tools.LinkHelper
 						// bare key.
 						if (!string.IsNullOrEmpty(value))
 						{
-							str += "=" + (((int)urlFormat & 32) > 0 ? Uri.EscapeDataString(Uri.UnescapeDataString(value)) : value);
+							str += "=" + ((urlFormat & DraderexUrlFormat.Encoded) != 0 ? Uri.EscapeDataString(Uri.UnescapeDataString(value)) : value);
 						}
 					}
 				}
