@@ -29,9 +29,9 @@ namespace SQL2AccessCmd
                         // caught below and gives exit code -1.
                         p.EnsureCurrentDirectoryHasLicense();
 
-                        using (SQL2Access.SQL2Access a = new SQL2Access.SQL2Access(p))
+                        using (SQL2Access.SQL2Access transfer = new SQL2Access.SQL2Access(p))
                         {
-                            if (!a.Execute())
+                            if (!transfer.Execute())
                             {
                                 exitCode = -1;
                                 System.Diagnostics.Trace.WriteLine(Environment.CommandLine);
@@ -214,22 +214,22 @@ namespace SQL2AccessCmd
 			// required. A missing one makes this return null, and Main then shows help.
 			if ((dbServer != null) && (dbCatalog != null) && (table != null) && (file != null))
 			{
-                var connectionStringMSSQl = string.Format("Provider=SQLOLEDB;Data Source={0};Initial Catalog={1};Integrated Security=SSPI", dbServer, dbCatalog);
+                var sourceConnectionString = string.Format("Provider=SQLOLEDB;Data Source={0};Initial Catalog={1};Integrated Security=SSPI", dbServer, dbCatalog);
                 // In both directions the SQL Server string goes to one connection and the Jet
                 // string to the other. For export, the second connection is switched to the Access
                 // file; for import, the first connection is. The parameter's first connection is
                 // therefore always the source.
-                var connectionStringAccess = connectionStringMSSQl;
+                var destinationConnectionString = sourceConnectionString;
                 if (isExport)
                 {
-                    connectionStringAccess = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;User Id=Admin;Data Source={0};Persist Security Info=False", file);
+                    destinationConnectionString = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;User Id=Admin;Data Source={0};Persist Security Info=False", file);
                 }
                 else
                 {
-                    connectionStringMSSQl = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;User Id=Admin;Data Source={0};Persist Security Info=False", file);
+                    sourceConnectionString = string.Format("Provider=Microsoft.Jet.OLEDB.4.0;User Id=Admin;Data Source={0};Persist Security Info=False", file);
                 }
 
-                var parameter = new TransferParameter(file, new OleDbConnection(connectionStringMSSQl), table, query, new OleDbConnection(connectionStringAccess), null, suffix, method, wherefilter, considerMask, autobit, verbose);
+                var parameter = new TransferParameter(file, new OleDbConnection(sourceConnectionString), table, query, new OleDbConnection(destinationConnectionString), null, suffix, method, wherefilter, considerMask, autobit, verbose);
                 return parameter;
             }
 
@@ -238,26 +238,26 @@ namespace SQL2AccessCmd
 
         private static void ShowHelp()
         {
-            var sb = "";
-            sb += "\r\nSQL2AccessCmd [-S<server>] -D<database> -F<filename> -T<table> \r\n";
-            sb += "options: [-<action>] [-Q<query>] [-X<suffix>] [-O[0|1|2|3]] [-W<filter>] [-C] [-V] \r\n";
-            sb += "-S<server>    SQL Server name, default is '(local)' \r\n";
-            sb += "-D<database>  Database name \r\n";
-            sb += "-F<filename>  Access filename \r\n";
-            sb += "-T<table>     Table name \r\n";
-            sb += "-Q<query>     Simple query of source data \r\n";
-            sb += "-O<method>    Overwrite method in destination: \r\n";
-            sb += "              0 = none\r\n";
-            sb += "              1 = overwrite existing data (default)\r\n";
-            sb += "              2 = truncate all data in destination table\r\n";
-            sb += "              3 = drop and recreate destination table\r\n";
-            sb += "-W<filter>    Apply filter when truncating data. Ingored if -O2 is not set.\r\n";
-            sb += "              Sample: -W\"LANG_ID='0407'\"\r\n";
-            sb += "-<action>     EXPORT to Access (default) or IMPORT from Access \r\n";
-            sb += "-X<suffix>    Suffix to add to source table name specifying destination name\r\n";
-            sb += "-C            Consider SystemMask to append as filter to query\r\n";
-            sb += "-V            Verbose output mode";
-            Console.WriteLine(sb);
+            var help = "";
+            help += "\r\nSQL2AccessCmd [-S<server>] -D<database> -F<filename> -T<table> \r\n";
+            help += "options: [-<action>] [-Q<query>] [-X<suffix>] [-O[0|1|2|3]] [-W<filter>] [-C] [-V] \r\n";
+            help += "-S<server>    SQL Server name, default is '(local)' \r\n";
+            help += "-D<database>  Database name \r\n";
+            help += "-F<filename>  Access filename \r\n";
+            help += "-T<table>     Table name \r\n";
+            help += "-Q<query>     Simple query of source data \r\n";
+            help += "-O<method>    Overwrite method in destination: \r\n";
+            help += "              0 = none\r\n";
+            help += "              1 = overwrite existing data (default)\r\n";
+            help += "              2 = truncate all data in destination table\r\n";
+            help += "              3 = drop and recreate destination table\r\n";
+            help += "-W<filter>    Apply filter when truncating data. Ingored if -O2 is not set.\r\n";
+            help += "              Sample: -W\"LANG_ID='0407'\"\r\n";
+            help += "-<action>     EXPORT to Access (default) or IMPORT from Access \r\n";
+            help += "-X<suffix>    Suffix to add to source table name specifying destination name\r\n";
+            help += "-C            Consider SystemMask to append as filter to query\r\n";
+            help += "-V            Verbose output mode";
+            Console.WriteLine(help);
         }
     }
 }
