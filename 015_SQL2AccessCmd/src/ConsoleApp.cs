@@ -78,8 +78,6 @@ namespace SQL2AccessCmd
 
         private static TransferParameter ParseParameter(string[] args)
         {
-            int argCount = args.Length;
-
             string dbServer  = "(local)";   // -S
 			string dbCatalog = null;        // -D
 			string file      = null;        // -F
