@@ -96,9 +96,9 @@ namespace DalreRel.Tools.Notes.Connector
                         // With equal start and end the end is derived from the profile's
                         // DefaultDuration, or 60 minutes when the item is absent. For example, a
                         // start of 09:00 with DefaultDuration 45 gives an end of 09:45.
-                        if ((bool)Conversions.ToBoolean(NewLateBinding.LateGet(m_mailProfile, null, "HasItem", new object[] { "DefaultDuration" }, null, null, null)))
+                        if (Conversions.ToBoolean(NewLateBinding.LateGet(m_mailProfile, null, "HasItem", new object[] { "DefaultDuration" }, null, null, null)))
                         {
-                            durationInMinutes = (int)Conversions.ToInteger(NewLateBinding.LateIndexGet(NewLateBinding.LateGet(m_mailProfile, null, "GetItemValue", new object[] { "DefaultDuration" }, null, null, null), new object[] { 0 }, (string[])null));
+                            durationInMinutes = Conversions.ToInteger(NewLateBinding.LateIndexGet(NewLateBinding.LateGet(m_mailProfile, null, "GetItemValue", new object[] { "DefaultDuration" }, null, null, null), new object[] { 0 }, (string[])null));
                         }
                         // AddMinutes takes a double, so the int duration is widened. A zero
                         // duration makes the end equal the start.
@@ -149,12 +149,12 @@ namespace DalreRel.Tools.Notes.Connector
                         // AppointmentLead is taken as positive minutes and negated: a lead of 15
                         // gives -15.
                         short alarmOffsetInMinutes = -30; 
-                        if ((bool)Conversions.ToBoolean(NewLateBinding.LateGet(m_mailProfile, null, "HasItem", new object[] { "AppointmentLead" }, null, null, null)))
+                        if (Conversions.ToBoolean(NewLateBinding.LateGet(m_mailProfile, null, "HasItem", new object[] { "AppointmentLead" }, null, null, null)))
                         {
                             // The cast to short fails with an overflow for magnitudes above 32767.
                             // That exception ends in the catch below and the document is never
                             // opened.
-                            alarmOffsetInMinutes = (short)Conversions.ToShort(Operators.MultiplyObject(NewLateBinding.LateIndexGet(NewLateBinding.LateGet(m_mailProfile, null, "GetItemValue", new object[] { "AppointmentLead" }, null, null, null), new object[] { 0 }, (string[])null), (object)(-1)));
+                            alarmOffsetInMinutes = Conversions.ToShort(Operators.MultiplyObject(NewLateBinding.LateIndexGet(NewLateBinding.LateGet(m_mailProfile, null, "GetItemValue", new object[] { "AppointmentLead" }, null, null, null), new object[] { 0 }, (string[])null), -1));
                         }
                         objArgs = new object[] { "$AlarmOffset", alarmOffsetInMinutes };
                         copyBack = new bool[] { false, true};
@@ -296,9 +296,9 @@ namespace DalreRel.Tools.Notes.Connector
                         // when TaskLead is absent. For example, a TaskLead of 2 gives -2880.
                         if (System.Math.Abs(taskLeadOffsetInMinuites) < 1440)
                         {
-                            if ((bool)Conversions.ToBoolean(NewLateBinding.LateGet(m_mailProfile, null, "HasItem", new object[] { "TaskLead" }, null, null, null)))
+                            if (Conversions.ToBoolean(NewLateBinding.LateGet(m_mailProfile, null, "HasItem", new object[] { "TaskLead" }, null, null, null)))
                             {
-                                taskLeadOffsetInMinuites = (double)Conversions.ToDouble(Operators.MultiplyObject(NewLateBinding.LateIndexGet(NewLateBinding.LateGet(m_mailProfile, null, "GetItemValue", new object[] { "TaskLead" }, null, null, null), new object[] { 0 }, (string[])null), (object)(-1440)));
+                                taskLeadOffsetInMinuites = Conversions.ToDouble(Operators.MultiplyObject(NewLateBinding.LateIndexGet(NewLateBinding.LateGet(m_mailProfile, null, "GetItemValue", new object[] { "TaskLead" }, null, null, null), new object[] { 0 }, (string[])null), -1440));
                             }
                             else
                             {
