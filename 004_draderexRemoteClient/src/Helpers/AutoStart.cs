@@ -17,13 +17,13 @@ namespace draderex.RemoteClient.Helpers
             if (user == null)
                 return false;
 
-            string s = (string)user.GetValue(ApplicationKey);
-            if (s == null)
+            string storedCommand = (string)user.GetValue(ApplicationKey);
+            if (storedCommand == null)
                 return false;
 
             // Autostart counts as enabled only when the stored command equals the current exe path
             // plus /minimized, so after the exe is moved it reads as disabled.
-            return s == GetStartupPath();
+            return storedCommand == GetStartupPath();
         }
 
         public static void SetAutoStart(bool isEnabled)

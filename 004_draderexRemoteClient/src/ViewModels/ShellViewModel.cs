@@ -172,11 +172,11 @@ namespace draderex.RemoteClient.ViewModels
                 }
 
 				//Alle Dokumentenklassen der Liste als bekannt markieren
-				foreach (var ClassInfo in ProFileDocumentTypes)
+				foreach (var documentType in ProFileDocumentTypes)
 				{
                     // Name matching is exact and case sensitive, because List.Contains uses the
                     // default string comparer.
-                    ClassInfo.IsKnownInDraderex = knownTypes.Contains(ClassInfo.Name);
+                    documentType.IsKnownInDraderex = knownTypes.Contains(documentType.Name);
                 }
 
                 //Bekannte Dokumentenklassen ganz nach oben sortieren
