@@ -111,13 +111,13 @@ namespace DalreRel.Win.MenuApp.PlugIns
             {
                 return entry.Value;
             }
-            var entry2 = this._aliases.FirstOrDefault(a => address.StartsWith("%" + a.Key + "%/", StringComparison.OrdinalIgnoreCase)
+            var prefixEntry = this._aliases.FirstOrDefault(a => address.StartsWith("%" + a.Key + "%/", StringComparison.OrdinalIgnoreCase)
                 || address.StartsWith("%" + a.Key + "%?", StringComparison.OrdinalIgnoreCase));
-            if (entry2.Key != null)
+            if (prefixEntry.Key != null)
             {
                 // Skips the alias plus its two percent signs; for "%Docs%/a" with Docs = "C:\d"
                 // the result is "C:\d/a".
-                return entry2.Value + address.Substring(entry2.Key.Length + 2);
+                return prefixEntry.Value + address.Substring(prefixEntry.Key.Length + 2);
             }
             return address;
         }
@@ -140,12 +140,12 @@ namespace DalreRel.Win.MenuApp.PlugIns
                 return "%" + entry.Key + "%";
             }
             // The longest matching value wins, so a nested alias is preferred over its parent.
-            var entry2 = this._aliases.Where(a => normalizedAddress.StartsWith(a.Value + "/", StringComparison.OrdinalIgnoreCase)
+            var prefixEntry = this._aliases.Where(a => normalizedAddress.StartsWith(a.Value + "/", StringComparison.OrdinalIgnoreCase)
                 || normalizedAddress.StartsWith(a.Value + "?", StringComparison.OrdinalIgnoreCase)).OrderByDescending(a => a.Value.Length).FirstOrDefault();
-            if (entry2.Key != null)
+            if (prefixEntry.Key != null)
             {
                 // For value "C:\d" and address "C:\d/a" the result is "%Docs%/a".
-                return "%" + entry2.Key + "%" + normalizedAddress.Substring(entry2.Value.Length);
+                return "%" + prefixEntry.Key + "%" + normalizedAddress.Substring(prefixEntry.Value.Length);
             }
             return address;
         }

@@ -1445,9 +1445,9 @@ namespace DalreRel.Win.MenuApp.Preview
                 foreignId = previewLink.ForeignId;
             }
 
-            int timeTaken1 = timeout;
-            Icon icon = PlugIn.EnvironmentInfo.GetAssociatedIconForFile(loc, false, ref timeTaken1);
-            time = timeTaken1;
+            int timeTaken = timeout;
+            Icon icon = PlugIn.EnvironmentInfo.GetAssociatedIconForFile(loc, false, ref timeTaken);
+            time = timeTaken;
             return new ListViewItemDataContainer(previewLink.Caption, loc, icon);
         }
 

@@ -438,8 +438,8 @@ namespace DalreRel.Win.MenuApp.PlugIns.WebView2
         {
             WinFormsSynchronizationContext.Current.Post((_) =>
             {
-                var obj = PlugIn.MdiParentForm.BrowserNavigate(e.Uri, BrowserNavigateFlag.NewWindow);
-                if (obj is WebView2BrowserForm webForm)
+                var newWindow = PlugIn.MdiParentForm.BrowserNavigate(e.Uri, BrowserNavigateFlag.NewWindow);
+                if (newWindow is WebView2BrowserForm webForm)
                 {
                     webForm._newWindowFrameName = e.Name;
                 }
