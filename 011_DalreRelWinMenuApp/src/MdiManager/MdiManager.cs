@@ -1270,8 +1270,8 @@ namespace DalreRel.Win.MenuApp.MdiManager
 							this._activeMdiChildForm.Form.WindowState = FormWindowState.Normal;
 						}
 
-						var _procen = PlugIn.GetPlugIns<IBrowserDocumentProcessor>();
-						foreach (IBrowserDocumentProcessor _processor in _procen)
+						var _processors = PlugIn.GetPlugIns<IBrowserDocumentProcessor>();
+						foreach (IBrowserDocumentProcessor _processor in _processors)
 						{
 							// The processor chain stops at the first processor that returns false.
 							// Processors after it are not told about the activation. This class
