@@ -102,7 +102,7 @@ namespace DalreRel.Win.MenuApp
                 // The tool is started by file name only, so it must be found through the normal
                 // process search path; any start failure is logged and shown as "not installed".
                 string backendBinPath = DRADEREXSessionProxy.Backend.BinPath;
-                Process process = Process.Start(
+                Process.Start(
                         "dalvafen.exe",
                         string.Format(
                             "check \"{0}\" -mand:{1}",

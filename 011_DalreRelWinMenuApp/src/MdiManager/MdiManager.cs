@@ -204,7 +204,6 @@ namespace DalreRel.Win.MenuApp.MdiManager
 			if (tab == null) { return; }
 
 			IMdiChildForm _MdiChildForm = tab.Form as IMdiChildForm;
-			Infragistics.Win.UltraWinDock.MdiChildForm _ToolWindowForm = tab.Form as MdiChildForm;
 			if (_MdiChildForm != null)
 			{
 				this._ActiveMdiChildForm = _MdiChildForm;
