@@ -398,7 +398,7 @@ namespace DalreRel.Win.MenuApp.FileDrop
 
 				files = new NativeMethods.FILEDESCRIPTOR[fileCount];
 				// This skips the header so the pointer lands on the first descriptor in the array.
-				lpFileGroupDescriptor = (IntPtr) ( (long) (IntPtr) lpFileGroupDescriptor + (long) (IntPtr) Marshal.OffsetOf( typeof( NativeMethods.FILEGROUPDESCRIPTORW ), "fgd" ) );
+				lpFileGroupDescriptor = (IntPtr) ( (long) lpFileGroupDescriptor + (long) Marshal.OffsetOf( typeof( NativeMethods.FILEGROUPDESCRIPTORW ), "fgd" ) );
 
 				for ( int index = 0; index < (int) fileCount; ++index )
 				{
@@ -439,7 +439,7 @@ namespace DalreRel.Win.MenuApp.FileDrop
 
 					// The step uses the marshalled size of the actual form, because ANSI and wide
 					// descriptors differ in size.
-					lpFileGroupDescriptor = (IntPtr) ( (long) (IntPtr) lpFileGroupDescriptor + Marshal.SizeOf( fileDescriptorType ) );
+					lpFileGroupDescriptor = (IntPtr) ( (long) lpFileGroupDescriptor + Marshal.SizeOf( fileDescriptorType ) );
 				}
 			}
 #pragma warning disable 168
