@@ -255,7 +255,7 @@ namespace draderex.ProFileDmsPreview
                     {
                       byte[] buffer = new byte[4096];
                       int readCount = 0;
-                      while ((readCount = rd.Read(buffer, 0, 4096)) > 0)
+                      while ((readCount = rd.Read(buffer, 0, buffer.Length)) > 0)
                       {
                         wr.Write(buffer, 0, readCount);
                       }
