@@ -56,14 +56,14 @@ namespace draderex.RemoteClient.SignalR
         protected virtual void Connection_ConnectionSlow()
         {
         }
-        protected virtual void Connection_Error(System.Exception obj)
+        protected virtual void Connection_Error(System.Exception error)
         {
         }
         /// <summary>
         /// Reports the connection's current State rather than the new state carried in the
         /// StateChange argument.
         /// </summary>
-        protected virtual void Connection_StateChanged(StateChange obj)
+        protected virtual void Connection_StateChanged(StateChange change)
         {
             OnConnectionStateChanged(Connection.State);
         }
@@ -73,7 +73,7 @@ namespace draderex.RemoteClient.SignalR
         protected virtual void Connection_Reconnected()
         {
         }
-        protected virtual void Connection_Received(string obj)
+        protected virtual void Connection_Received(string data)
         {
         }
         #endregion Events
