@@ -307,14 +307,14 @@ namespace draderex.DMS.EloIx
                 metadata.DocumentType = docTypeId;
             }
 
-            string dummy;
+            string value;
             // The short name defaults to the file name without its extension, for example
             // "invoice" for "C:\in\invoice.pdf".
-            if (!metadata.TryGetValue("_ELO_OBJSHORT", out dummy) || string.IsNullOrEmpty(dummy))
+            if (!metadata.TryGetValue("_ELO_OBJSHORT", out value) || string.IsNullOrEmpty(value))
             {
                 metadata["_ELO_OBJSHORT"] = Path.GetFileNameWithoutExtension(fileName);
             }
-            if (!metadata.TryGetValue("ELO_FNAME", out dummy) || string.IsNullOrEmpty(dummy))
+            if (!metadata.TryGetValue("ELO_FNAME", out value) || string.IsNullOrEmpty(value))
             {
                 metadata["ELO_FNAME"] = Path.GetFileName(fileName);
             }
