@@ -986,8 +986,8 @@ namespace draderex.DMS.ProFx
             {
                 // This document is created only to give ConvertToProfileDates a typed target for
                 // converting dates. It is not committed here.
-                var doc1 = entityContext.CreateDocument(GetFullQualifiedDocumentType(documentType));
-                metadata.ConvertToProfileDates(doc1); //converting dates to roundtrip format
+                var dateTargetDoc = entityContext.CreateDocument(GetFullQualifiedDocumentType(documentType));
+                metadata.ConvertToProfileDates(dateTargetDoc); //converting dates to roundtrip format
                 foreach (var field in metadata)
                 {
                     string key = field.Key;
