@@ -277,7 +277,7 @@ namespace draderex.DMS.ProFx
             {
                 var metadata =
                     new Metadata((Dictionary<string, object>) SimpleSerializer.Deserialize(metadataSerialized));
-                var newMetadata      = (Metadata)(this.GetConnector(connectorId).SetDocumentMetadata(foreignId, metadata));
+                var newMetadata      = this.GetConnector(connectorId).SetDocumentMetadata(foreignId, metadata);
                 result[0]            = "1";
                 result[1]            = "";
                 result[2]            = "";
