@@ -37,11 +37,11 @@ namespace draderex.StaffPlanning
 			// Get resources manager
 			_resources = new ResourceManager("draderex.StaffPlanning.WinForms.resources.App", Assembly.GetExecutingAssembly());
 			// Parse command line arguments
-			ArrayList p = new ArrayList(args.Length);
+			ArrayList positionalArgs = new ArrayList(args.Length);
 			// Collects switches other than apppath, still with their leading '-' or '/', for the
 			// session command line built below.
-			ArrayList q = new ArrayList();
-			for (int z = args.Length, i=0; i < z; i++)
+			ArrayList switchArgs = new ArrayList();
+			for (int argCount = args.Length, i=0; i < argCount; i++)
 			{
 				String arg = args[i];
 				// An argument starting with a single quote has its first and last characters
@@ -57,18 +57,18 @@ namespace draderex.StaffPlanning
 					{
 						// The search for '=' starts at index 1, so a switch that is only "=" keeps
 						// its text and is not treated as apppath.
-						int p0 = s.IndexOf('=', 1);
-						if (p0 >= 0)
-							s = s.Substring(0, p0);
+						int separatorIndex = s.IndexOf('=', 1);
+						if (separatorIndex >= 0)
+							s = s.Substring(0, separatorIndex);
 
 						if (s == "apppath")
 						{
 							// The value starts two characters past '=' because s had the leading
-							// switch character removed, so p0 + 1 in s is p0 + 2 in arg; with no
-							// '=' (p0 is -1) this reads from the second character on.
-							if (arg.Length > p0 + 2)
+							// switch character removed, so separatorIndex + 1 in s is separatorIndex + 2 in arg; with no
+							// '=' (separatorIndex is -1) this reads from the second character on.
+							if (arg.Length > separatorIndex + 2)
 							{
-								arg = arg.Substring(p0 + 2).Trim();
+								arg = arg.Substring(separatorIndex + 2).Trim();
 								int l = arg.Length;
 								if (arg[0] == '\'' || arg[0] == '"')
 								{
@@ -96,13 +96,13 @@ namespace draderex.StaffPlanning
 						}
 						else
 						{
-							q.Add(arg);
+							switchArgs.Add(arg);
 						}
 					}
 				}
 				else
 				{
-					p.Add(arg);
+					positionalArgs.Add(arg);
 				}
 			}
 			
@@ -114,32 +114,32 @@ namespace draderex.StaffPlanning
 				int mandant = 0;
 				// Convert commandline to a string that is compatible to InitializeExternalApplication API
 				StringBuilder line = new StringBuilder();
-				foreach (string s in q)
+				foreach (string s in switchArgs)
 				{
 					// Switches use ':' for values, unlike apppath which uses '='; the key is kept
 					// with its colon so "user:" and "u:" can be matched directly.
-					string t = s.Substring(1).ToLower(CultureInfo.InvariantCulture);
-					int p0 = t.IndexOf(':');
-					if (p0 >= 0)
+					string switchName = s.Substring(1).ToLower(CultureInfo.InvariantCulture);
+					int separatorIndex = switchName.IndexOf(':');
+					if (separatorIndex >= 0)
 					{
-						t = t.Substring(0, p0+1);
+						switchName = switchName.Substring(0, separatorIndex+1);
 					}
-					switch(t)
+					switch(switchName)
 					{
 					case "user:":
 					case "u:":
-						// p0 counts from t, which lacks the switch character, so p0 + 2 is the
+						// separatorIndex counts from switchName, which lacks the switch character, so separatorIndex + 2 is the
 						// first character after the colon in s.
-						user =	s.Substring(p0 + 2);
+						user =	s.Substring(separatorIndex + 2);
 						break;
 					case "mand:":
 					case "m:":
-						double dbl;
+						double mandantValue;
 						// Parsed as double with integer style and then cast, so "-m:12" gives
 						// mandant 12; a value that does not parse leaves mandant at 0.
-						if (double.TryParse(s.Substring(p0 + 2), NumberStyles.Integer, CultureInfo.InvariantCulture, out dbl))
+						if (double.TryParse(s.Substring(separatorIndex + 2), NumberStyles.Integer, CultureInfo.InvariantCulture, out mandantValue))
 						{
-							mandant = (int)dbl;
+							mandant = (int)mandantValue;
 						}
 						break;
 					case "help":
@@ -166,7 +166,7 @@ namespace draderex.StaffPlanning
 						// resource lookups used the thread's original culture.
 						Thread.CurrentThread.CurrentCulture = DRADEREXSession.Culture;
 						Thread.CurrentThread.CurrentUICulture = DRADEREXSession.Culture;
-						Application.Run(new MainForm(p));
+						Application.Run(new MainForm(positionalArgs));
 						return;
 					}
 				}

@@ -27,30 +27,30 @@ namespace draderex.StaffPlanning
 		public MainForm(ArrayList parameters)
 		{
 			InitializeComponent();
-			string s1, s2, s3;
-			// Positional arguments must come in threes: task id, a number parsed as double, then
-			// mode; one or two arguments make the index read throw.
+			string resourceIdArg, minFreeKapArg, planPersonsArg;
+			// Positional arguments must come in threes: resource id, minFreeKap parsed as double, then
+			// planPersons; one or two arguments make the index read throw.
 			if (parameters.Count > 0)
 			{
-				s1 = (string)parameters[0];
-				s2 = (string)parameters[1];
-				s3 = (string)parameters[2];
+				resourceIdArg = (string)parameters[0];
+				minFreeKapArg = (string)parameters[1];
+				planPersonsArg = (string)parameters[2];
 			}
 			else
 			{
                 // Used only when no positional arguments were given.
-                s1 = "e30d6b29-4453-11d3-a447-00e0290a67ab";
-                s2 = "0";
-				s3 = "99";
+                resourceIdArg = "e30d6b29-4453-11d3-a447-00e0290a67ab";
+                minFreeKapArg = "0";
+				planPersonsArg = "99";
 			}
-			Guid taskId = new Guid(s1);
+			Guid resourceId = new Guid(resourceIdArg);
 			// Float style allows an exponent or decimal point, but a value with a fractional part
 			// makes int.Parse throw.
-			int mode = int.Parse(s3, System.Globalization.NumberStyles.Float, System.Globalization.NumberFormatInfo.InvariantInfo);
-			double x = double.Parse(s2, System.Globalization.NumberStyles.Float, System.Globalization.NumberFormatInfo.InvariantInfo);
+			int planPersons = int.Parse(planPersonsArg, System.Globalization.NumberStyles.Float, System.Globalization.NumberFormatInfo.InvariantInfo);
+			double minFreeKap = double.Parse(minFreeKapArg, System.Globalization.NumberStyles.Float, System.Globalization.NumberFormatInfo.InvariantInfo);
 
             mainControl = new StaffPlanningControl();
-            mainControl.Initialize(taskId, mode, x);
+            mainControl.Initialize(resourceId, planPersons, minFreeKap);
 			
 			mainControl.Dock = DockStyle.Fill;
 			Controls.Add(mainControl);
