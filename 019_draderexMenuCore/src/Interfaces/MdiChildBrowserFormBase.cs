@@ -44,9 +44,9 @@ namespace draderex.Menu.Core.Interfaces
 				} else if (UrlHelper.UrlEquals(url, PlugIn.MdiParentForm.AccessDeniedUrl, true)) {
 					browserAccessCredential = BrowserAccessCredential.Allowed;
 				} else {
-					int num;
-					if ((num = url.IndexOf('?')) > -1) {
-						url = url.Substring(0, num);
+					int queryIndex;
+					if ((queryIndex = url.IndexOf('?')) > -1) {
+						url = url.Substring(0, queryIndex);
 					}
 					Uri uri = new Uri(url);
 					try {

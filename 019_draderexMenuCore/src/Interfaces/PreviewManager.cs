@@ -91,12 +91,12 @@ namespace draderex.Menu.Core.Interfaces
 
 		public override int GetHashCode()
 		{
-			int num = 0;
-			num ^= Type.GetHashCode();
+			int hashCode = 0;
+			hashCode ^= Type.GetHashCode();
 			if (Links != null) {
-				num ^= Links.GetHashCode();
+				hashCode ^= Links.GetHashCode();
 			}
-			return num;
+			return hashCode;
 		}
 	}
 
@@ -194,18 +194,18 @@ namespace draderex.Menu.Core.Interfaces
 
 		public override int GetHashCode()
 		{
-			int num = 0;
-			num ^= Type.GetHashCode();
+			int hashCode = 0;
+			hashCode ^= Type.GetHashCode();
 			if (Caption != null) {
-				num ^= Caption.GetHashCode();
+				hashCode ^= Caption.GetHashCode();
 			}
 			if (Link != null) {
-				num ^= Link.GetHashCode();
+				hashCode ^= Link.GetHashCode();
 			}
 			if (ForeignId != null) {
-				num ^= ForeignId.GetHashCode();
+				hashCode ^= ForeignId.GetHashCode();
 			}
-			return num;
+			return hashCode;
 		}
 	}
 }
