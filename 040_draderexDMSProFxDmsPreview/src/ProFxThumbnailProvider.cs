@@ -357,10 +357,9 @@ namespace draderex.DMS.ProFxDmsPreview
                             }
                             else if (_thumbnails.Count > _maxCachedThumbnails)
                             {
-                                // This local shadows the field and holds the number of entries to
-                                // evict: a tenth of the limit, at least 1. With 1000, reaching
-                                // 1001 entries evicts the 100 least recently used.
-                                int _maxCachedThumbnails = Math.Max(this._maxCachedThumbnails / 10, 1);
+                                // The number of entries to evict: a tenth of the limit, at least 1. With 1000,
+                                // reaching 1001 entries evicts the 100 least recently used.
+                                int evictCount = Math.Max(_maxCachedThumbnails / 10, 1);
                                 List<CachedFileItem> list = new List<CachedFileItem>(_thumbnails.Values);
                                 list.Sort(delegate(CachedFileItem a, CachedFileItem b)
                                 {
@@ -368,7 +367,7 @@ namespace draderex.DMS.ProFxDmsPreview
                                 });
                                 // The list is sorted oldest first, so cutting the tail leaves
                                 // exactly the entries to evict.
-                                list.RemoveRange(_maxCachedThumbnails, list.Count - _maxCachedThumbnails);
+                                list.RemoveRange(evictCount, list.Count - evictCount);
                                 foreach (CachedFileItem item in list)
                                 {
                                     try
