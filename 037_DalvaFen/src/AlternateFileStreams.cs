@@ -16,7 +16,7 @@ namespace DalvaFen {
                 // Combines the two 32-bit halves into one 64-bit value; for example High 1 and Low
                 // 16 give 4294967312. Low is signed, so a low half at or above 0x80000000 is added
                 // as a negative number.
-                return ((long)High * 4294967296L) + (long)Low;
+                return (High * 4294967296L) + Low;
             }
         }
 
@@ -172,7 +172,7 @@ namespace DalvaFen {
             string strRetMsg = "";
 
             try {
-                IntPtr hFile = CreateFile((fileName + ":" + streamName), FILE_ACCESS_RIGHTS.GENERIC_READ, FileShare.Read, 0, FileMode.Open, 0, (IntPtr)0);
+                IntPtr hFile = CreateFile((fileName + ":" + streamName), FILE_ACCESS_RIGHTS.GENERIC_READ, FileShare.Read, 0, FileMode.Open, 0, IntPtr.Zero);
                 StreamReader srTemp = new StreamReader(new FileStream(new SafeFileHandle(hFile, false), FileAccess.Read));
 
                 strRetMsg = srTemp.ReadToEnd();

@@ -38,7 +38,7 @@ namespace DalvaFen {
 					if(error == 0) {
 						// The buffer starts with a pointer to the UNC string, so the text is read
 						// after that pointer. It is then cut at the first NUL.
-						remotePath = Marshal.PtrToStringAuto(new IntPtr(addr.ToInt64() + (long)IntPtr.Size), length);
+						remotePath = Marshal.PtrToStringAuto(new IntPtr(addr.ToInt64() + IntPtr.Size), length);
 						remotePath = remotePath.Substring(0, remotePath.IndexOf('\0'));
 					}
 				}
