@@ -56,8 +56,7 @@ namespace DalreRel.Win.MenuLocalization
 
                     // Each library exposes a static Customizer whose overrides replace its
                     // built-in strings.
-                    object obj = tp.InvokeMember("Customizer", BindingFlags.Static | BindingFlags.Public | BindingFlags.GetProperty, null, null, null);
-                    ResourceCustomizer customizer = obj as ResourceCustomizer;
+                    ResourceCustomizer customizer = tp.InvokeMember("Customizer", BindingFlags.Static | BindingFlags.Public | BindingFlags.GetProperty, null, null, null) as ResourceCustomizer;
                     if (customizer == null)
                         return;
 
