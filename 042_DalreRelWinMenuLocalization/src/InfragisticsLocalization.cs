@@ -52,7 +52,7 @@ namespace DalreRel.Win.MenuLocalization
                 try
                 {
                     LocalizeSetting setting = _localizeSettings[name] as LocalizeSetting;
-                    Type tp = ass.GetType(setting.ResourceManangerClassName, true);
+                    Type tp = ass.GetType(setting.ResourceManagerClassName, true);
 
                     // Each library exposes a static Customizer whose overrides replace its
                     // built-in strings.
@@ -60,11 +60,11 @@ namespace DalreRel.Win.MenuLocalization
                     if (customizer == null)
                         return;
 
-                    ResourceManager _resManager = new ResourceManager(setting.ResourceName, Assembly.GetExecutingAssembly());
+                    ResourceManager resManager = new ResourceManager(setting.ResourceName, Assembly.GetExecutingAssembly());
                     // The fallback lookup walks from the current UI culture up through parent
                     // cultures to the neutral resources, so every key gets a value for any
                     // interface language that has at least neutral resources.
-                    using (ResourceSet resSet = _resManager.GetResourceSet(CultureInfo.CurrentUICulture, true, true))
+                    using (ResourceSet resSet = resManager.GetResourceSet(CultureInfo.CurrentUICulture, true, true))
                     {
                         IDictionaryEnumerator enumerator = resSet.GetEnumerator();
                         while (enumerator.MoveNext())
@@ -87,13 +87,13 @@ namespace DalreRel.Win.MenuLocalization
 
         internal class LocalizeSetting
         {
-            internal LocalizeSetting(string ResourceManangerClassName, string ResourceName)
+            internal LocalizeSetting(string ResourceManagerClassName, string ResourceName)
             {
-                this.ResourceManangerClassName = ResourceManangerClassName;
+                this.ResourceManagerClassName = ResourceManagerClassName;
                 this.ResourceName = ResourceName;
             }
 
-            internal string ResourceManangerClassName;
+            internal string ResourceManagerClassName;
             internal string ResourceName;
         }
     }
