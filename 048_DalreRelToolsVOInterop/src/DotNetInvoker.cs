@@ -49,7 +49,7 @@ namespace DalreRel.Tools.VOInterop
         for (int i = 0; i < assemblyTypes.Length; i++)
         {
           var assemblyType = assemblyTypes[i];
-          var data = GetCustomAttributes(assemblyType, Attribtutes.AttributeTargetTypeName);
+          var data = GetCustomAttributes(assemblyType, Attributes.AttributeTargetTypeName);
           foreach (var d in data)
           {
             var aliasName = GetCustomAttributeValue(d, "Alias");
@@ -103,7 +103,7 @@ namespace DalreRel.Tools.VOInterop
           bool resolved = false;
           foreach (var itrMethod in methods)
           {
-            var data = GetCustomAttributes(itrMethod, Attribtutes.AttributeTargetTypeName);
+            var data = GetCustomAttributes(itrMethod, Attributes.AttributeTargetTypeName);
             foreach (var d in data)
             {
               var aliasName = GetCustomAttributeValue(d, "Alias");
@@ -153,7 +153,7 @@ namespace DalreRel.Tools.VOInterop
               paramValue = dictParams[p.Name];
             else
             {
-              var attributes = GetCustomAttributes(p, Attribtutes.AttributeTargetParameterName);
+              var attributes = GetCustomAttributes(p, Attributes.AttributeTargetParameterName);
               foreach (var attribute in attributes)
               {
                 var attrMethodAlias = GetCustomAttributeValue(attribute, "MethodAlias");
@@ -314,7 +314,7 @@ namespace DalreRel.Tools.VOInterop
       doc.XmlResolver = null;
       doc.Load(configPath);
 
-      var assemblyNodes = doc.SelectNodes(Attribtutes.CatalogXPath);
+      var assemblyNodes = doc.SelectNodes(Attributes.CatalogXPath);
       if (assemblyNodes != null && assemblyNodes.Count > 0)
       {
         foreach (XmlNode node in assemblyNodes)
@@ -372,7 +372,7 @@ namespace DalreRel.Tools.VOInterop
       return null;
     }
 
-    private class Attribtutes
+    private class Attributes
     {
       public const string AttributeTargetParameterName = "Common.LegacyCallTargetParameterAttribute";
       public const string AttributeTargetTypeName = "Common.LegacyCallTargetAttribute";
