@@ -103,7 +103,7 @@ namespace DalreRel.Tools.PDF
             }
         }
         /// <summary>
-        /// Returns tenths of a millimetre, e.g. 72 pixels at 72 dpi gives 254.
+        /// Returns whole millimetres, e.g. 72 pixels at 72 dpi gives 25.
         /// </summary>
         public int pixelToMilimeter(double pixel, double dpi)
         {
@@ -112,7 +112,7 @@ namespace DalreRel.Tools.PDF
         }
 
         /// <summary>
-        /// Input is in tenths of a millimetre and the result is in PDF points of 1/72 inch, cut
+        /// Input is in millimetres and the result is in PDF points of 1/72 inch, cut
         /// down to a whole number.
         /// </summary>
         private int millimeterToPixel(double millimeter)
@@ -238,9 +238,8 @@ namespace DalreRel.Tools.PDF
                         //*** Setting parameter
                         int width = millimeterToPixel(ts.nWidth);
                         int height = millimeterToPixel(ts.nHeight);
-                        // Stamp size and offsets are taken in tenths of a millimetre and converted
-                        // to PDF points at 72 per inch, e.g. 254 becomes 25.4 mm, which is 72
-                        // points.
+                        // Stamp size and offsets are taken in millimetres and converted to PDF
+                        // points at 72 per inch, e.g. 25.4 mm is 72 points.
                         int x = millimeterToPixel(ts.nX);
                         int y = millimeterToPixel(ts.nY);
                         // The stamp's own rotation is added to the page rotation so the text keeps
