@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using draderex.Menu.Core.Foundation;
 using Xunit;
 
@@ -39,6 +40,35 @@ namespace draderex.Menu.Core.Tests
 				Assert.Equal("http://127.0.0.1/start.htm", site.Link);
 				var readme = (NavigationTarget)tree.Nodes["readme.txt"].Tag;
 				Assert.Equal(NavigationTargetType.ExternalFile, readme.TargetType);
+			}
+		}
+
+		[Fact]
+		public void UrlFileWithoutUrl_IsReadAgainOnlyOnce()
+		{
+			File.WriteAllText(Path.Combine(_dir, "News", "Empty.url"), "[InternetShortcut]\r\n");
+			using (var tree = new FileSystemTree())
+			{
+				Assert.NotEqual(IntPtr.Zero, tree.Handle);
+				tree.BasePath = _dir;
+				Func<object> tag = () => tree.Nodes["news"].Nodes[Path.Combine("news", "empty.url")].Tag;
+				object first = tag();
+				Pump(1800);
+				object retried = tag();
+
+				Pump(1500);
+				Assert.NotSame(first, retried);
+				Assert.Same(retried, tag());
+			}
+		}
+
+		private static void Pump(int milliseconds)
+		{
+			var watch = System.Diagnostics.Stopwatch.StartNew();
+			while (watch.ElapsedMilliseconds < milliseconds)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(20);
 			}
 		}
 

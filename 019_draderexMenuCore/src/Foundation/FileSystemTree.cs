@@ -1452,8 +1452,8 @@ namespace draderex.Menu.Core.Foundation
 
         /// <summary>
         /// Runs on a worker thread and returns to the UI thread through Invoke for every change to
-        /// the node. It tries only once. When the link is still empty after that, another retry
-        /// thread starts.
+        /// the node. It tries only once. When the link is still empty after that, the node keeps
+        /// its empty link and gets no icon.
         /// </summary>
         void _RetrySetTreeNodeFileImage(object startInfo)
         {
@@ -1468,7 +1468,10 @@ namespace draderex.Menu.Core.Foundation
                 if (file.Exists)
                 {
                     this.Invoke(new Action<UltraTreeNode, System.IO.FileInfo>(this._SetFileNodePath), node, file);
-                    this.Invoke(new Action<UltraTreeNode, System.IO.FileInfo>(this._SetTreeNodeFileImage), node, file);
+                    if (!String.IsNullOrEmpty(((NavigationTarget)node.Tag).Link))
+                    {
+                        this.Invoke(new Action<UltraTreeNode, System.IO.FileInfo>(this._SetTreeNodeFileImage), node, file);
+                    }
                 }
             }
         }
