@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using draderex.Menu.Core.Foundation;
 using Xunit;
@@ -40,6 +41,24 @@ namespace draderex.Menu.Core.Tests
 				Assert.Equal("http://127.0.0.1/start.htm", site.Link);
 				var readme = (NavigationTarget)tree.Nodes["readme.txt"].Tag;
 				Assert.Equal(NavigationTargetType.ExternalFile, readme.TargetType);
+			}
+		}
+
+		private static T Private<T>(FileSystemTree tree, string name) where T : class
+		{
+			return (T)(object)Delegate.CreateDelegate(typeof(T), tree, typeof(FileSystemTree).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic));
+		}
+
+		[Fact]
+		public void CreatedEvent_ForAFolderAlreadyInTheTree_AddsNoSecondNode()
+		{
+			using (var tree = new FileSystemTree())
+			{
+				tree.BasePath = _dir;
+				// As when the scan of a copied parent folder has picked the folder up before its own event comes.
+				Private<FileSystemEventHandler>(tree, "_fsWatcher_Changed")(null, new FileSystemEventArgs(WatcherChangeTypes.Created, _dir, "News"));
+
+				Assert.Single(tree.Nodes.Where(n => n.Key == "news"));
 			}
 		}
 

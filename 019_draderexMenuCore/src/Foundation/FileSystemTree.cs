@@ -221,9 +221,8 @@ namespace draderex.Menu.Core.Foundation
                         }
                         else if (System.IO.Directory.Exists(e.FullPath))
                         {
-                            // _AddDir does not check for an existing key. This branch relies on
-                            // the scan of the new folder and on the watcher being off during the
-                            // control's own folder copies.
+                            // _AddDir skips a folder whose key is present already, e.g. one that
+                            // the scan of its new parent folder has added before this event.
                             UltraTreeNode node = _AddDir(nodes, new System.IO.DirectoryInfo(e.FullPath));
                             if (node != null)
                             {
@@ -912,7 +911,7 @@ namespace draderex.Menu.Core.Foundation
             {
                 dir = _CorrectDirectoryNameCasing(dir);
 
-                if (dir != null)
+                if (dir != null && !nodes.Exists(this._CreateKeyFromPath(dir.FullName)))
                 {
                     UltraTreeNode node = nodes.Add();
                     this._SetDirNodePath(node, dir);
@@ -1191,7 +1190,7 @@ namespace draderex.Menu.Core.Foundation
             if (destDir.Exists)
             {
                 // The code assumes _AddDir returns a node, which fails only if the new folder is
-                // hidden.
+                // hidden or already has a node.
                 UltraTreeNode node = this._AddDir(nodes, destDir);
                 foreach (UltraTreeNode childNode in sourceNode.Nodes)
                 {
