@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinTree;
 using draderex.Menu.Core.Foundation;
 using Xunit;
 
@@ -59,6 +60,22 @@ namespace draderex.Menu.Core.Tests
 				Private<FileSystemEventHandler>(tree, "_fsWatcher_Changed")(null, new FileSystemEventArgs(WatcherChangeTypes.Created, _dir, "News"));
 
 				Assert.Single(tree.Nodes.Where(n => n.Key == "news"));
+			}
+		}
+
+		[Fact]
+		public void MoveOntoFolderHoldingTheSameName_FailureReachesTheDropHandler()
+		{
+			Directory.CreateDirectory(Path.Combine(_dir, "Other"));
+			File.WriteAllText(Path.Combine(_dir, "Other", "Site.url"), "[InternetShortcut]\r\nURL=http://127.0.0.1/other.htm\r\n");
+			using (var tree = new FileSystemTree())
+			{
+				tree.BasePath = _dir;
+				var move = Private<Action<UltraTreeNode, UltraTreeNode, bool>>(tree, "_MoveFileOrDirToNewParentNode");
+				var site = tree.Nodes["other"].Nodes[Path.Combine("other", "site.url")];
+
+				Assert.Throws<IOException>(() => move(site, tree.Nodes["news"], true));
+				Assert.Equal(Path.Combine(_dir, "Other", "Site.url"), ((NavigationTarget)site.Tag).FullPath);
 			}
 		}
 

@@ -436,8 +436,8 @@ namespace draderex.Menu.Core.Foundation
                                 if (node.Control == this)   // In a dialog you can drag/drop from main tree to favorite tree, so we have to compare the source tree...
                                 {
                                     this._MoveFileOrDirToNewParentNode(node, refNode, true);
-                                    // Reposition runs even when the move on disk was skipped or
-                                    // failed, so the tree can then differ from the disk.
+                                    // A failed move throws, so Reposition runs only when the move
+                                    // on disk was done or not needed.
                                     node.Reposition(refNode.Nodes);
                                 }
                                 else
@@ -1212,7 +1212,7 @@ namespace draderex.Menu.Core.Foundation
         /// <summary>
         /// Dropping onto the current parent, or beside a sibling in the same parent, is a no-op. An
         /// IOException, for example an existing destination name, leaves the file and the node
-        /// unchanged and is not reported.
+        /// unchanged and goes on to the drop handler, which reports it.
         /// </summary>
         private void _MoveFileOrDirToNewParentNode(UltraTreeNode node, UltraTreeNode refNode, bool asChild)
         {
@@ -1276,7 +1276,7 @@ namespace draderex.Menu.Core.Foundation
             }
             catch (System.IO.IOException)
             {
-                return;
+                throw;
             }
             finally
             {
