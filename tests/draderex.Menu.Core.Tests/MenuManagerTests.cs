@@ -83,6 +83,15 @@ namespace draderex.Menu.Core.Tests
 		}
 
 		[Fact]
+		public void DesignerConstructor_WorksWithoutOwner()
+		{
+			using (var menuManager = new MenuManager())
+			{
+				Assert.NotNull(menuManager.ToolbarsManager);
+			}
+		}
+
+		[Fact]
 		public void MenuXml_MissingResourceIsRejected()
 		{
 			using (var form = new Form())

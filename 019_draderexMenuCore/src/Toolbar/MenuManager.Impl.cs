@@ -159,6 +159,12 @@ namespace draderex.Menu.Core.Toolbar
             _toolbars_Dock_Area_Bottom.Name = "_toolbars_Dock_Area_Bottom";
             _toolbars_Dock_Area_Bottom.ToolbarsManager = this._tbManager;
 
+            // The designer constructor has no owner to add the dock areas to.
+            if (_owner == null)
+            {
+                return;
+            }
+
             //
             // Add controls to MainForm
             //
