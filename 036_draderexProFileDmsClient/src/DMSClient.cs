@@ -780,6 +780,7 @@ namespace draderex.ProFileDmsClient {
                         client = _GetFileClient(true);
                     }
                     _RefreshTicket();
+                    stream.Position = 0; // the failed call has read the stream
                     client.CheckInDocument((draderex.ProFileDmsClient.FileService.CheckInMode)(newVersion ? 0 : 1), ref documentID, filename, _ticket, stream);
                 }
                 return documentID;

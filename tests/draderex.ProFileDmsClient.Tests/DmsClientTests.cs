@@ -160,6 +160,12 @@ namespace draderex.ProFileDmsClient.Tests
             string id = Create();
             System.Threading.Thread.Sleep(ProFileServerFixture.TicketLifetime * 1000 + 500);
             Assert.Equal(title, ((IDocument)client).GetMetaData(id).MetaData.Single(f => f.ID == "Title").Value);
+
+            // A check-in that meets the expired ticket is sent again in full.
+            string other = Create();
+            System.Threading.Thread.Sleep(ProFileServerFixture.TicketLifetime * 1000 + 500);
+            client.CheckInDocument(true, other, "a.pdf", new MemoryStream(new byte[] { 1, 2, 3 }));
+            Assert.Equal(new byte[] { 1, 2, 3 }, Read(client.RetrieveDocument(other)));
         }
 
         [Fact]
