@@ -207,13 +207,12 @@ namespace draderex.DMS.CIMDatabase
                     }
                     if (content != null)
                     {
+                        // The content type is a header, so it is set before the body is opened;
+                        // any other status or network error is rethrown unchanged.
+                        webRequest.ContentType = content.ContentType.ToString();
                         using (var stream = webRequest.GetRequestStream())
                         {
                             content.WriteRequestStream(stream);
-                            // The content type is set after the body is written, so it comes from
-                            // the content object's own ContentType; any other status or network
-                            // error is rethrown unchanged.
-                            webRequest.ContentType = content.ContentType.ToString();
                         }
 
                     }
