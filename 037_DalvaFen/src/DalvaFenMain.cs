@@ -33,8 +33,8 @@ namespace DalvaFen
 
             if (args.Length > 0)
             {
-                // Any failure in parsing, conversion, detection or saving falls through to the
-                // interactive window, keeping whatever fields were set before the failure.
+                // Any failure in parsing, conversion, detection or saving is shown as an error
+                // and ends the program without opening the interactive window.
                 try
                 {
                     // The accepted commands and options are defined in the CommandLine.xml
@@ -72,8 +72,10 @@ namespace DalvaFen
                             return;
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    MessageBox.Show(ex.Message, Properties.Strings.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
                 }
             }
    

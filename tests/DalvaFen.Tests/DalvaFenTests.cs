@@ -157,6 +157,35 @@ namespace DalvaFen.Tests
         }
 
         [Fact]
+        public void Batch_WithANonNumericClient_ShowsTheErrorAndOpensNoWindow()
+        {
+            string file = Path.Combine(_folder, "d.amsver");
+            string shown = null;
+            // Closes the first window that waits for the user, on the thread that runs Main.
+            EventHandler close = (sender, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => !(f is ProgressForm));
+                if (shown == null && form != null)
+                {
+                    shown = form.Text;
+                    form.Close();
+                }
+            };
+            Application.Idle += close;
+            try
+            {
+                typeof(DalvaFenMain).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { "batch", "-path:" + _system.BackendBin, "-file:" + file, "-mand:eins" } });
+            }
+            finally
+            {
+                Application.Idle -= close;
+            }
+
+            Assert.Equal("Error", shown);
+            Assert.False(File.Exists(file));
+        }
+
+        [Fact]
         public void Load_PlainAndCompressed_GiveTheSavedDetectionWithMatchingHashes()
         {
             DetectionInfo detection = new DetectionInfo();
