@@ -138,6 +138,8 @@ namespace DalreRel.Tools.Outlook.Connector {
 		public static ILockBytes CreateILockBytesOnHGlobal( IntPtr hGlobal, bool fDeleteOnRelease ) {
 			byte[] content = new byte[(int) GlobalSize( hGlobal ).ToUInt64()];
 			Marshal.Copy( hGlobal, content, 0, content.Length );
+			// The lock bytes hold a copy, so a block handed over with fDeleteOnRelease is freed at once.
+			if( fDeleteOnRelease ) Marshal.FreeHGlobal( hGlobal );
 			return new LockBytes { Content = content };
 		}
 

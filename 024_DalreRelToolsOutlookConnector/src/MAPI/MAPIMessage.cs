@@ -57,9 +57,10 @@ namespace DalreRel.Tools.Outlook.Connector.MAPI {
 					throw new Win32Exception(Marshal.GetLastWin32Error());
 				}
 
-				// false keeps ownership of the memory block here, which is why it is freed in the
-				// finally below.
-				NativeMethods.ILockBytes lockBytes = NativeMethods.CreateILockBytesOnHGlobal(memory, false);
+				// true hands the memory block to the lock bytes, which free it once the storage
+				// opened on them is released in Dispose.
+				NativeMethods.ILockBytes lockBytes = NativeMethods.CreateILockBytesOnHGlobal(memory, true);
+				memory = IntPtr.Zero;
 				try {
 					_storage = NativeMethods.StgOpenStorageOnILockBytes(lockBytes, null, NativeMethods.STGM.STGM_SHARE_EXCLUSIVE, IntPtr.Zero, 0);
 					_releaseStorage = true;
@@ -68,8 +69,7 @@ namespace DalreRel.Tools.Outlook.Connector.MAPI {
 					NativeMethods.ReleaseComObject(lockBytes);
 				}
 			} finally {
-				// The storage is still held after this, so its properties are read during
-				// _InitializeFromStorage while the memory is still valid.
+				// Only a memory block not yet handed to the lock bytes is freed here.
 				Marshal.FreeHGlobal(memory);
 			}
 		}
