@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Security.Principal;
+using System.Text.RegularExpressions;
 
 using syneNor.CmdLineParser.Properties;
 
@@ -137,10 +138,10 @@ namespace syneNor.CmdLineParser
                             // never seen.
                             var branchFile = Assembly.GetEntryAssembly().Location;
                             var startInfo = new ProcessStartInfo(branchFile);
-                            // Each original argument is wrapped in double quotes so arguments that
-                            // contain spaces stay whole in the new process. Quotes already inside
-                            // an argument are not escaped.
-                            startInfo.Arguments = string.Join(" ", Environment.GetCommandLineArgs().Skip(1).Select(arg => string.Format(CultureInfo.InvariantCulture, "\"{0}\"", arg)));
+                            // Each original argument is quoted by the Windows rules, so that the
+                            // new process receives the same arguments, including spaces, quotes
+                            // and trailing backslashes.
+                            startInfo.Arguments = string.Join(" ", Environment.GetCommandLineArgs().Skip(1).Select(QuoteArgument));
                             startInfo.UseShellExecute = true;
                             startInfo.Verb = "runas";
                             Process.Start(startInfo);
@@ -223,6 +224,17 @@ namespace syneNor.CmdLineParser
                 // success, failure or an exception thrown from here.
                 _startCalled = false;
             }
+        }
+
+        /// <summary>
+        /// Wraps an argument in double quotes by the Windows command-line rules: each quote is escaped and
+        /// the backslashes before it, or before the closing quote, are doubled.
+        /// </summary>
+        /// <param name="arg">The argument.</param>
+        /// <returns>The quoted argument.</returns>
+        private static string QuoteArgument(string arg)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "\"{0}\"", Regex.Replace(Regex.Replace(arg, @"(\\*)""", @"$1$1\"""), @"(\\+)$", "$1$1"));
         }
 
         /// <summary>
