@@ -243,10 +243,8 @@ namespace draderex.DMS.Torvinor
 		/// see Connector.GetToken()
 		/// </summary>
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
-		public String[] GetToken()
+		public String[] GetToken(int connectorId)
 		{
-			// Takes no id parameter: it uses the static counter, that is, the connector created
-			// most recently. If none exists, lookup of -1 fails.
 			String[] retContent = new String[4]; // entspricht dem array.length aus 'renneza.DMS.Torvinor.ConnectorVO'
 			String token = null;
 

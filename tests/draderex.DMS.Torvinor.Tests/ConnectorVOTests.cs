@@ -158,15 +158,15 @@ namespace draderex.DMS.Torvinor.Tests
         }
 
         [Fact]
-        public void GetTokenUsesTheLastConnectorsCredentials()
+        public void GetTokenUsesTheCredentialsOfTheGivenConnector()
         {
-            Create();
-            string[] token = vo.GetToken();
+            int id = Create();
+            int wrong = Create("wrong");
+            string[] token = vo.GetToken(id);
             Assert.True(token[0] == "1", token[2]);
             Assert.Matches("^[0-9a-f]{32}$", token[3]);
 
-            Create("wrong");
-            string[] refused = vo.GetToken();
+            string[] refused = vo.GetToken(wrong);
             Assert.Equal("0", refused[0]);
             Assert.Equal("Invalid user name or password.", refused[1]);
         }
