@@ -130,6 +130,31 @@ namespace DalreRel.Win.MenuApp.PlugIns.Tests
 			Assert.Equal("{2b7e1516-28ae-4d2a-abf7-158809cf4f3c}", sent[2].EventId);
 		}
 
+		/// <summary>A component that notes the thread its data source is given on.</summary>
+		public class ThreadNotingComponent
+		{
+			public int DataSourceThread;
+			public string CommandText { get; set; }
+			public object DataSource { set { DataSourceThread = System.Threading.Thread.CurrentThread.ManagedThreadId; } }
+		}
+
+		[Fact]
+		public void Analysis_DataSource_IsGivenOnTheThreadThatProcessesThePage()
+		{
+			Services.MdiParentForm.Setup(f => f.Form).Returns(new Form());
+			string page = Path.Combine(_dir, "thread.htm");
+			File.WriteAllText(Path.Combine(_dir, "t.htm"), "<html></html>");
+			Mock.Get(PlugIn.TempFileManager).Setup(t => t.Create(".htm")).Returns(page);
+			var xml = new System.Xml.XmlDocument();
+			xml.LoadXml("<event name=\"analysis\"><parameter name=\"eventid\">{1}</parameter><parameter name=\"template\">" + Path.Combine(_dir, "t.htm") + "</parameter></event>");
+			var processor = Create<ChartEventProcessor>();
+			((IExternalEventProcessor)processor).ProcessEvent(new ExternalEventData("analysis", xml));
+
+			var component = new ThreadNotingComponent();
+			Assert.True(((IBrowserDocumentProcessor)processor).ProcessDocument(AnalysisBrowser(page, new AnalysisPage(component)).Object));
+			Assert.Equal(System.Threading.Thread.CurrentThread.ManagedThreadId, component.DataSourceThread);
+		}
+
 		[Fact]
 		public void AnalysisPivot_PrintsThroughExcel_OnlyWhenExcelIsInstalled()
 		{

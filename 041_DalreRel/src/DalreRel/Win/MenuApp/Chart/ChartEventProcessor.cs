@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using System.Net;
@@ -484,17 +483,9 @@ namespace DalreRel.Win.MenuApp.Chart
                             if (chartData.allowPropertyToolbox != null)
                                 chartSpaceObject.AllowPropertyToolbox = chartData.allowPropertyToolbox;
 
-                            // DataSource is assigned on a pool thread when one can be queued,
-                            // which keeps this handler from waiting on the assignment. It falls
-                            // back to the calling thread only when QueueUserWorkItem returns
-                            // false.
-                            if (!ThreadPool.QueueUserWorkItem(delegate(object state)
-                                    {
-                                        chartSpaceObject.DataSource = dataSource;
-                                    }))
-                            {
-                                chartSpaceObject.DataSource = dataSource;
-                            }
+                            // DataSource is assigned on the calling (UI) thread that owns the
+                            // component, so an error here is caught and reported below.
+                            chartSpaceObject.DataSource = dataSource;
                         }
 
                         #endregion document3
