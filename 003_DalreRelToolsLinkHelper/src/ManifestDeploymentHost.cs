@@ -503,11 +503,12 @@ namespace DalreRel.Tools.LinkHelper
                     {
                         try
                         {
-                            // A lock file younger than the timeout counts as held, and the loop
-                            // waits. An older one is treated as abandoned and deleted. If deleting
-                            // it fails, that is ignored, and the file is checked again on the next
-                            // try.
-                            if (DateTime.Now < new FileInfo(file).CreationTime.AddSeconds(_installTimeOutInSeconds))
+                            // A lock file younger than twice the timeout counts as held, since its
+                            // host keeps it through validation and copy, each up to the timeout,
+                            // and the loop waits. An older one is treated as abandoned and deleted.
+                            // If deleting it fails, that is ignored, and the file is checked again
+                            // on the next try.
+                            if (DateTime.Now < new FileInfo(file).CreationTime.AddSeconds(2 * _installTimeOutInSeconds))
                             {
                                 found = true;
                                 _WriteInformation("Waiting for existing lock file '{0}' to be removed.", file);

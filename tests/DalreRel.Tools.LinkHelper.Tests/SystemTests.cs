@@ -294,6 +294,37 @@ namespace DalreRel.Tools.LinkHelper.Tests
 		}
 
 		[Fact]
+		public void ManifestDeployment_LeavesALockHeldThroughValidationAndCopy()
+		{
+			// a lock is still held while its host validates and copies, each up to the timeout (3 s): a second host
+			// that comes a second after it waits, gives up and leaves it
+			string deployment = Path.Combine(_system.Root, "sys", "draderex.application");
+			string manifest = Path.Combine(_system.Bin, "draderex.Launcher.exe.manifest");
+			string held = Path.Combine(_system.Settings, "draderex.erp", "system", "TEST", "bin", "other-host.lock");
+			File.WriteAllText(deployment, "<asmv1:assembly xmlns:asmv1=\"urn:schemas-microsoft-com:asm.v1\" xmlns=\"urn:schemas-microsoft-com:asm.v2\">"
+				+ "<dependency><dependentAssembly codebase=\"bin/draderex.Launcher.exe.manifest\" /></dependency></asmv1:assembly>");
+			File.WriteAllText(manifest, "<assembly xmlns=\"urn:schemas-microsoft-com:asm.v2\"><file name=\"frontend.mod\" size=\"0\" /></assembly>");
+			Directory.CreateDirectory(Path.GetDirectoryName(held));
+			File.WriteAllText(held, "");
+			File.SetCreationTime(held, DateTime.Now.AddSeconds(-1));
+			File.SetLastWriteTime(held, DateTime.Now.AddSeconds(-1));
+			Environment.SetEnvironmentVariable("draderex.ManifestDeploymentHost.TimeOut", "3");
+			try
+			{
+				using (var host = new ManifestDeploymentHost(deployment))
+					Assert.False(host.Install(false));
+				Assert.True(File.Exists(held));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("draderex.ManifestDeploymentHost.TimeOut", null);
+				File.Delete(held);
+				File.Delete(deployment);
+				File.Delete(manifest);
+			}
+		}
+
+		[Fact]
 		public void DraderexStart_WithoutConfigurationFindsTheSystemFromInstallIniAndRepairsIt()
 		{
 			string installIni = Path.Combine(_system.Install, "install.ini");
