@@ -54,6 +54,18 @@ namespace DalreRel.Win.MenuApp.PlugIns.Tests
 			return browser;
 		}
 
+		/// <summary>An analysis event with an empty template and the given further parameters, whose page is written to the given file.</summary>
+		private System.Xml.XmlDocument PlainAnalysisEvent(string page, string parameters)
+		{
+			Services.MdiParentForm.Setup(f => f.Form).Returns(new Form());
+			File.WriteAllText(Path.Combine(_dir, "t.htm"), "<html></html>");
+			Mock.Get(PlugIn.TempFileManager).Setup(t => t.Create(".htm")).Returns(page);
+			var xml = new System.Xml.XmlDocument();
+			xml.LoadXml("<event name=\"analysis\"><parameter name=\"eventid\">{1}</parameter><parameter name=\"template\">" + Path.Combine(_dir, "t.htm") +
+				"</parameter>" + parameters + "</event>");
+			return xml;
+		}
+
 		private static void Click(IMenuExtension extension, IMdiChildForm child, string key)
 		{
 			extension.ProcessMenuClick(child, Tool(key));
@@ -98,8 +110,6 @@ namespace DalreRel.Win.MenuApp.PlugIns.Tests
 			Assert.Equal("Sales & costs", analysis.title);
 			Assert.Contains("<x:CommandText>SELECT * FROM SALES</x:CommandText>", pivot.XMLData);
 			Assert.DoesNotContain("Height", pivot.XMLData);
-			for (int i = 0; i < 100 && pivot.DataSource == null; i++)
-				System.Threading.Thread.Sleep(20);
 			var dataSource = Assert.IsType<DataSourceControl>(pivot.DataSource);
 			Assert.StartsWith("Provider=SQLOLEDB", dataSource.ConnectionString);
 			Assert.Equal(300, dataSource.Connection.CommandTimeout);
@@ -141,12 +151,8 @@ namespace DalreRel.Win.MenuApp.PlugIns.Tests
 		[Fact]
 		public void Analysis_DataSource_IsGivenOnTheThreadThatProcessesThePage()
 		{
-			Services.MdiParentForm.Setup(f => f.Form).Returns(new Form());
 			string page = Path.Combine(_dir, "thread.htm");
-			File.WriteAllText(Path.Combine(_dir, "t.htm"), "<html></html>");
-			Mock.Get(PlugIn.TempFileManager).Setup(t => t.Create(".htm")).Returns(page);
-			var xml = new System.Xml.XmlDocument();
-			xml.LoadXml("<event name=\"analysis\"><parameter name=\"eventid\">{1}</parameter><parameter name=\"template\">" + Path.Combine(_dir, "t.htm") + "</parameter></event>");
+			var xml = PlainAnalysisEvent(page, "");
 			var processor = Create<ChartEventProcessor>();
 			((IExternalEventProcessor)processor).ProcessEvent(new ExternalEventData("analysis", xml));
 
@@ -158,13 +164,8 @@ namespace DalreRel.Win.MenuApp.PlugIns.Tests
 		[Fact]
 		public void AnalysisPivot_PrintsThroughExcel_OnlyWhenExcelIsInstalled()
 		{
-			Services.MdiParentForm.Setup(f => f.Form).Returns(new Form());
 			string page = Path.Combine(_dir, "print.htm");
-			File.WriteAllText(Path.Combine(_dir, "t.htm"), "<html></html>");
-			Mock.Get(PlugIn.TempFileManager).Setup(t => t.Create(".htm")).Returns(page);
-			var xml = new System.Xml.XmlDocument();
-			xml.LoadXml("<event name=\"analysis\"><parameter name=\"eventid\">{1}</parameter><parameter name=\"template\">" + Path.Combine(_dir, "t.htm") +
-				"</parameter><parameter name=\"title\">Pivot</parameter></event>");
+			var xml = PlainAnalysisEvent(page, "<parameter name=\"title\">Pivot</parameter>");
 			var pivot = new PivotTable();
 			pivot.ActiveView.TitleBar.Caption = "Pivot";
 			var browser = AnalysisBrowser(page, new AnalysisPage(pivot));
