@@ -250,13 +250,14 @@ namespace DalreRel.Win.MenuApp.PlugIns.Tests
 			// no shell preview handler is registered for the file's type
 			var failure = Assert.Throws<draderex.PreviewHandlers.PreviewHandlerFailedException>(() => events.ProcessEvent(formEvent("documentform.loadpreview", "0x4D2", Path.Combine(_dir, "offer.pdf"))));
 			Assert.Contains(".pdf", failure.Message);
-			// a handler is registered for the type, as the shell registers one: creating it through its CLSID fails here
+			// a handler is registered for the type where the shell registers one, under no valid CLSID: it can't be created
+			// (Mono's JIT aborts the process when a COM class of a valid CLSID fails to be created)
 			using (var key = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(@".amsprevtest\ShellEx\{8895b1c6-b41f-4c1c-a562-0d564250836f}"))
-				key.SetValue(null, "{5b0e7a8c-3d41-4f6e-9c2a-7e1d0f4b6a35}");
+				key.SetValue(null, "{5b0e7a8c-3d41}");
 			try
 			{
 				failure = Assert.Throws<draderex.PreviewHandlers.PreviewHandlerFailedException>(() => events.ProcessEvent(formEvent("documentform.loadpreview", "0x4D2", Path.Combine(_dir, "offer.amsprevtest"))));
-				Assert.Contains("{5b0e7a8c-3d41-4f6e-9c2a-7e1d0f4b6a35} for '.amsprevtest' could not be created: ", failure.Message);
+				Assert.Contains("{5b0e7a8c-3d41} for '.amsprevtest' could not be created: ", failure.Message);
 			}
 			finally
 			{
